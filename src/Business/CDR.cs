@@ -1,0 +1,8 @@
+namespace Welririx.CDR
+{
+    /// <summary>The product families of the permitting application.</summary>
+    public enum CDRProductFamily
+    {
+        TradeLicense
+    }
+}

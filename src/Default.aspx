@@ -1,0 +1,12 @@
+<%@ Page Language="C#" Inherits="Welririx.UI.Web.Controls.Page" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title>Trade License Inspections</title></head>
+<body>
+  <h1>Trade License Inspections</h1>
+  <ul>
+    <li><a href="View.aspx?applet=Welririx.CDR.TradeLicense.SearchTradeInspectionsApplet">Search inspections</a></li>
+  </ul>
+  <form id="form1" runat="server"></form>
+</body>
+</html>
