@@ -8,7 +8,6 @@ using System.Web.UI.HtmlControls;
 using Welririx.Core;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
-using Welririx.UI.Web.Session;
 
 namespace Welririx.CDR.TradeLicense
 {

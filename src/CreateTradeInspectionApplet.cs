@@ -6,10 +6,10 @@ using System.Reflection;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
-using Welririx;
 using Welririx.Resources;
 using Welririx.Core.Data;
 using Welririx.Core.AccessControl;
+using Welririx.Core.Business;
 using Welririx.Core;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Events;

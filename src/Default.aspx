@@ -6,6 +6,7 @@
   <h1>Trade License Inspections</h1>
   <ul>
     <li><a href="View.aspx?applet=Welririx.CDR.TradeLicense.SearchTradeInspectionsApplet">Search inspections</a></li>
+    <li><a href="CreateTradeInspection.aspx">Create an inspection</a></li>
   </ul>
   <form id="form1" runat="server"></form>
 </body>

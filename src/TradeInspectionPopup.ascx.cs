@@ -3,18 +3,13 @@ using System.Web;
 using System.Web.UI.WebControls;
 using Welririx.UI.Web.Controls;
 using Welririx.CDR.TradeLicense;
-using Welririx.Core.Logging;
 using Welririx.Core;
 using Welririx.Core.Data;
 using Welririx.Core.Business;
-using Welririx.EnterpriseServices;
 
-using Welririx.DataAccess;
-using Welririx.Core.Security;
 using Welririx.Core.Data.Paging;
 using System.Security.Principal;
 using Welririx.Search;
-using Welririx.CDR.Common.UserInterface;
 
 namespace Welririx.CDR.TradeLicense
 {

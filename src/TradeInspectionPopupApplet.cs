@@ -1,16 +1,9 @@
 using System.Web;
-using Welririx.Logging;
-using Welririx.Finder.Common.Properties;
 using Welririx.UI.Web.Controls;
-using Welririx.Finder.Querying.Tasks;
 using Welririx.CDR.TradeLicense;
-using Welririx.Core.Logging;
-using Welririx.EnterpriseServices;
 using Welririx.Core;
-using Welririx.Common;
 using Welririx.Core.Business;
 using Welririx.Search;
-using Welririx.CDR.Common.UserInterface;
 using Welririx.Core.Data;
 
 namespace Welririx.CDR.TradeLicense

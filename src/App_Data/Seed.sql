@@ -6,44 +6,66 @@ INSERT INTO EMPLOYEE (EMPLOYEEID, NAME, ISINSPECTOR) VALUES
 INSERT INTO USERS (USERID, EMPLOYEEID) VALUES ('jsmith', 'JSMITH'), ('kdoe', 'KDOE');
 
 INSERT INTO LICENSETYPE (LICENSETYPEKEY, LICENSETYPE, DESCRIPTION) VALUES
-  (1, 'FOOD', 'Food Establishment'), (2, 'CONTR', 'General Contractor'), (3, 'LIQ', 'Liquor Sales');
-INSERT INTO TRADELICSTATUS (TRADELICSTATUS, DESCRIPTION) VALUES
-  ('ACTIVE', 'Active'), ('PENDING', 'Pending'), ('SUSP', 'Suspended');
+  (2, 'FOOD', 'Food Establishment'), (3, 'CONTR', 'General Contractor'), (4, 'LIQ', 'Liquor Sales');
+-- A result recorded on a pending licence makes it active.
+INSERT INTO TRADELICSTATUS (TRADELICSTATUS, DESCRIPTION, NEXTSTATUS) VALUES
+  ('ACTIVE', 'Active', NULL), ('PENDING', 'Pending', 'ACTIVE'), ('SUSP', 'Suspended', NULL);
 
-INSERT INTO INSPTYPE (APTRADEINSPTYPEKEY, INSPTYPE, DESCRIPTION, LICENSETYPEKEY) VALUES
-  (1, 'FOODINIT', 'Food Initial Inspection', 1), (2, 'FOODRE', 'Food Re-Inspection', 1),
-  (3, 'CONSITE', 'Contractor Site Inspection', 2), (4, 'LIQPREM', 'Liquor Premises Inspection', 3);
-INSERT INTO INSPRESULT (RESULTCODE, DESCRIPTION) VALUES
-  ('PASS', 'Passed'), ('FAIL', 'Failed'), ('PART', 'Partial'), ('CANC', 'Cancelled');
+-- Formula 2: an inspection may be scheduled only on a licence that is not suspended.
+INSERT INTO FORMULA (HANDLERKEY, EXPRESSION, RESULTTYPE) VALUES (2, '{0.TradeStatus.Code} <> ''SUSP''', 'bool');
+
+INSERT INTO INSPTYPE (APTRADEINSPTYPEKEY, INSPTYPE, DESCRIPTION, LICENSETYPEKEY, SCHEDFORMULAKEY, EFFECTIVEDT, EXPIREDT) VALUES
+  (2, 'FOODINIT', 'Food Initial Inspection', 2, NULL, NULL, NULL), (3, 'FOODRE', 'Food Re-Inspection', 2, NULL, NULL, NULL),
+  (4, 'CONSITE', 'Contractor Site Inspection', 3, NULL, NULL, NULL), (5, 'LIQPREM', 'Liquor Premises Inspection', 4, 2, NULL, NULL),
+  (6, 'FOODOLD', 'Food Inspection (retired)', 2, NULL, '2020-01-01 00:00:00', '2024-01-01 00:00:00');
+-- RESULTACTION: 0 none, 1 comply, 2 re-inspect, 3 schedule one compliance inspection.
+INSERT INTO INSPRESULT (RESULTCODE, DESCRIPTION, CHECKFORPARTIAL, RESULTACTION) VALUES
+  ('PASS', 'Passed', 0, 1), ('FAIL', 'Failed', 0, 3), ('PART', 'Partial', 1, 0), ('CANC', 'Cancelled', 0, 0);
+-- Result codes allowed by inspection type (family 0 = trade licence, group 2 = RESULTBY);
+-- cancelling is not allowed for initial food inspections.
+INSERT INTO FILTERCODE (FAMILY, GROUPTYPE, TYPEKEY, CODE)
+  SELECT 0, 2, t.APTRADEINSPTYPEKEY, r.RESULTCODE FROM INSPTYPE t, INSPRESULT r
+  WHERE NOT (t.INSPTYPE = 'FOODINIT' AND r.RESULTCODE = 'CANC');
 
 INSERT INTO APTRADELIC (APTRADELICKEY, LICENSENO, BUSINESSNAME, ADDRESS, GROUPNAME, LICENSETYPEKEY, TRADELICSTATUS, GRACEEXPDT) VALUES
-  (1, 'TL-1001', 'Corner Bakery', '12 Main St', 'Downtown', 1, 'ACTIVE', NULL),
-  (2, 'TL-1002', 'Harbor Fish House', '4 Quay Rd', 'Waterfront', 1, 'ACTIVE', '2027-06-30 00:00:00'),
-  (3, 'TL-2001', 'Acme Builders', '88 Industrial Way', 'North', 2, 'ACTIVE', NULL),
-  (4, 'TL-2002', 'Bright Renovations', '7 Elm Ave', 'North', 2, 'PENDING', NULL),
-  (5, 'TL-3001', 'Vine Wine Shop', '21 Market Sq', 'Downtown', 3, 'ACTIVE', NULL),
-  (6, 'TL-3002', 'Night Owl Bar', '3 Late Ln', 'Waterfront', 3, 'SUSP', '2026-01-31 00:00:00');
+  (11, 'TL-1001', 'Corner Bakery', '12 Main St', 'Downtown', 2, 'ACTIVE', NULL),
+  (12, 'TL-1002', 'Harbor Fish House', '4 Quay Rd', 'Waterfront', 2, 'ACTIVE', '2027-06-30 00:00:00'),
+  (13, 'TL-2001', 'Acme Builders', '88 Industrial Way', 'North', 3, 'ACTIVE', NULL),
+  (14, 'TL-2002', 'Bright Renovations', '7 Elm Ave', 'North', 3, 'PENDING', NULL),
+  (15, 'TL-3001', 'Vine Wine Shop', '21 Market Sq', 'Downtown', 4, 'ACTIVE', NULL),
+  (16, 'TL-3002', 'Night Owl Bar', '3 Late Ln', 'Waterfront', 4, 'SUSP', '2026-01-31 00:00:00');
 
 INSERT INTO APTRADEINSP (APTRADEINSPKEY, APTRADELICKEY, APTRADEINSPTYPEKEY, RESULTCODE, ASSIGNEDTO, INSPECTEDBY, RESULTBY, SCHEDULEDBY,
     LOCATION, PRIORITY, TIMEPREF, INSPHRS, CALLDTTM, SCHEDDTTM, STARTDTTM, COMPLETEDDTTM, RESULTDTTM, COMMENTS, ISASSIGNED) VALUES
-  (101, 1, 1, 'PASS', 'JSMITH', 'JSMITH', 'JSMITH', 'ACLERK', 'Kitchen', 'Normal', 'AM', 1.5,
+  (101, 11, 2, 'PASS', 'JSMITH', 'JSMITH', 'JSMITH', 'ACLERK', 'Kitchen', 'Normal', 'AM', 1.5,
      '2026-11-02 09:00:00', '2026-11-05 09:00:00', '2026-11-05 09:10:00', '2026-11-05 10:30:00', '2026-11-05 10:30:00', 'All clear', 1),
-  (102, 1, 2, '', 'MJONES', NULL, NULL, 'ACLERK', 'Kitchen', 'High', 'PM', NULL,
+  (102, 11, 3, '', 'MJONES', NULL, NULL, 'ACLERK', 'Kitchen', 'High', 'PM', NULL,
      '2026-11-20 14:00:00', '2026-12-15 14:00:00', NULL, NULL, NULL, NULL, 1),
-  (103, 2, 1, 'FAIL', 'MJONES', 'MJONES', 'MJONES', 'ACLERK', 'Cold storage', 'High', 'AM', 2,
+  (103, 12, 2, 'FAIL', 'MJONES', 'MJONES', 'MJONES', 'ACLERK', 'Cold storage', 'High', 'AM', 2,
      '2026-11-10 08:00:00', '2026-11-12 08:30:00', '2026-11-12 08:40:00', '2026-11-12 10:40:00', '2026-11-12 10:40:00', 'Fridge too warm', 1),
-  (104, 2, 2, '', 'JSMITH', NULL, NULL, 'ACLERK', 'Cold storage', 'Normal', 'AM', NULL,
+  (104, 12, 3, '', 'JSMITH', NULL, NULL, 'ACLERK', 'Cold storage', 'Normal', 'AM', NULL,
      '2026-11-13 08:00:00', '2026-12-16 09:00:00', NULL, NULL, NULL, NULL, 1),
-  (105, 3, 3, 'PASS', 'PLEE', 'PLEE', 'PLEE', 'ACLERK', 'Site A', 'Normal', 'PM', 3,
+  (105, 13, 4, 'PASS', 'PLEE', 'PLEE', 'PLEE', 'ACLERK', 'Site A', 'Normal', 'PM', 3,
      '2026-10-01 10:00:00', '2026-10-03 13:00:00', '2026-10-03 13:00:00', '2026-10-03 16:00:00', '2026-10-03 16:00:00', NULL, 1),
-  (106, 4, 3, '', 'PLEE', NULL, NULL, 'ACLERK', 'Site B', 'Low', 'AM', NULL,
+  (106, 14, 4, '', 'PLEE', NULL, NULL, 'ACLERK', 'Site B', 'Low', 'AM', NULL,
      '2026-12-01 10:00:00', '2026-12-17 10:00:00', NULL, NULL, NULL, NULL, 1),
-  (107, 5, 4, 'PART', 'JSMITH', 'JSMITH', 'JSMITH', 'ACLERK', 'Store', 'Normal', 'PM', 1,
+  (107, 15, 5, 'PART', 'JSMITH', 'JSMITH', 'JSMITH', 'ACLERK', 'Store', 'Normal', 'PM', 1,
      '2026-11-25 11:00:00', '2026-11-28 15:00:00', '2026-11-28 15:00:00', '2026-11-28 16:00:00', '2026-11-28 16:00:00', 'Signage missing', 1),
-  (108, 6, 4, '', '', NULL, NULL, 'ACLERK', 'Bar', 'High', NULL, NULL,
+  (108, 16, 5, '', '', NULL, NULL, 'ACLERK', 'Bar', 'High', NULL, NULL,
      '2026-12-05 17:00:00', NULL, NULL, NULL, NULL, NULL, 0);
 
--- Access: jsmith may search, create and record results for every licence type and status;
--- kdoe may only search.
+-- The access items: creating and recording results of each inspection type of each licence
+-- type, and doing so in each licence status.
+INSERT INTO ACCESSITEM (ACCPATH)
+  SELECT 'CDR/Trade License/License Types/' || l.LICENSETYPE || '/Inspection/' || t.INSPTYPE || '/' || a.ACT || '/' || a.ACT
+  FROM INSPTYPE t JOIN LICENSETYPE l ON l.LICENSETYPEKEY = t.LICENSETYPEKEY,
+       (SELECT 'Create Inspection' AS ACT UNION SELECT 'Record Inspection Results') a;
+INSERT INTO ACCESSITEM (ACCPATH)
+  SELECT 'CDR/Trade License/Status Codes/Inspection/' || a.ACT || '/Status/' || s.TRADELICSTATUS
+  FROM TRADELICSTATUS s, (SELECT 'Create Inspection/Create' AS ACT UNION SELECT 'Record Inspection Results/View') a;
+
+-- Access: jsmith may do everything in trade licences; kdoe may search and create
+-- inspections of contractor licences only.
 INSERT INTO ACCESSRIGHT (USERID, ACCPATH) VALUES
-  ('jsmith', 'CDR/Trade License'), ('kdoe', 'CDR/Trade License/Search');
+  ('jsmith', 'CDR/Trade License'), ('kdoe', 'CDR/Trade License/Search'),
+  ('kdoe', 'CDR/Trade License/License Types/CONTR'), ('kdoe', 'CDR/Trade License/Status Codes');

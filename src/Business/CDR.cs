@@ -1,8 +1,32 @@
+using Welririx.Core.AccessControl;
+using Welririx.Core.Data;
+
 namespace Welririx.CDR
 {
     /// <summary>The product families of the permitting application.</summary>
     public enum CDRProductFamily
     {
         TradeLicense
+    }
+
+    /// <summary>The groups of filter codes: which codes may be used where.</summary>
+    public enum CDRFilterCodeGroupType
+    {
+        Inspection, InspectionType, RESULTBY, ResultCode
+    }
+
+    /// <summary>Checks shared by the permitting products.</summary>
+    public static class CDRUtils
+    {
+        /// <summary>True when the code is in the filter list of that group for the type (FILTERCODE).</summary>
+        public static bool ValidateFilterCode(CDRProductFamily family, CDRFilterCodeGroupType groupType, int typeKey, string code, IAccessUser user)
+        {
+            DBOperativeCollection ops = new DBOperativeCollection();
+            ops.Add(new IDOperativeByCommonID("CDR.TradeLicense", "FilterCode.Family", ComparisonOperator.Equal, family));
+            ops.Add(new IDOperativeByCommonID("CDR.TradeLicense", "FilterCode.GroupType", ComparisonOperator.Equal, groupType));
+            ops.Add(new IDOperativeByCommonID("CDR.TradeLicense", "FilterCode.TypeKey", ComparisonOperator.Equal, typeKey));
+            ops.Add(new IDOperativeByCommonID("CDR.TradeLicense", "FilterCode.InspectionResult.Code", ComparisonOperator.Equal, code));
+            return new SqlQuery("FilterCode").Select(new[] { "FilterCode.InspectionResult.Code" }, ops, 1).Rows.Count > 0;
+        }
     }
 }

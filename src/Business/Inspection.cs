@@ -36,8 +36,21 @@ namespace Welririx.CDR.TradeLicense
         DateTime CompletedDateTime { get; set; }
         DateTime ResultDateTime { get; set; }
         DateTime LastModifiedDateTime { get; set; }
+        bool IsPartial { get; }
+        Result CheckScheduleCondition();
+        Result RecordInspectionResult(IInspection reInspection, IInspectionCodeViolation codeViolation);
         Result Clear();
         Result Update();
+    }
+
+    /// <summary>A code violation found by an inspection.</summary>
+    public interface IInspectionCodeViolation : IComponent
+    {
+        int InspectionCodeViolationKey { get; set; }
+        string Comments { get; set; }
+        string Location { get; set; }
+        DateTime ViolationDateTime { get; set; }
+        DateTime StatusDateTime { get; set; }
     }
 
     #endregion
@@ -77,6 +90,71 @@ namespace Welririx.CDR.TradeLicense
         public DateTime LastModifiedDateTime { get; set; }
         public DateTime MobileDateTime { get; set; }
 
+        /// <summary>A result is recorded but the inspection is not completed.</summary>
+        public bool IsPartial
+        {
+            get { return !string.IsNullOrWhiteSpace(InspectionResult.Code) && CompletedDateTime == NullDefault.DateTimeDefault; }
+        }
+
         #endregion
+
+        #region Methods
+
+        /// <summary>
+        /// The schedule condition of the inspection type (a formula on the licence and this
+        /// inspection) must allow the scheduled date.
+        /// </summary>
+        public Result CheckScheduleCondition()
+        {
+            if (InspectionType.InspectionTypeKey <= 1 || InspectionType.ScheduleConditionFormula.HandlerKey <= 1) return Result.Success;
+            object allowed = null;
+            Result result = ServerApplication.InvokeSpecificEvent(InspectionType.ScheduleConditionFormula.HandlerKey, UserInfo, ref allowed, TradeLicense, this);
+            if (result.IsSuccess && allowed is bool && !(bool)allowed)
+            {
+                string msg = "";
+                ServerApplication.Strings.LoadLocalString(ref msg, this, "NotSchedule");
+                result = new Result(this, 4748010, ResultSeverity.Error, msg);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Saves the recorded result, then the re-inspection on the same licence and type, and the
+        /// code violation when it has any content.
+        /// </summary>
+        public Result RecordInspectionResult(IInspection reInspection, IInspectionCodeViolation codeViolation)
+        {
+            Result result = Result.Success;
+            if (!string.IsNullOrWhiteSpace(InspectionResult.Code) && ResultDateTime == NullDefault.DateTimeDefault)
+                ResultDateTime = ServerApplication.GetDateNow();
+            result += Update();
+            if (reInspection != null)
+            {
+                reInspection.TradeLicense = TradeLicense;
+                reInspection.InspectionType = InspectionType;
+                reInspection.ScheduledBy.EmployeeID = ResultBy.EmployeeID;
+                result += reInspection.Update();
+            }
+            InspectionCodeViolation cv = codeViolation as InspectionCodeViolation;
+            if (cv != null && (!string.IsNullOrWhiteSpace(cv.Comments) || !string.IsNullOrWhiteSpace(cv.Location)))
+            {
+                cv.InspectionKey = InspectionKey;
+                result += cv.Update();
+            }
+            return result;
+        }
+
+        #endregion
+    }
+
+    /// <summary>A code violation found by an inspection (APTRADEINSPCV).</summary>
+    public class InspectionCodeViolation : Component, IInspectionCodeViolation
+    {
+        public int InspectionCodeViolationKey { get; set; }
+        public int InspectionKey { get; set; }
+        public string Comments { get; set; }
+        public string Location { get; set; }
+        public DateTime ViolationDateTime { get; set; }
+        public DateTime StatusDateTime { get; set; }
     }
 }

@@ -18,7 +18,10 @@ namespace Welririx.CDR.TradeLicense
     {
         string LicenseNumber { get; set; }
         ILicenseType LicenseType { get; }
+        void LoadByID();
+        Result AddInspection(IInspection i);
         Result DeleteInspection(IInspection i);
+        Result ProcessNextState();
     }
 
     /// <summary>The status of a trade licence.</summary>
@@ -59,6 +62,43 @@ namespace Welririx.CDR.TradeLicense
 
         #region Methods
 
+        /// <summary>Reads the licence by its number.</summary>
+        public void LoadByID()
+        {
+            string number = LicenseNumber;
+            Clear();
+            LicenseNumber = number;
+            if (!string.IsNullOrWhiteSpace(number)) Load();
+        }
+
+        /// <summary>
+        /// Saves a new inspection of this licence. Its type must be one of the licence type's
+        /// inspection types (result 4748003 when it is not).
+        /// </summary>
+        public Result AddInspection(IInspection i)
+        {
+            if (TradeLicenseKey <= 0) LoadByID();
+            if (TradeLicenseKey <= 0) return new Result(this, 4748001, ResultSeverity.Error, "No trade license " + LicenseNumber);
+            i.TradeLicense = this;
+            i.InspectionType.LicenseType.LicenseTypeKey = LicenseType.LicenseTypeKey;
+            if (i.InspectionType.InspectionTypeKey <= 1) return new Result(this, 4748003, ResultSeverity.Error, "Invalid inspection type " + i.InspectionType.Code);
+            i.IsAssigned = !string.IsNullOrWhiteSpace(i.AssignedTo.EmployeeID);
+            if (!string.IsNullOrWhiteSpace(i.InspectionResult.Code) && i.ResultDateTime == NullDefault.DateTimeDefault)
+                i.ResultDateTime = ServerApplication.GetDateNow();
+            i.LastModifiedDateTime = ServerApplication.GetDateNow();
+            return i.Update();
+        }
+
+        /// <summary>Moves the licence to the status that follows its current one, when there is one.</summary>
+        public Result ProcessNextState()
+        {
+            TradeStatus status = (TradeStatus)TradeStatus;
+            if (string.IsNullOrWhiteSpace(status.NextStatus)) return Result.Success;
+            status.Code = status.NextStatus;
+            status.LoadByKey();
+            return Update();
+        }
+
         /// <summary>Deletes an inspection of this licence.</summary>
         public Result DeleteInspection(IInspection i)
         {
@@ -73,13 +113,25 @@ namespace Welririx.CDR.TradeLicense
     {
         public string Code { get; set; }
         public string Description { get; set; }
+        /// <summary>The status a recorded result moves the licence to.</summary>
+        public string NextStatus { get; set; }
     }
 
     /// <summary>A licence type (LICENSETYPE).</summary>
     public class LicenseType : Component, ILicenseType
     {
         public int LicenseTypeKey { get; set; }
-        string ILicenseType.LicenseType { get { return Code; } }
+
+        /// <summary>The code; a type known only by its key is read first.</summary>
+        string ILicenseType.LicenseType
+        {
+            get
+            {
+                if (string.IsNullOrEmpty(Code) && LicenseTypeKey > 0) LoadByKey();
+                return Code;
+            }
+        }
+
         public string Code { get; set; }
         public string Description { get; set; }
     }

@@ -126,6 +126,11 @@ namespace Welririx.Resources
     {
         public string EmployeeID { get; set; }
         public string Name { get; set; }
-        public bool IsInspector { get; set; }
+
+        /// <summary>Whether the employee that EmployeeID names is an inspector.</summary>
+        public bool IsInspector
+        {
+            get { return Converter.CastToInt(Db.Scalar("SELECT ISINSPECTOR FROM EMPLOYEE WHERE EMPLOYEEID = @p0", EmployeeID ?? "")) == 1; }
+        }
     }
 }

@@ -222,3 +222,47 @@ namespace Welririx.Core.Business
         public IEnumerator GetEnumerator() { return m_items.GetEnumerator(); }
     }
 }
+
+namespace Welririx.Core.Business
+{
+    /// <summary>A list of components of one class, read through the data dictionary.</summary>
+    [Serializable]
+    public class ComponentCollection<T> : IComponent, IEnumerable where T : class
+    {
+        private readonly List<T> m_items = new List<T>();
+
+        public object PrimaryKey { get { return null; } set { } }
+        public IUserInfo UserInfo { get { return AccessUser.Current.UserInfo; } }
+        public int Count { get { return m_items.Count; } }
+
+        public void Add(T item) { m_items.Add(item); }
+        public void Clear() { m_items.Clear(); }
+        public IEnumerator GetEnumerator() { return m_items.GetEnumerator(); }
+
+        /// <summary>The item whose key is that value, or null.</summary>
+        protected T Find(object key)
+        {
+            return m_items.Find(i => Convert.ToString(((IComponent)i).PrimaryKey) == Convert.ToString(key));
+        }
+
+        /// <summary>Replaces the items with those whose rows match the operatives.</summary>
+        public Result Load(DBOperativeCollection ops)
+        {
+            m_items.Clear();
+            Type c = ServerApplication.FindImplementation(typeof(T));
+            DictComponent entry = DataDictionary.GetComponent(c.Name);
+            SqlQuery q = new SqlQuery(entry.Name);
+            foreach (DataRow r in q.Select(new[] { entry.Name + "." + entry.Key.Name }, ops, 0).Rows)
+            {
+                T item = (T)ServerApplication.Create(c, null);
+                ((IComponent)item).PrimaryKey = r[0];
+                ((IComponent)item).LoadByKey();
+                m_items.Add(item);
+            }
+            return m_items.Count > 0 ? Result.Success : Result.NoDataFound;
+        }
+
+        public Result Load() { return Load(new DBOperativeCollection()); }
+        public Result LoadByKey() { return Load(); }
+    }
+}

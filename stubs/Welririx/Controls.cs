@@ -164,7 +164,7 @@ namespace Welririx.UI.Web.Controls
     /// <summary>A text that runs its command when it is clicked.</summary>
     public class TextButton : Button
     {
-        public Command ClickCommand { get; set; }
+        public Command ClickCommand { get { return (Command)ViewState["ClickCommand"]; } set { ViewState["ClickCommand"] = value; } }
     }
 
     /// <summary>A bar of buttons.</summary>
@@ -181,6 +181,14 @@ namespace Welririx.UI.Web.Controls
     public class Header : Container { }
     /// <summary>A free text block.</summary>
     public class TextTemplate : Container { }
+    /// <summary>The attachments of a record, shown with the rights of the access items named.</summary>
+    public class AttachmentsCtl : Container
+    {
+        public int AddAccessId { get; set; }
+        public int DeleteAccessId { get; set; }
+        public int ViewAccessId { get; set; }
+    }
+
     /// <summary>A comments area.</summary>
     public class HTMLComments : WxControl, IValueControl
     {
@@ -229,6 +237,7 @@ namespace Welririx.UI.Web.Controls
         public bool CanAdd { get; set; }
         public bool CanDelete { get; set; }
         public bool CanEdit { get; set; }
+        /// <summary>The bind of the column whose value is the row key; the root component's key when unset.</summary>
         public string KeyColumn { get; set; }
         public bool MultiSelect { get; set; }
         public string SortColumn { get; set; }
@@ -393,6 +402,7 @@ namespace Welririx.UI.Web.Controls
     #region Commands
 
     /// <summary>An instruction from an applet to its page, applied before the page renders.</summary>
+    [Serializable]
     public abstract class Command
     {
         internal abstract void Apply(Page page);
@@ -444,6 +454,7 @@ namespace Welririx.UI.Web.Controls
     }
 
     /// <summary>Opens the named applet on the given key.</summary>
+    [Serializable]
     public class CmdZoom : Command
     {
         public CmdZoom(string moniker, int key, object arg) { Moniker = moniker; Key = key; }

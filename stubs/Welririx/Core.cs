@@ -157,7 +157,7 @@ namespace Welririx.Core
         /// </summary>
         public static Result InvokeSpecificEvent(int handlerKey, IUserInfo userInfo, ref object result, params object[] args)
         {
-            return Result.NoDataFound;
+            return Welririx.Core.ExpressionFormula.Formula.Run(handlerKey, ref result, args);
         }
 
         /// <summary>The module's localized strings (App_Data/Strings.xml).</summary>

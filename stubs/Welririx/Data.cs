@@ -82,7 +82,8 @@ namespace Welririx.Core.Data
                 case ComparisonOperator.Begins:
                     return col + " LIKE " + q.Param(Convert.ToString(v) + "%");
                 case ComparisonOperator.Like:
-                    return col + " LIKE " + q.Param(Convert.ToString(v).Replace('*', '%'));
+                    string pattern = Convert.ToString(v).Replace('*', '%');
+                    return col + " LIKE " + q.Param(pattern.Contains("%") ? pattern : pattern + "%");
                 case ComparisonOperator.Includes:
                     return v is IEnumerable && !(v is string) ? In(q, col, (IEnumerable)v) : col + " LIKE " + q.Param("%" + v + "%");
                 default:
@@ -299,7 +300,7 @@ namespace Welririx.Core.Data
             return alias + "." + cur.Key.Column;
         }
 
-        /// <summary>Runs the query: one result column a common ID, named by it.</summary>
+        /// <summary>Runs the query: one result column a common ID, named by it, and again by its database column where that name is free.</summary>
         public DataTable Select(IList<string> commonIds, DBOperativeCollection wheres, int maxRecords)
         {
             StringBuilder sb = new StringBuilder();
@@ -310,7 +311,15 @@ namespace Welririx.Core.Data
             foreach (string j in m_joins) sb.Append(j);
             sb.Append(where).Append(" ORDER BY t0.").Append(m_root.Key.Column);
             if (maxRecords > 0) sb.Append(" LIMIT ").Append(maxRecords);
-            return Db.Select(sb.ToString(), m_args.ToArray());
+            DataTable t = Db.Select(sb.ToString(), m_args.ToArray());
+            foreach (string id in commonIds)
+            {
+                string name = Column(id).Substring(Column(id).IndexOf('.') + 1);
+                if (t.Columns.Contains(name)) continue;
+                t.Columns.Add(name, typeof(object));
+                foreach (DataRow r in t.Rows) r[name] = r[id];
+            }
+            return t;
         }
     }
 

@@ -127,7 +127,7 @@ namespace Welririx.UI.Web.Controls
                     gs.Columns.AddRange(g.Columns);
                 }
                 g.State = gs;
-                if (post) gs.SetSelection(Request.Form.GetValues(g.UniqueID + "$sel"));
+                if (post) gs.SetSelection(Request.Form.GetValues(g.ClientID + "$sel"));
                 ctx.ControlValues[g.ClientID] = gs;
             }
             if (!post)

@@ -19,6 +19,7 @@ namespace Welririx.Search
     public abstract class SearchApplet : VisualApplet
     {
         private DBOperativeCollection m_defaultOps;
+        private bool m_searchOnLoad;
 
         /// <summary>The name of the grid of an edit-box popup.</summary>
         public static string EditBoxGridName = "EditBoxGrid";
@@ -29,10 +30,11 @@ namespace Welririx.Search
         public Result InitView(bool modal, string url, DBOperativeCollection ops) { return InitView(modal, false, url, ops); }
         public Result InitView(bool modal, bool b, string url) { return InitView(modal, b, url, null); }
 
-        /// <summary>Shows the search view; the operatives are added to every search it runs.</summary>
+        /// <summary>Shows the search view; the operatives are added to every search it runs, which starts when the view loads when b is set.</summary>
         public Result InitView(bool modal, bool b, string url, DBOperativeCollection ops)
         {
             m_defaultOps = ops;
+            m_searchOnLoad = b;
             return SetView(url, modal);
         }
 
@@ -40,6 +42,11 @@ namespace Welririx.Search
         public Result OpenCustomSearchWindow(EventDelegate d, bool a, bool b, string url)
         {
             return SetView(url, true);
+        }
+
+        protected override Result InitialLoad()
+        {
+            return m_searchOnLoad ? PerformSearch() : Result.Success;
         }
 
         public virtual Result PerformSearch() { return PerformSearchAddingWhereOps(null); }
@@ -63,7 +70,7 @@ namespace Welririx.Search
             string root = RootOf(grid);
             if (root == null) return Result.NoDataFound;
             SqlQuery q = new SqlQuery(root);
-            string keyBind = root + "." + q.Root.Key.Name;
+            string keyBind = grid.KeyColumn ?? root + "." + q.Root.Key.Name;
             List<string> binds = new List<string> { keyBind };
             binds.AddRange(grid.Columns.Select(c => c.Bind).Where(b => !string.IsNullOrEmpty(b) && b != keyBind).Distinct());
             DataTablePager table = new DataTablePager(q.Select(binds, wheres, 500));
