@@ -100,21 +100,24 @@ namespace Welririx.CDR.TradeLicense
             m_keyCode = m_key > 0 ? Code : null;
         }
 
-        /// <summary>Finds the type by its code within its licence type.</summary>
+        /// <summary>
+        /// Finds the type by its code within its licence type: the type of that code, or else the
+        /// first whose code begins with it.
+        /// </summary>
         public override Result Load()
         {
             if (m_key > 0) return LoadByKey();
             InspectionTypeCollection types = new InspectionTypeCollection();
             DBOperativeCollection ops = new DBOperativeCollection();
-            ops.Add(new IDOperativeByCommonID("CDR.TradeLicense", "InspectionType.Code", ComparisonOperator.Equal, Code));
+            ops.Add(new IDOperativeByCommonID("CDR.TradeLicense", "InspectionType.Code", ComparisonOperator.Begins, Code.Trim()));
             ops.Add(new IDOperativeByCommonID("CDR.TradeLicense", "InspectionType.LicenseType", ComparisonOperator.Equal, LicenseType.LicenseTypeKey));
             types.Load(ops);
+            InspectionType found = null;
             foreach (InspectionType t in types)
-            {
-                m_key = t.InspectionTypeKey;
-                return LoadByKey();
-            }
-            return Result.NoDataFound;
+                if (found == null || string.Equals(t.Code, Code.Trim(), StringComparison.OrdinalIgnoreCase)) found = t;
+            if (found == null) return Result.NoDataFound;
+            m_key = found.InspectionTypeKey;
+            return LoadByKey();
         }
 
         /// <summary>A type may be used only while it is in effect: from its effective date until its expiry date.</summary>

@@ -117,10 +117,16 @@ namespace Welririx.Core
             return null;
         }
 
+        private static readonly System.Collections.Concurrent.ConcurrentDictionary<Type, Type> m_implementations = new System.Collections.Concurrent.ConcurrentDictionary<Type, Type>();
+
         /// <summary>Finds the concrete class that implements the given interface or class.</summary>
         public static Type FindImplementation(Type t)
         {
-            if (!t.IsAbstract) return t;
+            return t.IsAbstract ? m_implementations.GetOrAdd(t, ScanImplementation) : t;
+        }
+
+        private static Type ScanImplementation(Type t)
+        {
             foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
             {
                 Type[] types;

@@ -25,14 +25,16 @@ namespace TradeLicense.Tests
             {
                 HtmlPage done = Save(b, new Dictionary<string, string>
                 {
-                    { "ebLicenseNumber", "TL-2001" }, { "ebInspectionType", "CONSITE" }, { "ebAssignedTo", "PLEE" },
-                    { "ebScheduledDateTime", "12/21/2026 10:00" }, { "ebLocation", "North gate" }, { "ebInspHrs", "2.5" }
+                    { "ebLicenseNumber", "TL-2002" }, { "ebInspectionType", "CONS" }, { "ebAssignedTo", "PLEE" },
+                    { "ebScheduledDateTime", "12/21/2026 10:00" }, { "ebLocation", "North gate" }, { "ebInspHrs", "2.5" },
+                    { "ebInspectionResult", "PASS" }
                 });
 
                 Assert.Contains("TradeLicenseStatus.aspx", done.Url);
                 string key = System.Text.RegularExpressions.Regex.Match(done.Text, @"Successfully created Inspection #(\d+)").Groups[1].Value;
-                Assert.Equal(new[] { "13|4|PLEE|2026-12-21 10:00:00|North gate|2.5|1" },
-                    m_app.Sql("SELECT APTRADELICKEY, APTRADEINSPTYPEKEY, ASSIGNEDTO, SCHEDDTTM, LOCATION, INSPHRS, ISASSIGNED FROM APTRADEINSP WHERE APTRADEINSPKEY = " + key));
+                Assert.Equal(new[] { "14|4|PLEE|2026-12-21 10:00:00|North gate|2.5|1|PASS|JSMITH" },
+                    m_app.Sql("SELECT APTRADELICKEY, APTRADEINSPTYPEKEY, ASSIGNEDTO, SCHEDDTTM, LOCATION, INSPHRS, ISASSIGNED, RESULTCODE, RESULTBY FROM APTRADEINSP WHERE APTRADEINSPKEY = " + key));
+                Assert.Equal(new[] { "ACTIVE" }, m_app.Sql("SELECT TRADELICSTATUS FROM APTRADELIC WHERE LICENSENO = 'TL-2002'"));
             }
         }
 
