@@ -184,6 +184,7 @@ namespace Welririx.UI.Web
 
         public Result CallChildApplet(string moniker, EventDelegate callback, params object[] args)
         {
+            if (ServerApplication.FindType(moniker) == null) return new Result(this, 4, ResultSeverity.Error, "No applet " + moniker);
             Start(moniker, this, callback, args, Page);
             return Result.Success;
         }
