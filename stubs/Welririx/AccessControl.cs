@@ -42,14 +42,18 @@ namespace Welririx.Core.AccessControl
 
         public AccessUser(string userId) { m_userId = userId; }
 
-        /// <summary>The user of this process.</summary>
+        /// <summary>The user of this process, one instance a request.</summary>
         public static AccessUser Current
         {
             get
             {
+                AccessUser user = HttpContext.Current == null ? null : HttpContext.Current.Items["__wx_user"] as AccessUser;
+                if (user != null) return user;
                 string id = Environment.GetEnvironmentVariable("WELRIRIX_USER");
                 if (string.IsNullOrEmpty(id)) id = ConfigurationManager.AppSettings["CurrentUser"];
-                return new AccessUser(id);
+                user = new AccessUser(id);
+                if (HttpContext.Current != null) HttpContext.Current.Items["__wx_user"] = user;
+                return user;
             }
         }
 

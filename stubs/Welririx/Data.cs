@@ -314,7 +314,7 @@ namespace Welririx.Core.Data
             DataTable t = Db.Select(sb.ToString(), m_args.ToArray());
             foreach (string id in commonIds)
             {
-                string name = Column(id).Substring(Column(id).IndexOf('.') + 1);
+                string column = Column(id), name = column.Substring(column.IndexOf('.') + 1);
                 if (t.Columns.Contains(name)) continue;
                 t.Columns.Add(name, typeof(object));
                 foreach (DataRow r in t.Rows) r[name] = r[id];

@@ -132,19 +132,12 @@ namespace Welririx.UI.Web.Controls
             }
             if (!post)
             {
-                if (m_applet.m_loadedView != m_view)
-                {
-                    m_applet.m_loadedView = m_view;
-                    m_applet.RunDefaults();
-                    Binder.ToControls(m_applet, values);
-                    CollectValues(ctx, values);
-                    m_applet.RunInitialLoad();
-                }
-                else
-                {
-                    Binder.ToControls(m_applet, values);
-                    CollectValues(ctx, values);
-                }
+                bool first = m_applet.m_loadedView != m_view;
+                m_applet.m_loadedView = m_view;
+                if (first) m_applet.RunDefaults();
+                Binder.ToControls(m_applet, values);
+                CollectValues(ctx, values);
+                if (first) m_applet.RunInitialLoad();
                 RunPending();
                 return;
             }
