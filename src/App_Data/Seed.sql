@@ -69,3 +69,5 @@ INSERT INTO ACCESSITEM (ACCPATH)
 INSERT INTO ACCESSRIGHT (USERID, ACCPATH) VALUES
   ('jsmith', 'CDR/Trade License'), ('kdoe', 'CDR/Trade License/Search'),
   ('kdoe', 'CDR/Trade License/License Types/CONTR'), ('kdoe', 'CDR/Trade License/Status Codes');
+
+INSERT INTO TEMPLATESETUP (FAMILY, PROPERTYOPTION) VALUES (0, 0);

@@ -1,4 +1,5 @@
 using Welririx.Core.AccessControl;
+using Welririx.Core.Business;
 using Welririx.Core.Data;
 
 namespace Welririx.CDR
@@ -13,6 +14,25 @@ namespace Welririx.CDR
     public enum CDRFilterCodeGroupType
     {
         Inspection, InspectionType, RESULTBY, ResultCode
+    }
+
+    /// <summary>How the sites of applications are given: by address, or by parcel.</summary>
+    public enum ApplicationSiteOption
+    {
+        Address, Parcel
+    }
+
+    /// <summary>The set-up of a product family's screens (TEMPLATESETUP); its key is the family.</summary>
+    public interface ITemplateSetup : IComponent
+    {
+        ApplicationSiteOption PropertyOption { get; }
+    }
+
+    /// <summary>The set-up of a product family's screens (TEMPLATESETUP).</summary>
+    public class TemplateSetup : Component, ITemplateSetup
+    {
+        public CDRProductFamily Family { get; set; }
+        public ApplicationSiteOption PropertyOption { get; set; }
     }
 
     /// <summary>Checks shared by the permitting products.</summary>

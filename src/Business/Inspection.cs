@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Resources;
@@ -37,6 +38,8 @@ namespace Welririx.CDR.TradeLicense
         DateTime ResultDateTime { get; set; }
         DateTime LastModifiedDateTime { get; set; }
         bool IsPartial { get; }
+        IInspectionCodeViolationCollection InspectionCodeViolations { get; }
+        ILogCollection Logs { get; }
         Result CheckScheduleCondition();
         Result RecordInspectionResult(IInspection reInspection, IInspectionCodeViolation codeViolation);
         Result Clear();
@@ -53,6 +56,16 @@ namespace Welririx.CDR.TradeLicense
         DateTime StatusDateTime { get; set; }
     }
 
+    /// <summary>The code violations of one inspection.</summary>
+    public interface IInspectionCodeViolationCollection : IComponent, IEnumerable
+    {
+        int Count { get; }
+        /// <summary>Names the inspection whose violations these are.</summary>
+        int Inspection { set; }
+        Result Add(IInspectionCodeViolation v);
+        Result Clear();
+    }
+
     #endregion
 
     /// <summary>
@@ -61,6 +74,9 @@ namespace Welririx.CDR.TradeLicense
     /// </summary>
     public class Inspection : Component, IInspection
     {
+        private InspectionCodeViolationCollection m_codeViolations;
+        private LogCollection m_logs;
+
         #region Properties
 
         public int InspectionKey { get; set; }
@@ -95,6 +111,15 @@ namespace Welririx.CDR.TradeLicense
         {
             get { return !string.IsNullOrWhiteSpace(InspectionResult.Code) && CompletedDateTime == NullDefault.DateTimeDefault; }
         }
+
+        /// <summary>The inspection's code violations (loaded by their Load).</summary>
+        public IInspectionCodeViolationCollection InspectionCodeViolations
+        {
+            get { return m_codeViolations ?? (m_codeViolations = new InspectionCodeViolationCollection(this)); }
+        }
+
+        /// <summary>The inspection's log entries (loaded by their Load).</summary>
+        public ILogCollection Logs { get { return m_logs ?? (m_logs = new LogCollection(this)); } }
 
         #endregion
 
@@ -156,5 +181,13 @@ namespace Welririx.CDR.TradeLicense
         public string Location { get; set; }
         public DateTime ViolationDateTime { get; set; }
         public DateTime StatusDateTime { get; set; }
+    }
+
+    /// <summary>The code violations of one inspection.</summary>
+    public class InspectionCodeViolationCollection : InspectionItemCollection<IInspectionCodeViolation>, IInspectionCodeViolationCollection
+    {
+        public InspectionCodeViolationCollection(Inspection owner) : base(owner, "InspectionCodeViolation.InspectionKey") { }
+
+        public Result Add(IInspectionCodeViolation v) { return Add((IComponent)v); }
     }
 }
