@@ -24,6 +24,7 @@
   <w:NavigationBar id="nbSearchTradeInsp" runat="server">
     <w:Button id="button1" runat="server" Text="Search" Method="PerformSearch" />
     <w:MenuCommand id="mcDeleteInspection" runat="server" Text="Delete Inspection" Method="OnDeleteInspection" />
+    <w:MenuCommand id="mcCheckInInspection" runat="server" Text="Check-In Inspection" Method="CheckInInspections" />
   </w:NavigationBar>
   <w:Grid id="gTradeInspections" runat="server">
     <w:GridColumn id="gcInspApplKey" runat="server" Header="Inspection #" Bind="Inspection.InspectionKey" />

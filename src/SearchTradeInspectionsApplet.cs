@@ -66,7 +66,7 @@ namespace Welririx.CDR.TradeLicense
                     if (sPageCurrent.CompareTo("TradeInspectionDeleteConfirm.aspx") == 0)
                     {
                         int iKey = (int)GetStateValue("DeletedKey");
-                        Label lblDelTradeInspections = (Label)FindControl("lblTradeDeleteConfirm");
+                        TextButton lblDelTradeInspections = (TextButton)FindControl("tbTradeDeleteConfirm");
 
                         // Keys of 1 or below are never stored by OnDeleteInspection, so such a
                         // value means no inspection is to be shown.
@@ -190,6 +190,42 @@ namespace Welririx.CDR.TradeLicense
 
             return res;
         } // DeleteTradeInspection
+
+        /// <summary>
+        /// Checks in the inspection saved under CheckInKey by CheckInInspections: it is back from
+        /// the mobile device. Then the search runs again.
+        /// </summary>
+        public Result CheckInTradeInspection()
+        {
+            Result res = Result.Success;
+
+            try
+            {
+                int iKey = (int)GetStateValue("CheckInKey");
+
+                if (iKey > 1)
+                {
+                    IInspection oInspection = (IInspection)Welririx.Core.ServerApplication.NewComponent("Welririx.CDR.TradeLicense.Inspection", null, CurrentUser);
+                    oInspection.InspectionKey = iKey;
+                    res = oInspection.LoadByKey();
+
+                    if (res.IsSuccess)
+                        res = oInspection.CheckIn();
+
+                    if (res.IsSuccess)
+                    {
+                        DisplayMessage("InspCheckedIn", new object[] { iKey });
+                        res += PerformSearch();
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                OpenErrorBox(ex);
+            }
+
+            return res;
+        } // CheckInTradeInspection
 
 
         public Result OnCheckInConfirmCancel()

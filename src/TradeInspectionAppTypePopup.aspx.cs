@@ -8,11 +8,8 @@ namespace Welririx.CDR.TradeLicense
 	using System.Web.UI.HtmlControls;
 	using Welririx.UI.Web.Controls;
 	using Welririx.UI.Web.Events;
-	using Welririx;
 	using Welririx.Core;
 	using Welririx.Core.Business;
-	using Welririx.Core.Types;
-	using Welririx.Core.ServerApplication;
 	
 	/// <summary>
 	///		Summary description for TradeInspectionAppTypePopup.

@@ -71,3 +71,14 @@ INSERT INTO ACCESSRIGHT (USERID, ACCPATH) VALUES
   ('kdoe', 'CDR/Trade License/License Types/CONTR'), ('kdoe', 'CDR/Trade License/Status Codes');
 
 INSERT INTO TEMPLATESETUP (FAMILY, PROPERTYOPTION) VALUES (0, 0);
+-- The application groups that the licences name.
+INSERT INTO APPGROUP (APPGROUPKEY, FAMILY, GROUPNAME) VALUES (2, 0, 'Downtown'), (3, 0, 'North'), (4, 0, 'Waterfront');
+-- Inspections for the search's delete and check-in: 150 and 151 are out on a mobile device;
+-- 154 has a code violation, so it cannot be deleted.
+INSERT INTO APTRADEINSP (APTRADEINSPKEY, APTRADELICKEY, APTRADEINSPTYPEKEY, RESULTCODE, ASSIGNEDTO, SCHEDULEDBY, LOCATION, PRIORITY, CALLDTTM, SCHEDDTTM, MOBILEEMPLOYEE, MOBILEDTTM, ISASSIGNED) VALUES
+  (150, 13, 4, '', 'PLEE', 'ACLERK', 'Site C', 'Normal', '2026-12-02 09:00:00', '2026-12-18 09:00:00', 'PLEE', '2026-12-10 08:00:00', 1),
+  (151, 13, 4, '', 'PLEE', 'ACLERK', 'Site D', 'Normal', '2026-12-02 09:00:00', '2026-12-18 13:00:00', 'PLEE', '2026-12-10 08:05:00', 1),
+  (152, 11, 2, '', 'JSMITH', 'ACLERK', 'Dining room', 'Low', '2026-12-03 09:00:00', '2026-12-21 09:00:00', NULL, NULL, 1),
+  (153, 11, 2, '', 'JSMITH', 'ACLERK', 'Storeroom', 'Low', '2026-12-03 09:00:00', '2026-12-21 11:00:00', NULL, NULL, 1),
+  (154, 12, 2, 'FAIL', 'MJONES', 'ACLERK', 'Freezer', 'High', '2026-11-01 09:00:00', '2026-11-03 09:00:00', NULL, NULL, 1);
+INSERT INTO APTRADEINSPCV (APTRADEINSPCVKEY, APTRADEINSPKEY, COMMENTS, LOCATION, VIOLDTTM) VALUES (150, 154, 'Freezer above -18C', 'Freezer', '2026-11-03 09:30:00');

@@ -41,6 +41,7 @@ namespace Welririx.CDR.TradeLicense
         IInspectionCodeViolationCollection InspectionCodeViolations { get; }
         ILogCollection Logs { get; }
         Result CheckScheduleCondition();
+        Result CheckIn();
         Result RecordInspectionResult(IInspection reInspection, IInspectionCodeViolation codeViolation);
         Result Clear();
         Result Update();
@@ -141,6 +142,14 @@ namespace Welririx.CDR.TradeLicense
                 result = new Result(this, 4748010, ResultSeverity.Error, msg);
             }
             return result;
+        }
+
+        /// <summary>Brings the inspection back from the mobile device it was taken out on.</summary>
+        public Result CheckIn()
+        {
+            MobileEmployee = NullDefault.StringDefault;
+            MobileDateTime = NullDefault.DateTimeDefault;
+            return Update();
         }
 
         /// <summary>

@@ -63,8 +63,10 @@ namespace Welririx.UI.Web
         internal readonly List<string> m_views = new List<string>();
         internal readonly Hashtable m_grids = new Hashtable();
         internal readonly List<Action> m_pending = new List<Action>();
+        internal readonly Dictionary<string, EventDelegate> m_viewCallbacks = new Dictionary<string, EventDelegate>();
         internal VisualApplet m_parent;
         internal EventDelegate m_callback;
+        internal string m_openedBy;
         internal string m_loadedView;
         private VisualContext m_ctx;
 
@@ -88,6 +90,7 @@ namespace Welririx.UI.Web
             VisualApplet a = (VisualApplet)Activator.CreateInstance(t);
             a.m_parent = parent;
             a.m_callback = callback;
+            a.m_openedBy = parent == null || parent.m_ctx == null ? null : parent.m_ctx.SourceID;
             a.m_ctx = new VisualContext(a.m_instanceId, page, null, 0, moniker, null, null);
             Stack.Add(a);
             a.SetDefaultValues();
@@ -207,8 +210,15 @@ namespace Welririx.UI.Web
             string method = values.Length > 0 ? values[0] as string : null;
             if (m_views.Count > 1)
             {
+                string view = CurrentView;
+                EventDelegate viewCallback;
                 m_views.RemoveAt(m_views.Count - 1);
-                if (method != null && HasMethod(this, method)) m_pending.Add(() => Invoke(method, null));
+                if (m_viewCallbacks.TryGetValue(view, out viewCallback))
+                {
+                    m_viewCallbacks.Remove(view);
+                    m_pending.Add(() => viewCallback(values));
+                }
+                else if (method != null && HasMethod(this, method)) m_pending.Add(() => Invoke(method, null));
                 return Result.Success;
             }
             CleanUpStateSettings();
@@ -220,7 +230,8 @@ namespace Welririx.UI.Web
                 else if (m_callback != null)
                 {
                     EventDelegate cb = m_callback;
-                    parent.m_pending.Add(() => cb(values));
+                    string source = m_openedBy;
+                    parent.m_pending.Add(() => { parent.VContext.SourceID = source; cb(values); });
                 }
             }
             return Result.Success;

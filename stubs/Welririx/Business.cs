@@ -182,9 +182,17 @@ namespace Welririx.Core.Business
         }
 
         /// <summary>Deletes the row.</summary>
+        /// <summary>Deletes the row; while other rows still refer to it, the database refuses with code 6012.</summary>
         public virtual Result Delete()
         {
-            return Db.Execute("DELETE FROM " + Entry.Table + " WHERE " + Entry.Key.Column + " = @p0", DataDictionary.ToDb(PrimaryKey)) > 0 ? Result.Success : Result.NoDataFound;
+            try
+            {
+                return Db.Execute("PRAGMA foreign_keys = ON; DELETE FROM " + Entry.Table + " WHERE " + Entry.Key.Column + " = @p0", DataDictionary.ToDb(PrimaryKey)) > 0 ? Result.Success : Result.NoDataFound;
+            }
+            catch (Mono.Data.Sqlite.SqliteException ex) when (ex.ErrorCode == Mono.Data.Sqlite.SQLiteErrorCode.Constraint)
+            {
+                return new Result(6012, ResultSeverity.Error, ex.Message, ex);
+            }
         }
     }
 

@@ -20,6 +20,7 @@ namespace Welririx.Search
     {
         private DBOperativeCollection m_defaultOps;
         private bool m_searchOnLoad;
+        private readonly List<string> m_searchOnLoadViews = new List<string>();
 
         /// <summary>The name of the grid of an edit-box popup.</summary>
         public static string EditBoxGridName = "EditBoxGrid";
@@ -39,14 +40,16 @@ namespace Welririx.Search
         }
 
         /// <summary>Opens a search popup of this applet's own, whose choice comes back to the callback.</summary>
-        public Result OpenCustomSearchWindow(EventDelegate d, bool a, bool b, string url)
+        public Result OpenCustomSearchWindow(EventDelegate d, bool modal, bool searchOnLoad, string url)
         {
+            if (searchOnLoad) m_searchOnLoadViews.Add(url);
+            m_viewCallbacks[url] = d;
             return SetView(url, true);
         }
 
         protected override Result InitialLoad()
         {
-            return m_searchOnLoad ? PerformSearch() : Result.Success;
+            return m_searchOnLoad || m_searchOnLoadViews.Contains(CurrentView) ? PerformSearch() : Result.Success;
         }
 
         public virtual Result PerformSearch() { return PerformSearchAddingWhereOps(null); }
