@@ -89,6 +89,7 @@ namespace Welririx.UI.Web
             a.m_parent = parent;
             a.m_callback = callback;
             a.m_ctx = new VisualContext(a.m_instanceId, page, null, 0, moniker, null, null);
+            if (parent != null && parent.m_ctx != null) a.m_ctx.SourceID = parent.m_ctx.SourceID;
             Stack.Add(a);
             a.SetDefaultValues();
             a.CallInitView(args ?? new object[0]);
@@ -122,7 +123,7 @@ namespace Welririx.UI.Web
             catch (TargetInvocationException ex) { OpenErrorBox(ex.InnerException); return new Result(3, ResultSeverity.Error, ex.InnerException.Message, ex.InnerException); }
         }
 
-        internal void RunDefaults() { SetDefaultValues(); }
+        internal virtual void RunDefaults() { SetDefaultValues(); }
         internal void RunInitialLoad() { InitialLoad(); }
         internal void RunRetrieve() { RetrieveStateSettings(); }
         internal void RunSave() { SaveStateSettings(false); }

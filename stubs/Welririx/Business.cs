@@ -181,6 +181,13 @@ namespace Welririx.Core.Business
             return Result.Success;
         }
 
+        /// <summary>The value of the field as it is stored in the component's row.</summary>
+        public object GetOriginalDataValue(string property)
+        {
+            DataTable t = Db.Select("SELECT * FROM " + Entry.Table + " WHERE " + Entry.Key.Column + " = @p0", DataDictionary.ToDb(PrimaryKey));
+            return DataDictionary.ToType(t.Rows.Count == 0 ? null : t.Rows[0][Entry.Field(property).Column], Prop(property).PropertyType);
+        }
+
         /// <summary>Deletes the row.</summary>
         public virtual Result Delete()
         {

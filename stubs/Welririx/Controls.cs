@@ -264,7 +264,11 @@ namespace Welririx.UI.Web.Controls
                     string key = Convert.ToString(r.Key);
                     w.Write("<tr data-key=\"" + HttpUtility.HtmlAttributeEncode(key) + "\"><td><input type=\"checkbox\" name=\"" + ClientID + "$sel\" value=\"" + HttpUtility.HtmlAttributeEncode(key) + "\"" + (State.IsSelected(r.Key) ? " checked=\"checked\"" : "") + " /></td>");
                     foreach (GridColumn c in m_columns)
-                        if (!c.HideAlways) w.Write("<td>" + HttpUtility.HtmlEncode(Converter.CastToString(r.Cells[c.Bind] == null ? null : r.Cells[c.Bind].Value)) + "</td>");
+                        if (!c.HideAlways)
+                        {
+                            string text = HttpUtility.HtmlEncode(Converter.CastToString(r.Cells[c.Bind] == null ? null : r.Cells[c.Bind].Value));
+                            w.Write("<td>" + (string.IsNullOrEmpty(c.Zoom) ? text : "<button type=\"submit\" name=\"__ACT\" value=\"" + HttpUtility.HtmlAttributeEncode(UniqueID + "|" + c.ID + "|" + key) + "\">" + text + "</button>") + "</td>");
+                        }
                     w.Write("</tr>");
                 }
             w.Write("</table>");

@@ -66,7 +66,7 @@ namespace Welririx.Core.Data
                     return col + " IS NULL";
                 case ComparisonOperator.NotEquals:
                 case ComparisonOperator.IsNot:
-                    return isNull ? col + " IS NOT NULL" : "NOT (" + Compare(q, col, "=", v) + ")";
+                    return isNull ? col + " IS NOT NULL" : "NOT (" + (v is IEnumerable && !(v is string) ? In(q, col, (IEnumerable)v) : Compare(q, col, "=", v)) + ")";
                 case ComparisonOperator.Greater:
                 case ComparisonOperator.GreaterThan:
                 case ComparisonOperator.GreaterThen:

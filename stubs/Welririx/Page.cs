@@ -19,9 +19,9 @@ namespace Welririx.UI.Web.Controls
     /// <summary>A page of the module, run by an applet.</summary>
     public class Page : System.Web.UI.Page
     {
-        private readonly List<Command> m_commands = new List<Command>();
+        internal readonly List<Command> m_commands = new List<Command>();
         private readonly List<string> m_messages = new List<string>();
-        private VisualApplet m_applet;
+        internal VisualApplet m_applet;
         private string m_view;
 
         /// <summary>The class of the applet that this page starts when it is opened afresh.</summary>
@@ -33,6 +33,9 @@ namespace Welririx.UI.Web.Controls
             m_commands.Add(cmd);
             return Result.Success;
         }
+
+        /// <summary>True when the page stays on its applet's view (no other view follows).</summary>
+        internal bool Staying { get { return m_applet != null && m_applet == VisualApplet.Stack.LastOrDefault() && m_applet.CurrentView == m_view; } }
 
         internal void ShowMessage(string msg) { if (!string.IsNullOrEmpty(msg) && !m_messages.Contains(msg)) m_messages.Add(msg); }
 
@@ -154,6 +157,16 @@ namespace Welririx.UI.Web.Controls
                 Result r = zoom != null ? m_applet.CallChildApplet(zoom.Moniker, null, zoom.Key) : m_applet.Invoke(action.ActionMethod, null);
                 if (r != null && r.HasFailed) ShowMessage(r.Description);
             }
+            string[] zoomAct = (Request.Form["__ACT"] ?? "").Split('|');
+            Grid zg = zoomAct.Length == 3 ? FindByAnyId(zoomAct[0]) as Grid : null;
+            GridColumn zc = zg == null ? null : zg.Columns.Find(c => c.ID == zoomAct[1]);
+            if (zc != null)
+            {
+                ctx.SourceID = zg.ID;
+                int k;
+                Result r = m_applet.CallChildApplet(zc.Zoom, null, int.TryParse(zoomAct[2], out k) ? (object)k : zoomAct[2]);
+                if (r.HasFailed) ShowMessage(r.Description);
+            }
             m_applet.RunSave();
         }
 
@@ -181,6 +194,7 @@ namespace Welririx.UI.Web.Controls
                     FollowApplet();
                     return;
                 }
+                CollectionGrids.Fill(m_applet, this);
                 Binder.ToControls(m_applet, AllControls().OfType<IValueControl>());
                 ClientScript.RegisterHiddenField("__applet", m_applet.InstanceId);
             }
@@ -195,9 +209,6 @@ namespace Welririx.UI.Web.Controls
 
         #endregion
     }
-
-    /// <summary>A page that shows one record with its tabs.</summary>
-    public class InfoViewerPage : Page { }
 
     /// <summary>
     /// Copies values between controls and the applet's components: a bind names the CompList ID,
