@@ -26,7 +26,7 @@
     <w:MenuCommand id="mcDeleteInspection" runat="server" Text="Delete Inspection" Method="OnDeleteInspection" />
   </w:NavigationBar>
   <w:Grid id="gTradeInspections" runat="server">
-    <w:GridColumn id="gcInspApplKey" runat="server" Header="Inspection #" Bind="Inspection.InspectionKey" />
+    <w:GridColumn id="gcInspApplKey" runat="server" Header="Inspection #" Bind="Inspection.InspectionKey" Zoom="Welririx.CDR.TradeLicense.TradeInspectionViewerApplet" />
     <w:GridColumn id="gridColumn1" runat="server" Header="License #" Bind="Inspection.TradeLicense.LicenseNumber" />
     <w:GridColumn id="gridColumn6" runat="server" Header="Business" Bind="Inspection.TradeLicense.BusinessName" />
     <w:GridColumn id="gcAddress" runat="server" Header="Address" Bind="Inspection.TradeLicense.Address" />

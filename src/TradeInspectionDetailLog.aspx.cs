@@ -7,7 +7,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web;
-using Welririx.CDR.Common;
 
 namespace Welririx.CDR.TradeLicense
 {

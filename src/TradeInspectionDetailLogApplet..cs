@@ -6,8 +6,6 @@ using Welririx.Core.Data.Paging;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Events;
 using Welririx.UI.Web.Controls;
-using Welririx.CDR.Common.Web;
-using Welririx.CDR.Common;
 using Welririx.Core.Business;
 
 namespace Welririx.CDR.TradeLicense

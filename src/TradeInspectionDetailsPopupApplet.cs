@@ -6,10 +6,7 @@ using Welririx.UI.Web.Controls;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.ExpressionFormula;
-using Welririx.Core.Logging;
 using Welririx.Core.Data;
-using Welririx.CDR.Common.UserInterface;
-using Welririx.EnterpriseServices;
 
 namespace Welririx.CDR.TradeLicense
 {
@@ -351,7 +348,7 @@ namespace Welririx.CDR.TradeLicense
                         string path = "";
                         // A failed path lookup excludes the row and also leaves result failed,
                         // which skips the rerun and the grid load below.
-                        result = this.CurrentUser.GetAccPath(accesskey, out path);
+                        result = this.CurrentUser.GetAccPath(accesskey, ref path);
                         if (result.IsSuccess)
                         {
                             // Drops the last path segment, e.g. "A/B/C" becomes "A/B", so the

@@ -1,18 +1,7 @@
 using Welririx.Core;
-using Welririx.Data.DataObject;
-using Welririx.UI.Data;
-using Welririx.UI.Input;
-using Welririx.UI.Location;
-using Welririx.UI.Search;
-using Welririx.UI.StandardQuery;
 using Welririx.UI.Web.Controls;
 using System;
-using Welririx.Data;
 using Welririx.Core.Data;
-using Welririx.Core.Data.DataObject;
-using Welririx.Data.DataObject.Validation;
-using Welririx.Log;
-using Welririx.UI.Data.TableMaintenance;
 using Welririx.CDR;
 
 namespace Welririx.CDR.TradeLicense

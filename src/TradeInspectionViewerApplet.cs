@@ -3,22 +3,11 @@ using System.Web;
 using System.Collections;
 using System.Collections.Generic;
 using Welririx.Core;
-using Welririx.Core.Util;
-using Welririx.Core.Expressions;
-using Welririx.Core.SearchEngine;
 using Welririx.Core.AccessControl;
 using Welririx.Core.Data;
-using Welririx.Core.Workflow;
-using Welririx.Core.ErrorLogging;
-using Welririx.Core.MiddleTier;
-using Welririx.Core.ComplexReportTypes;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.Actions;
 using Welririx.UI.Web.Events;
-using Welririx.UI.Web.Search;
-using Welririx.UI.Web.List;
-using Welririx.UI.Web.Report;
 using Welririx.CDR;
 using Welririx.Core.Business;
 
@@ -897,6 +886,7 @@ namespace Welririx.CDR.TradeLicense
             if (gs.ID.IndexOf("gridDetails") != -1)
             {
                 //License details
+                ArrayList permitted = new ArrayList();
                 foreach (int key in gs.DeletedKeys)
                 {
                     ILicenseDetail licenseDetail = (ILicenseDetail)NewComponent("Welririx.CDR.TradeLicense.LicenseDetail");
@@ -922,9 +912,8 @@ namespace Welririx.CDR.TradeLicense
 
                                 if (CurrentUser.HaveAccRight(accessPath + "/Delete", "CDR/Trade License/Status Codes/License Detail/Delete/Status/" + licenseDetail.TradeLicense.TradeStatus.Code))
                                 {
-                                    // The base delete is called once for each key that passes the
-                                    // check, and it always receives the whole grid state.
-                                    result += base.DeleteGridRows(gs);
+                                    // Only the keys that pass the check are deleted, once, after the loop.
+                                    permitted.Add(key);
                                 }
                                 else
                                 {
@@ -943,6 +932,9 @@ namespace Welririx.CDR.TradeLicense
                     }
 
                 }
+                gs.DeletedKeys.Clear();
+                gs.DeletedKeys.AddRange(permitted);
+                result += base.DeleteGridRows(gs);
                 // The grid is refreshed after the loop so that refused rows show again with their
                 // validation messages.
                 gs.Refresh(true);
@@ -950,6 +942,7 @@ namespace Welririx.CDR.TradeLicense
             else if (gs.ID.IndexOf("gridInspectionDetails") != -1)
             {
                 //Inspection details
+                ArrayList permitted = new ArrayList();
                 foreach (int key in gs.DeletedKeys)
                 {
                     IInspectionDetail InspectionDetail = (IInspectionDetail)NewComponent(InspectionDetailMoniker);
@@ -970,7 +963,7 @@ namespace Welririx.CDR.TradeLicense
 
                                 if (CurrentUser.HaveAccRight(accessPath + "/Delete", "CDR/Trade License/Status Codes/Inspection/Inspection Detail/Delete/Status/" + InspectionDetail.Inspection.TradeLicense.TradeStatus.Code))
                                 {
-                                    result += base.DeleteGridRows(gs);
+                                    permitted.Add(key);
                                 }
                                 else
                                 {
@@ -988,6 +981,9 @@ namespace Welririx.CDR.TradeLicense
                         }
                     }
                 }
+                gs.DeletedKeys.Clear();
+                gs.DeletedKeys.AddRange(permitted);
+                result += base.DeleteGridRows(gs);
                 gs.Refresh(true);
             }
             else

@@ -71,3 +71,37 @@ INSERT INTO ACCESSRIGHT (USERID, ACCPATH) VALUES
   ('kdoe', 'CDR/Trade License/License Types/CONTR'), ('kdoe', 'CDR/Trade License/Status Codes');
 
 INSERT INTO TEMPLATESETUP (FAMILY, PROPERTYOPTION) VALUES (0, 0);
+
+-- Inspection viewer: licences 201 (food) and 202 (liquor, suspended) with their inspections, the
+-- detail types (201-203 of inspections, 201-203 of licences; the legacy types have no access
+-- item, so no one may delete their rows), details, detail log, attachments.
+INSERT INTO APTRADELIC (APTRADELICKEY, LICENSENO, BUSINESSNAME, ADDRESS, GROUPNAME, LICENSETYPEKEY, TRADELICSTATUS) VALUES
+  (201, 'TL-9001', 'Baker Street Deli', '5 Baker St', 'Downtown', 2, 'ACTIVE'), (202, 'TL-9002', 'Sunset Lounge', '9 Pier Rd', 'Waterfront', 4, 'SUSP');
+INSERT INTO APTRADEINSP (APTRADEINSPKEY, APTRADELICKEY, APTRADEINSPTYPEKEY, RESULTCODE, ASSIGNEDTO, INSPECTEDBY, RESULTBY, SCHEDULEDBY,
+    LOCATION, PRIORITY, TIMEPREF, CALLDTTM, SCHEDDTTM, RESULTDTTM, COMMENTS, ISASSIGNED) VALUES
+  (201, 201, 2, 'FAIL', 'JSMITH', 'JSMITH', 'JSMITH', 'ACLERK', 'Kitchen', 'High', 'AM', '2026-11-01 09:00:00', '2026-11-03 09:00:00', '2026-11-03 11:00:00', 'Sink leaking', 1),
+  (202, 201, 3, '', 'JSMITH', NULL, NULL, 'ACLERK', 'Kitchen', 'Normal', 'AM', '2026-11-04 09:00:00', '2026-12-18 09:00:00', NULL, NULL, 1),
+  (203, 201, 3, '', 'MJONES', NULL, NULL, 'ACLERK', 'Store room', 'Normal', 'PM', '2026-11-05 09:00:00', '2026-12-19 14:00:00', NULL, NULL, 1),
+  (204, 202, 5, '', 'PLEE', NULL, NULL, 'ACLERK', 'Bar', 'High', 'PM', '2026-11-06 09:00:00', '2026-12-20 15:00:00', NULL, NULL, 1),
+  (205, 201, 2, '', 'PLEE', NULL, NULL, 'ACLERK', 'Patio', 'Low', 'AM', '2026-11-07 09:00:00', '2026-12-21 10:00:00', NULL, NULL, 1),
+  (206, 201, 2, '', 'PLEE', NULL, NULL, 'ACLERK', 'Cellar', 'Low', 'AM', '2026-11-08 09:00:00', '2026-12-22 10:00:00', NULL, NULL, 1);
+INSERT INTO ACCESSITEM (ACCESSID, ACCPATH) VALUES
+  (201, 'CDR/Trade License/Inspection Detail Types/Fire Exits/View'), (202, 'CDR/Trade License/Inspection Detail Types/Signage/View'),
+  (203, 'CDR/Trade License/License Detail Types/Seating/View'), (204, 'CDR/Trade License/License Detail Types/Patio/View');
+INSERT INTO APTRADEINSPDTLTYPE (APTRADEINSPDTLTYPEKEY, DESCRIPTION, APTRADEINSPTYPEKEY, ADDONFORMULAKEY, DISPLAYORDER, ACCESSID) VALUES
+  (201, 'Fire Exits', 2, NULL, 1, 201), (202, 'Signage', 2, 2, 2, 202), (203, 'Legacy Remark', 2, NULL, 3, NULL);
+INSERT INTO APTRADEINSPDTL (APTRADEINSPDTLKEY, APTRADEINSPKEY, APTRADEINSPDTLTYPEKEY, DETAILVALUE) VALUES
+  (201, 201, 201, 'Two exits, both clear'), (202, 201, 202, 'Menu board'), (203, 206, 201, 'One exit'), (204, 206, 203, 'Old remark');
+INSERT INTO APTRADEINSPDTLLOG (APTRADEINSPDTLKEY, LOGDTTM, CHANGEDBY, DESCRIPTION) VALUES
+  (201, '2026-11-03 10:00:00', 'jsmith', 'Added'), (201, '2026-11-03 11:00:00', 'jsmith', 'Value changed to Two exits, both clear');
+INSERT INTO APTRADEINSPATTACH (APTRADEINSPKEY, FILENAME, DESCRIPTION) VALUES (201, 'kitchen.jpg', 'Kitchen sink'), (201, 'report.pdf', 'Inspection report');
+INSERT INTO TRADELICDTLTYPE (TRADELICDTLTYPEKEY, DESCRIPTION, LICENSETYPEKEY, ACCESSID) VALUES
+  (201, 'Seating Capacity', 2, 203), (202, 'Outdoor Patio', 2, 204), (203, 'Legacy Note', 2, NULL);
+INSERT INTO APTRADELICDTL (APTRADELICDTLKEY, APTRADELICKEY, TRADELICDTLTYPEKEY, DETAILVALUE) VALUES
+  (201, 201, 201, '40'), (202, 201, 203, 'Old note');
+-- kdoe may view the inspection and licence information tabs and the inspection details of initial
+-- food inspections, and add signage details, but not edit inspections.
+INSERT INTO ACCESSRIGHT (USERID, ACCPATH) VALUES
+  ('kdoe', 'CDR/Trade License/License Types/FOOD/Inspection/FOODINIT/View Inspection/View Inspection Details'),
+  ('kdoe', 'CDR/Trade License/License Types/FOOD/Inspection/FOODINIT/View Inspection/View License Information'),
+  ('kdoe', 'CDR/Trade License/Inspection Detail Types/Signage');

@@ -50,3 +50,26 @@ namespace Welririx.CDR
         }
     }
 }
+
+namespace Welririx.CDR
+{
+    /// <summary>The controls of a screen that a milestone's constraint may set.</summary>
+    public enum CDRConstraintControlEnum
+    {
+        ValuationType = 14, LicenseValue, LicenseArea, WorkType, ProjectName, NoOfPlans, NoOfPages, ValuationPriority, OccupancyType, Comments, AddressType
+    }
+
+    /// <summary>How a constraint shows its control.</summary>
+    public enum CDRConstraintsEnum
+    {
+        NotSet, DoNotDisplay, ReadOnly
+    }
+
+    /// <summary>The setting of one control at one milestone.</summary>
+    public interface IConstraint : IComponent
+    {
+        CDRConstraintsEnum Setting { get; }
+        Welririx.Core.Result Clear();
+        Welririx.Core.Result Load(DBOperativeCollection ops);
+    }
+}

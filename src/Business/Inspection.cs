@@ -12,13 +12,15 @@ namespace Welririx.CDR.TradeLicense
     public interface IInspectionBase
     {
         int InspectionKey { get; set; }
+        IInspectionTypeBase InspectionType { get; }
+        ITradeLicenseBase TradeLicense { get; }
     }
 
     /// <summary>An inspection of a trade licence.</summary>
     public interface IInspection : IInspectionBase, IComponent
     {
-        ITradeLicense TradeLicense { get; set; }
-        IInspectionType InspectionType { get; set; }
+        new ITradeLicense TradeLicense { get; set; }
+        new IInspectionType InspectionType { get; set; }
         IInspectionResult InspectionResult { get; set; }
         IEmployee AssignedTo { get; set; }
         IEmployee InspectedBy { get; set; }
@@ -40,6 +42,9 @@ namespace Welririx.CDR.TradeLicense
         bool IsPartial { get; }
         IInspectionCodeViolationCollection InspectionCodeViolations { get; }
         ILogCollection Logs { get; }
+        IInspectionDetailCollection InspectionDetails { get; }
+        IComponent InspectionAttachments { get; }
+        object GetOriginalDataValue(string property);
         Result CheckScheduleCondition();
         Result RecordInspectionResult(IInspection reInspection, IInspectionCodeViolation codeViolation);
         Result Clear();
@@ -76,12 +81,16 @@ namespace Welririx.CDR.TradeLicense
     {
         private InspectionCodeViolationCollection m_codeViolations;
         private LogCollection m_logs;
+        private InspectionDetailCollection m_details;
+        private InspectionItemCollection<InspectionAttachment> m_attachments;
 
         #region Properties
 
         public int InspectionKey { get; set; }
         public ITradeLicense TradeLicense { get; set; }
         public IInspectionType InspectionType { get; set; }
+        IInspectionTypeBase IInspectionBase.InspectionType { get { return InspectionType; } }
+        ITradeLicenseBase IInspectionBase.TradeLicense { get { return TradeLicense; } }
         public IInspectionResult InspectionResult { get; set; }
         public IEmployee AssignedTo { get; set; }
         public IEmployee InspectedBy { get; set; }
@@ -120,6 +129,15 @@ namespace Welririx.CDR.TradeLicense
 
         /// <summary>The inspection's log entries (loaded by their Load).</summary>
         public ILogCollection Logs { get { return m_logs ?? (m_logs = new LogCollection(this)); } }
+
+        /// <summary>The inspection's details (loaded by their Load).</summary>
+        public IInspectionDetailCollection InspectionDetails { get { return m_details ?? (m_details = new InspectionDetailCollection(this)); } }
+
+        /// <summary>The files attached to the inspection (loaded by their Load).</summary>
+        public IComponent InspectionAttachments
+        {
+            get { return m_attachments ?? (m_attachments = new InspectionItemCollection<InspectionAttachment>(this, "InspectionAttachment.InspectionKey")); }
+        }
 
         #endregion
 

@@ -13,6 +13,7 @@ namespace Welririx.CDR.TradeLicense
     public interface IInspectionTypeBase
     {
         int InspectionTypeKey { get; set; }
+        ILicenseTypeBase LicenseType { get; }
     }
 
     /// <summary>A type of inspection, for one licence type.</summary>
@@ -20,7 +21,7 @@ namespace Welririx.CDR.TradeLicense
     {
         string Code { get; set; }
         string Description { get; }
-        ILicenseType LicenseType { get; }
+        new ILicenseType LicenseType { get; }
         IFormula ScheduleConditionFormula { get; }
         Result ValidateInspectionType();
     }
@@ -83,6 +84,7 @@ namespace Welririx.CDR.TradeLicense
         public string Code { get; set; }
         public string Description { get; set; }
         public ILicenseType LicenseType { get; set; }
+        ILicenseTypeBase IInspectionTypeBase.LicenseType { get { return LicenseType; } }
         public IFormula ScheduleConditionFormula { get; set; }
         public DateTime EffectiveDate { get; set; }
         public DateTime ExpireDate { get; set; }

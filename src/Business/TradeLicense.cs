@@ -18,6 +18,9 @@ namespace Welririx.CDR.TradeLicense
     {
         string LicenseNumber { get; set; }
         ILicenseType LicenseType { get; }
+        ILicenseDetailCollection Details { get; }
+        LicenseInspectionCollection Inspections { get; }
+        IProcessState ProcessState { get; }
         void LoadByID();
         Result AddInspection(IInspection i);
         Result DeleteInspection(IInspection i);
@@ -57,6 +60,18 @@ namespace Welririx.CDR.TradeLicense
         public ILicenseType LicenseType { get; set; }
         public ITradeStatus TradeStatus { get; set; }
         public DateTime? GracePeriodExpireDate { get; set; }
+
+        private LicenseDetailCollection m_details;
+        private LicenseInspectionCollection m_inspections;
+        private readonly ProcessState m_processState = new ProcessState();
+
+        /// <summary>The licence's details (loaded by their Load).</summary>
+        public ILicenseDetailCollection Details { get { return m_details ?? (m_details = new LicenseDetailCollection(this)); } }
+
+        /// <summary>The licence's inspections (loaded by their Load).</summary>
+        public LicenseInspectionCollection Inspections { get { return m_inspections ?? (m_inspections = new LicenseInspectionCollection(this)); } }
+
+        public IProcessState ProcessState { get { return m_processState; } }
 
         #endregion
 

@@ -4,19 +4,10 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using Welririx.UI.Web.Controls;
 using Welririx.CDR.TradeLicense;
-using Welririx.CDR.Common.FindActivity;
-using Welririx.Finder.Querying.Tasks;
-using Welririx.DataAccess;
 using Welririx.Core;
-using Welririx.Core.Logging;
-using Welririx.Core.Signalling;
-using Welririx.EnterpriseServices;
-using Welririx.EnterpriseServices.Querying;
 using Welririx.Core.Data;
 using Welririx.Core.Business;
 using Welririx.Search;
-using Welririx.CDR.Common.UserInterface;
-using Welririx.Core.Security;
 
 namespace TradeLicenseInspectionApplet
 {

@@ -136,11 +136,12 @@ namespace Welririx.UI.Web.Controls
         }
     }
 
-    /// <summary>A line of text.</summary>
+    /// <summary>A line of text (with the controls it holds).</summary>
+    [ParseChildren(false), PersistChildren(true)]
     public class Label : WxControl
     {
         public bool IsVisible { set { Visible = value; } }
-        protected override void RenderContents(HtmlTextWriter w) { w.Write(HttpUtility.HtmlEncode(Text)); }
+        protected override void RenderContents(HtmlTextWriter w) { w.Write(HttpUtility.HtmlEncode(Text)); RenderChildren(w); }
     }
 
     /// <summary>A button that runs the applet method named by Method.</summary>

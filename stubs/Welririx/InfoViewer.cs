@@ -366,6 +366,9 @@ namespace Welririx.UI.Web.Controls
         public TabPane() : base(HtmlTextWriterTag.Div) { }
         internal TabPage Current { get; set; }
 
+        /// <summary>A pane holds only its tab pages.</summary>
+        protected override void AddParsedSubObject(object obj) { if (obj is TabPage) base.AddParsedSubObject(obj); }
+
         protected override void RenderContents(HtmlTextWriter w)
         {
             w.Write("<div class=\"tabs\">");
