@@ -185,7 +185,11 @@ namespace Welririx.UI.Web
 
         public Result CallChildApplet(string moniker, EventDelegate callback, params object[] args)
         {
-            if (ServerApplication.FindType(moniker) == null) return new Result(this, 4, ResultSeverity.Error, "No applet " + moniker);
+            if (ServerApplication.FindType(moniker) == null)
+            {
+                if (Page != null) Page.ShowMessage("No applet " + moniker);
+                return new Result(this, 4, ResultSeverity.Error, "No applet " + moniker);
+            }
             Start(moniker, this, callback, args, Page);
             return Result.Success;
         }
