@@ -1,0 +1,227 @@
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace TradeLicense.Tests
+{
+    /// <summary>View an inspection, through TradeInspectionViewer.aspx (opened from the search grid), its tabs and popups.</summary>
+    [Collection("app")]
+    public class ViewerTests
+    {
+        private const string Search = "View.aspx?applet=Welririx.CDR.TradeLicense.SearchTradeInspectionsApplet";
+        private const string NoSelection = "Select the inspections to record results for.";
+        private readonly AppFixture m_app;
+        public ViewerTests(AppFixture app) { m_app = app; }
+
+        /// <summary>Searches the licences TL-900x and opens the inspection from the grid.</summary>
+        private static HtmlPage Open(Browser b, int key)
+        {
+            HtmlPage s = b.Get(Search);
+            s = b.Post(s, new Dictionary<string, string> { { "ebApNumber", "TL-900" } }, s.ActionValue("button1"));
+            return b.Post(s, s.ActionValue("gcInspApplKey|" + key));
+        }
+
+        private static HtmlPage Act(Browser b, HtmlPage p, string id, string field = null, string value = null)
+        {
+            return b.Post(p, field == null ? null : new Dictionary<string, string> { { field, value } }, p.ActionValue(id));
+        }
+
+        private static string Value(HtmlPage p, string id) { return Regex.Match(p.Html, "id=\"[^\"]*" + id + "\" value=\"([^\"]*)\"").Groups[1].Value; }
+
+        private string[] Sql(string q) { return m_app.Sql(q); }
+
+        [Fact]
+        public void OpeningShowsTheInspectionAndEachTabItsContent()
+        {
+            using (Browser b = m_app.NewBrowser())
+            {
+                HtmlPage p = Open(b, 201);
+                Assert.Contains("TradeInspectionViewer.aspx", p.Url);
+                Assert.Equal("11/03/2026 09:00", Value(p, "ebInspSched"));
+                Assert.Null(p.ActionValue("tabPageHidden"));
+                Assert.Equal("TL-9001", Value(Act(b, p, "tabPage2"), "ebLICENSENO"));
+                Assert.Equal("FAIL", Value(Act(b, p, "tabPage4"), "ebInspResult"));
+                Assert.Equal(2, Act(b, p, "tabPage6").GridKeys("gridAttachments").Count);
+                Assert.Contains("201", Act(b, p, "tpgApplViewer8").GridKeys("gridDetails"));
+                Assert.Equal(new[] { "201", "202" }, Act(b, p, "tpgApplViewer9").GridKeys("gridInspectionDetails"));
+                Assert.Subset(new HashSet<string>(Act(b, p, "tabHistory").GridKeys("historyGrid")), new HashSet<string> { "201", "202", "203" });
+            }
+        }
+
+        [Fact]
+        public void TabsTheUserMayNotSeeAreHiddenAndWithNoneTheNoAccessTabShows()
+        {
+            using (Browser b = m_app.NewBrowserAsKdoe())
+            {
+                HtmlPage p = Open(b, 201);
+                Assert.Equal("TL-9001", Value(p, "ebLICENSENO"));
+                Assert.NotNull(p.ActionValue("tpgApplViewer9"));
+                Assert.Null(p.ActionValue("tabPage1"));
+                Assert.Null(p.ActionValue("tabHistory"));
+                Assert.Null(p.ActionValue("tabPageHidden"));
+
+                HtmlPage none = Open(b, 204);
+                Assert.NotNull(none.ActionValue("tabPageHidden"));
+                Assert.Null(none.ActionValue("tabPage2"));
+                Assert.Contains("You do not have access to any part of this inspection.", none.Text);
+            }
+        }
+
+        [Fact]
+        public void EditAndSaveStoresTheNewScheduledDate()
+        {
+            using (Browser b = m_app.NewBrowser())
+            {
+                HtmlPage edit = Act(b, Open(b, 203), "btEdit");
+                HtmlPage saved = Act(b, edit, "btSave", "ebInspSched", "12/30/2026 08:15");
+
+                Assert.Contains("The record has been saved.", saved.Messages);
+                Assert.Equal(new[] { "2026-12-30 08:15:00" }, Sql("SELECT SCHEDDTTM FROM APTRADEINSP WHERE APTRADEINSPKEY = 203"));
+                Assert.Null(saved.ActionValue("btSave"));
+            }
+        }
+
+        [Fact]
+        public void SavingIsRefusedOnASuspendedLicenceAndEditWithoutTheUpdateRight()
+        {
+            using (Browser b = m_app.NewBrowser())
+            {
+                HtmlPage refused = Act(b, Act(b, Open(b, 204), "btEdit"), "btSave", "ebInspSched", "12/31/2026 08:15");
+                Assert.Contains("The inspection cannot be scheduled: the license does not meet the schedule condition.", refused.Messages);
+                Assert.Equal(new[] { "2026-12-20 15:00:00" }, Sql("SELECT SCHEDDTTM FROM APTRADEINSP WHERE APTRADEINSPKEY = 204"));
+            }
+            using (Browser b = m_app.NewBrowserAsKdoe())
+            {
+                HtmlPage p = Act(b, Open(b, 201), "btEdit");
+                Assert.Contains("You do not have access to edit this inspection.", p.Messages);
+                Assert.Null(p.ActionValue("btSave"));
+            }
+        }
+
+        [Fact]
+        public void NextAndPreviousStepThroughTheOpenersGridAndAreHiddenWithoutOne()
+        {
+            using (Browser b = m_app.NewBrowser())
+            {
+                HtmlPage p = Open(b, 201);
+                Assert.Null(p.ActionValue("btPrevious"));
+                p = Act(b, p, "btNext");
+                Assert.Equal("202", Value(p, "ebInspNo"));
+                Assert.Equal("12/18/2026 09:00", Value(p, "ebInspSched"));
+                Assert.Equal("201", Value(Act(b, p, "btPrevious"), "ebInspNo"));
+
+                HtmlPage create = b.Get("CreateTradeInspection.aspx");
+                HtmlPage status = b.Post(create, new Dictionary<string, string>
+                {
+                    { "ebLicenseNumber", "TL-9001" }, { "ebInspectionType", "FOODRE" }, { "ebAssignedTo", "PLEE" }, { "ebScheduledDateTime", "12/28/2026 10:00" }
+                }, create.ActionValue("btnSave"));
+                HtmlPage viewer = b.Post(status, status.ActionValue("tbOpenRecord"));
+                Assert.Contains("TradeInspectionViewer.aspx", viewer.Url);
+                Assert.Null(viewer.ActionValue("btNext"));
+                Assert.Null(viewer.ActionValue("btPrevious"));
+            }
+        }
+
+        [Fact]
+        public void TheLicenceViewerOpensFromTheViewer()
+        {
+            using (Browser b = m_app.NewBrowser())
+            {
+                HtmlPage licence = Act(b, Open(b, 201), "btLicense");
+                Assert.Contains("TradeLicenseViewer.aspx", licence.Url);
+                Assert.Equal("Baker Street Deli", Value(licence, "ebBusinessName"));
+                Assert.Equal("201", Value(Act(b, licence, "btClose"), "ebInspNo"));
+            }
+        }
+
+        [Fact]
+        public void LicenceDetailsAreAddedEditedAndDeleted()
+        {
+            using (Browser b = m_app.NewBrowser())
+            {
+                HtmlPage p = Act(b, Open(b, 205), "tpgApplViewer8");
+                HtmlPage popup = Act(b, p, "btAddDetail");
+                Assert.Equal(new[] { "201", "202" }, popup.GridKeys("LicenseDetailTypeGrid"));
+                p = Act(b, popup, "btSelect", "LicenseDetailTypeGrid$sel", "202");
+                string added = Sql("SELECT APTRADELICDTLKEY FROM APTRADELICDTL WHERE APTRADELICKEY = 201 AND TRADELICDTLTYPEKEY = 202")[0];
+                Assert.Contains(added, p.GridKeys("gridDetails"));
+
+                HtmlPage edit = Act(b, Act(b, p, "btEditDetail"), "btEdit", "gridDetails$sel", "201");
+                Assert.Equal("Seating Capacity", Value(edit, "ebDetailType"));
+                edit = Act(b, edit, "btSave", "ebDetailValue", "55");
+                Assert.Equal(new[] { "55" }, Sql("SELECT DETAILVALUE FROM APTRADELICDTL WHERE APTRADELICDTLKEY = 201"));
+                p = Act(b, edit, "btClose");
+                Assert.Contains("55", p.GridRows("gridDetails")[0]);
+
+                p = Act(b, p, "btDeleteDetail", "gridDetails$sel", added);
+                Assert.DoesNotContain(added, p.GridKeys("gridDetails"));
+                Assert.Empty(Sql("SELECT * FROM APTRADELICDTL WHERE APTRADELICDTLKEY = " + added));
+            }
+        }
+
+        [Fact]
+        public void ADuplicateLicenceDetailTypeIsNotAddedAndARefusedDeleteKeepsItsRow()
+        {
+            using (Browser b = m_app.NewBrowser())
+            {
+                HtmlPage p = Act(b, Open(b, 205), "tpgApplViewer8");
+                p = Act(b, Act(b, p, "btAddDetail"), "btSelect", "LicenseDetailTypeGrid$sel", "201");
+                Assert.Equal(new[] { "1" }, Sql("SELECT COUNT(*) FROM APTRADELICDTL WHERE APTRADELICKEY = 201 AND TRADELICDTLTYPEKEY = 201"));
+
+                p = Act(b, p, "btDeleteDetail", "gridDetails$sel", "202");
+                Assert.Contains("User does not have access to delete Legacy Note License details.", p.Messages);
+                Assert.Contains("202", p.GridKeys("gridDetails"));
+                Assert.Single(Sql("SELECT * FROM APTRADELICDTL WHERE APTRADELICDTLKEY = 202"));
+
+                p = Act(b, Open(b, 206), "tpgApplViewer9");
+                p = Act(b, p, "btDeleteInspDetail", "gridInspectionDetails$sel", "204");
+                Assert.Contains("User does not have access to delete Legacy Remark inspection details.", p.Messages);
+                Assert.Single(Sql("SELECT * FROM APTRADEINSPDTL WHERE APTRADEINSPDTLKEY = 204"));
+            }
+        }
+
+        [Fact]
+        public void InspectionDetailsAreAddedDeletedAndShowTheirLog()
+        {
+            using (Browser b = m_app.NewBrowser())
+            {
+                HtmlPage p = Act(b, Open(b, 206), "tpgApplViewer9");
+                HtmlPage popup = Act(b, p, "btAddInspDetail");
+                Assert.Equal(new[] { "201", "202" }, popup.GridKeys("InspectionDetailTypeGrid"));
+                Assert.Null(popup.ActionValue("NavBarSelectButton"));
+                popup = Act(b, popup, "button1", "InspectionDetailTypeGrid$sel", "202");
+                p = Act(b, popup, "NavBarSelectButton", "InspectionDetailTypeGrid$sel", "202");
+                string added = Sql("SELECT APTRADEINSPDTLKEY FROM APTRADEINSPDTL WHERE APTRADEINSPKEY = 206 AND APTRADEINSPDTLTYPEKEY = 202")[0];
+                Assert.Contains(added, p.GridKeys("gridInspectionDetails"));
+                p = Act(b, p, "btDeleteInspDetail", "gridInspectionDetails$sel", added);
+                Assert.Empty(Sql("SELECT * FROM APTRADEINSPDTL WHERE APTRADEINSPDTLKEY = " + added));
+
+                HtmlPage log = Act(b, Act(b, Open(b, 201), "tpgApplViewer9"), "gcKey|201");
+                Assert.Contains("TradeInspectionDetailLog.aspx", log.Url);
+                Assert.Equal("Fire Exits", Value(log, "ebDescription"));
+                Assert.Equal(2, log.GridRows("gDetailsLog").Count);
+                Assert.Contains("TradeInspectionViewer.aspx", Act(b, log, "button1").Url);
+            }
+            using (Browser b = m_app.NewBrowserAsKdoe())
+            {
+                HtmlPage popup = Act(b, Act(b, Open(b, 201), "tpgApplViewer9"), "btAddInspDetail");
+                Assert.Equal(new[] { "202" }, popup.GridKeys("InspectionDetailTypeGrid"));
+            }
+        }
+
+        [Fact]
+        public void HistoryListsTheLicencesInspectionsAndRecordsResultsOfTheSelectedOnes()
+        {
+            using (Browser b = m_app.NewBrowser())
+            {
+                HtmlPage p = Act(b, Open(b, 201), "tabHistory");
+                Assert.Contains("202", p.GridKeys("historyGrid"));
+                Assert.Contains(NoSelection, Act(b, p, "btRecordResult").Messages);
+
+                HtmlPage recorded = Act(b, p, "btRecordResult", "historyGrid$sel", "202");
+                Assert.DoesNotContain(NoSelection, recorded.Messages);
+                Assert.True(recorded.Contains("No applet Welririx.CDR.TradeLicense.TradeInspectionRecordResultApplet") || !recorded.Url.Contains("TradeInspectionViewer.aspx"));
+            }
+        }
+    }
+}
