@@ -79,6 +79,7 @@ namespace Welririx.UI.Web
         protected override Result InitialLoad()
         {
             SaveStateValue("__ivFill", true);
+            SaveStateValue("__ivFirst", true);
             return Result.Success;
         }
 
@@ -218,7 +219,8 @@ namespace Welririx.UI.Web
         /// <summary>
         /// Before the page renders: the tab commands persist, the current tab of each pane (the first
         /// shown tab when it is hidden) is filled by its rule when it is new, and the fields follow
-        /// the edit mode.
+        /// the edit mode. The access ids that the rule gave the tab's grids and attachments hold until
+        /// the tab is filled again: no view right hides them, no delete right their Delete button.
         /// </summary>
         internal void BeforeRender(Page page)
         {
@@ -232,18 +234,29 @@ namespace Welririx.UI.Web
                 string cur = GetStateValue("__tab." + pane.ID) as string;
                 TabPage tp = tabs.FirstOrDefault(t => t.ID == cur && t.Visible) ?? tabs.FirstOrDefault(t => t.Visible);
                 if (tp == null) continue;
-                if (fill || tp.ID != cur || tp.Controls.Count == 0)
+                bool filled = fill || tp.ID != cur || tp.Controls.Count == 0;
+                if (filled)
                 {
                     VContext.SourceID = pane.ID;
                     Result r = Invoke(tp.Method, new object[] { tp.ID });
                     if (r.HasFailed) page.ShowMessage(r.Description);
                 }
                 pane.Current = tp;
+                foreach (WebControl c in Descendants(tp).OfType<WebControl>().Where(x => x is Grid || x is AttachmentsCtl).ToList())
+                {
+                    Grid g = c as Grid;
+                    AttachmentsCtl ac = c as AttachmentsCtl;
+                    if (filled) SaveStateValue("__acc." + c.ID, g != null ? new[] { g.ViewAccessID, g.DeleteAccessID } : new[] { ac.ViewAccessId, ac.DeleteAccessId });
+                    int[] a = GetStateValue("__acc." + c.ID) as int[] ?? new int[2];
+                    c.Visible = a[0] != -1;
+                    if (g != null) foreach (Welririx.UI.Web.Controls.Button bt in Descendants(tp).OfType<Welririx.UI.Web.Controls.Button>().Where(x => x.Method == "InfoDeleteRows")) bt.Visible = a[1] != -1;
+                }
                 foreach (WebControl c in Descendants(pane).OfType<IValueControl>().OfType<WebControl>()) c.Enabled = Editing;
             }
             object[] keys = Keys;
             int i = keys == null ? -1 : Array.FindIndex(keys, k => Convert.ToString(k) == Convert.ToString(InfoKey));
-            if (FindControl("btNext") != null && !FindControl("btNext").Visible) SaveStateValue("__ivNoNav", true);
+            if (GetStateValue("__ivFirst") != null && FindControl("btNext") != null && !FindControl("btNext").Visible) SaveStateValue("__ivNoNav", true);
+            ClearStateValue("__ivFirst");
             ShowControl("btNext", i >= 0 && i < keys.Length - 1 && GetStateValue("__ivNoNav") == null);
             ShowControl("btPrevious", i > 0 && GetStateValue("__ivNoNav") == null);
             ShowControl("btEdit", !Editing);
@@ -268,7 +281,7 @@ namespace Welririx.UI.Web
         public Result InfoDeleteRows()
         {
             Result r = Result.Success;
-            foreach (Grid g in Page.AllControls().OfType<Grid>().Where(g => g.State != null && g.State.SelectedKeys.Length > 0).ToList())
+            foreach (Grid g in Page.AllControls().OfType<Grid>().Where(g => g.State != null && g.State.SelectedKeys.Length > 0 && !(GetStateValue("__acc." + g.ID) is int[] a && a[1] == -1)).ToList())
             {
                 g.State.DeletedKeys.Clear();
                 foreach (object k in g.State.SelectedKeys) g.State.DeletedKeys.Add(k is string ? k : Convert.ToInt32(k));
