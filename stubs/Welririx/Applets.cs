@@ -92,6 +92,7 @@ namespace Welririx.UI.Web
             a.m_callback = callback;
             a.m_openedBy = parent == null || parent.m_ctx == null ? null : parent.m_ctx.SourceID;
             a.m_ctx = new VisualContext(a.m_instanceId, page, null, 0, moniker, null, null);
+            if (parent != null && parent.m_ctx != null) a.m_ctx.SourceID = parent.m_ctx.SourceID;
             Stack.Add(a);
             a.SetDefaultValues();
             a.CallInitView(args ?? new object[0]);
@@ -125,7 +126,7 @@ namespace Welririx.UI.Web
             catch (TargetInvocationException ex) { OpenErrorBox(ex.InnerException); return new Result(3, ResultSeverity.Error, ex.InnerException.Message, ex.InnerException); }
         }
 
-        internal void RunDefaults() { SetDefaultValues(); }
+        internal virtual void RunDefaults() { SetDefaultValues(); }
         internal void RunInitialLoad() { InitialLoad(); }
         internal void RunRetrieve() { RetrieveStateSettings(); }
         internal void RunSave() { SaveStateSettings(false); }
@@ -187,7 +188,11 @@ namespace Welririx.UI.Web
 
         public Result CallChildApplet(string moniker, EventDelegate callback, params object[] args)
         {
-            if (ServerApplication.FindType(moniker) == null) return new Result(this, 4, ResultSeverity.Error, "No applet " + moniker);
+            if (ServerApplication.FindType(moniker) == null)
+            {
+                if (Page != null) Page.ShowMessage("No applet " + moniker);
+                return new Result(this, 4, ResultSeverity.Error, "No applet " + moniker);
+            }
             Start(moniker, this, callback, args, Page);
             return Result.Success;
         }
