@@ -71,3 +71,41 @@ INSERT INTO ACCESSRIGHT (USERID, ACCPATH) VALUES
   ('kdoe', 'CDR/Trade License/License Types/CONTR'), ('kdoe', 'CDR/Trade License/Status Codes');
 
 INSERT INTO TEMPLATESETUP (FAMILY, PROPERTYOPTION) VALUES (0, 0);
+
+-- Code violations (keys 300-399): types by inspection type, codes, statuses; three inspections
+-- with violations and log entries.
+INSERT INTO CODEVIOLTYPE (CVTYPEKEY, CVTYPE, DESCRIPTION, APTRADEINSPTYPEKEY) VALUES
+  (300, 'SANIT', 'Sanitation', 2), (301, 'TEMP', 'Temperature control', 2), (302, 'SANITRE', 'Sanitation follow-up', 3),
+  (303, 'SAFETY', 'Site safety', 4), (304, 'SIGN', 'Signage', 5);
+INSERT INTO CODEVIOL (CODEVIOLKEY, CODE, DESCRIPTION, CODETEXT, CVTYPEKEY, EFFECTIVEDT, EXPIREDT) VALUES
+  (300, 'FC-3-501', 'Cold holding', 'Cold food is held at 5C or below.', 301, '2020-01-01 00:00:00', NULL),
+  (301, 'FC-4-601', 'Clean food contact surfaces', 'Surfaces that touch food are clean.', 300, '2020-01-01 00:00:00', NULL),
+  (302, 'FC-6-501', 'Pest control', 'The premises are free of pests.', 300, '2020-01-01 00:00:00', NULL),
+  (303, 'FC-2-301', 'Hand washing (old)', 'Staff wash hands.', 300, '2015-01-01 00:00:00', '2021-01-01 00:00:00'),
+  (304, 'BC-1001', 'Guard rails', 'Scaffolds have guard rails.', 303, '2020-01-01 00:00:00', NULL),
+  (305, 'LQ-201', 'Age warning sign', 'The age warning sign is posted.', 304, '2020-01-01 00:00:00', NULL);
+INSERT INTO CVSTATUS (CVSTATUS, DESCRIPTION) VALUES ('OPEN', 'Open'), ('CORR', 'Corrected'), ('CLOSED', 'Closed');
+INSERT INTO APTRADEINSP (APTRADEINSPKEY, APTRADELICKEY, APTRADEINSPTYPEKEY, RESULTCODE, ASSIGNEDTO, INSPECTEDBY, RESULTBY, SCHEDULEDBY,
+    LOCATION, PRIORITY, TIMEPREF, CALLDTTM, SCHEDDTTM, STARTDTTM, COMPLETEDDTTM, RESULTDTTM, ISASSIGNED) VALUES
+  (300, 12, 2, 'FAIL', 'PLEE', 'PLEE', 'PLEE', 'ACLERK', 'Kitchen', 'High', 'AM', '2026-11-20 08:00:00', '2026-11-24 09:00:00',
+     '2026-11-24 09:00:00', '2026-11-24 11:00:00', '2026-11-24 11:00:00', 1),
+  (301, 13, 4, 'FAIL', 'PLEE', 'PLEE', 'PLEE', 'ACLERK', 'Site C', 'Normal', 'PM', '2026-11-21 08:00:00', '2026-11-25 13:00:00',
+     '2026-11-25 13:00:00', '2026-11-25 15:00:00', '2026-11-25 15:00:00', 1),
+  (302, 11, 2, '', 'PLEE', NULL, NULL, 'ACLERK', 'Kitchen', 'Normal', 'AM', '2026-11-22 08:00:00', '2026-12-18 09:00:00', NULL, NULL, NULL, 1);
+INSERT INTO APTRADEINSPCV (APTRADEINSPCVKEY, APTRADEINSPKEY, CODEVIOLKEY, CVSTATUS, VIOLDTTM, STATUSDTTM, LOCATION, COMMENTS) VALUES
+  (300, 300, 300, 'OPEN', '2026-11-24 09:30:00', '2026-11-24 09:30:00', 'Walk-in fridge', 'Fridge at 9C'),
+  (301, 300, 302, 'OPEN', '2026-11-24 10:00:00', '2026-11-24 10:00:00', 'Store room', NULL),
+  (302, 301, 304, 'OPEN', '2026-11-25 13:30:00', '2026-11-25 13:30:00', 'North face', 'No top rail'),
+  (303, 302, 301, 'OPEN', '2026-11-22 09:00:00', '2026-11-22 09:00:00', 'Prep table', NULL);
+INSERT INTO APTRADEINSPLOG (APTRADEINSPLOGKEY, APTRADEINSPKEY, APTRADELICKEY, LOGTYPE, FROMDTTM, TODTTM, TOTALTIME, STARTEDBY, STOPPEDBY, COMMENTS) VALUES
+  (300, 300, 12, 'TRAVEL', '2026-11-24 08:30:00', '2026-11-24 09:00:00', 0.5, 'PLEE', 'PLEE', 'Drive to site'),
+  (301, 300, 12, 'ONSITE', '2026-11-24 09:00:00', '2026-11-24 11:00:00', 2, 'PLEE', 'PLEE', NULL),
+  (302, 301, 13, 'ONSITE', '2026-11-25 13:00:00', '2026-11-25 15:00:00', 2, 'PLEE', 'PLEE', NULL),
+  (303, 302, 11, 'TRAVEL', '2026-11-22 08:00:00', '2026-11-22 08:20:00', 0.3, 'PLEE', 'PLEE', NULL);
+-- kdoe may see the violations and the log of initial food inspections, in the viewer and when
+-- recording results, but not change them.
+INSERT INTO ACCESSRIGHT (USERID, ACCPATH) VALUES
+  ('kdoe', 'CDR/Trade License/License Types/FOOD/Inspection/FOODINIT/View Inspection/View Code Violations/View Code Violations/View Code Violations'),
+  ('kdoe', 'CDR/Trade License/License Types/FOOD/Inspection/FOODINIT/View Inspection/View Log/View Log/View Log'),
+  ('kdoe', 'CDR/Trade License/License Types/FOOD/Inspection/FOODINIT/Record Inspection Results/View Code Violations/View Code Violations/View Code Violations'),
+  ('kdoe', 'CDR/Trade License/License Types/FOOD/Inspection/FOODINIT/Record Inspection Results/View Log/View Log/View Log');

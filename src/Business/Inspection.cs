@@ -50,6 +50,8 @@ namespace Welririx.CDR.TradeLicense
     public interface IInspectionCodeViolation : IComponent
     {
         int InspectionCodeViolationKey { get; set; }
+        ICodeViolation CodeViolation { get; }
+        ICodeViolationStatus ViolationStatus { get; }
         string Comments { get; set; }
         string Location { get; set; }
         DateTime ViolationDateTime { get; set; }
@@ -64,6 +66,7 @@ namespace Welririx.CDR.TradeLicense
         int Inspection { set; }
         Result Add(IInspectionCodeViolation v);
         Result Clear();
+        Result ManageBulkUpdateCodeViolation();
     }
 
     #endregion
@@ -125,6 +128,14 @@ namespace Welririx.CDR.TradeLicense
 
         #region Methods
 
+        /// <summary>Reads the inspection; its collections read their rows again when next used.</summary>
+        public override Result LoadByKey()
+        {
+            m_codeViolations?.Reset();
+            m_logs?.Reset();
+            return base.LoadByKey();
+        }
+
         /// <summary>
         /// The schedule condition of the inspection type (a formula on the licence and this
         /// inspection) must allow the scheduled date.
@@ -177,6 +188,8 @@ namespace Welririx.CDR.TradeLicense
     {
         public int InspectionCodeViolationKey { get; set; }
         public int InspectionKey { get; set; }
+        public ICodeViolation CodeViolation { get; set; }
+        public ICodeViolationStatus ViolationStatus { get; set; }
         public string Comments { get; set; }
         public string Location { get; set; }
         public DateTime ViolationDateTime { get; set; }
@@ -186,8 +199,19 @@ namespace Welririx.CDR.TradeLicense
     /// <summary>The code violations of one inspection.</summary>
     public class InspectionCodeViolationCollection : InspectionItemCollection<IInspectionCodeViolation>, IInspectionCodeViolationCollection
     {
+        /// <summary>A collection of violations of any inspections, saved together.</summary>
+        public InspectionCodeViolationCollection() : this(null) { }
+
         public InspectionCodeViolationCollection(Inspection owner) : base(owner, "InspectionCodeViolation.InspectionKey") { }
 
         public Result Add(IInspectionCodeViolation v) { return Add((IComponent)v); }
+
+        /// <summary>Saves every violation of the collection.</summary>
+        public Result ManageBulkUpdateCodeViolation()
+        {
+            Result result = Result.Success;
+            foreach (IInspectionCodeViolation v in this) result += ((Component)v).Update();
+            return result;
+        }
     }
 }

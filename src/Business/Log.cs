@@ -68,14 +68,16 @@ namespace Welririx.CDR.TradeLicense
 
     /// <summary>
     /// The rows of one inspection in a child table: setting Inspection names the inspection, and so
-    /// the key of the inspection that owns the collection; Load reads its rows.
+    /// the key of the inspection that owns the collection. The rows are read when the collection is
+    /// first used after the inspection was read, or by Load.
     /// </summary>
-    public class InspectionItemCollection<T> : ComponentCollection<T>, IComponent where T : class
+    public class InspectionItemCollection<T> : ComponentCollection<T>, IComponent, IEnumerable where T : class
     {
         private readonly Inspection m_owner;
         private readonly string m_link;
+        private bool m_loaded;
 
-        /// <summary>The collection of the owner's rows, linked by the common ID (such as "Log.Inspection").</summary>
+        /// <summary>The collection of the owner's rows, linked by the common ID (such as "Log.Inspection"); with no owner it holds only what is added.</summary>
         public InspectionItemCollection(Inspection owner, string link)
         {
             m_owner = owner;
@@ -84,9 +86,27 @@ namespace Welririx.CDR.TradeLicense
 
         public int Inspection { set { m_owner.InspectionKey = value; } }
 
+        public new int Count { get { Ensure(); return base.Count; } }
+
+        public new IEnumerator GetEnumerator()
+        {
+            Ensure();
+            return base.GetEnumerator();
+        }
+
+        /// <summary>Has the rows read again when the collection is next used.</summary>
+        internal void Reset() { m_loaded = false; }
+
+        private void Ensure()
+        {
+            if (!m_loaded && m_owner != null && m_owner.InspectionKey > 1) Load();
+        }
+
         /// <summary>Reads the rows of the owner's inspection.</summary>
         public new Result Load()
         {
+            m_loaded = true;
+            if (m_owner == null) return Result.Success;
             DBOperativeCollection ops = new DBOperativeCollection();
             ops.Add(new IDOperativeByCommonID("CDR.TradeLicense", m_link, ComparisonOperator.Equal, m_owner.InspectionKey));
             Result result = Load(ops);
@@ -96,12 +116,14 @@ namespace Welririx.CDR.TradeLicense
         /// <summary>Adds an item to the collection (it is saved by its own Update).</summary>
         public Result Add(IComponent item)
         {
+            Ensure();
             Add((T)item);
             return Result.Success;
         }
 
         public new Result Clear()
         {
+            m_loaded = true;
             base.Clear();
             return Result.Success;
         }
