@@ -32,7 +32,11 @@ namespace Welririx.UI.Web
         public VisualContext(string instanceId, Page page, object a, int appletId, string moniker, object b, object c) : base(instanceId)
         {
             Page = page;
+            AppletId = appletId;
         }
+
+        /// <summary>The applet (its AppletID) that an event proc is sent to; 0 when not named.</summary>
+        internal int AppletId { get; private set; }
 
         /// <summary>The posted value of each control of the page, by its decorated name.</summary>
         public Hashtable ControlValues { get { return m_values; } }
@@ -64,6 +68,9 @@ namespace Welririx.UI.Web
         internal readonly Hashtable m_grids = new Hashtable();
         internal readonly List<Action> m_pending = new List<Action>();
         internal VisualApplet m_parent;
+        /// <summary>The contained applets that the views of this applet host, and the container of this one.</summary>
+        internal readonly List<ContainedVisualApplet> m_contained = new List<ContainedVisualApplet>();
+        internal Control m_host;
         internal EventDelegate m_callback;
         internal string m_loadedView;
         private VisualContext m_ctx;
@@ -116,9 +123,11 @@ namespace Welririx.UI.Web
         /// <summary>Runs the named public method of the applet.</summary>
         internal Result Invoke(string method, object[] args)
         {
-            MethodInfo m = GetType().GetMethods().FirstOrDefault(x => x.Name == method && (x.GetParameters().Length == 0 || (x.GetParameters().Length == 1 && x.GetParameters()[0].ParameterType == typeof(object[]))));
+            MethodInfo m = GetType().GetMethods().FirstOrDefault(x => x.Name == method && (x.GetParameters().Length == 0 || (x.GetParameters().Length == 1 && (x.GetParameters()[0].ParameterType == typeof(object[]) || x.GetParameters()[0].ParameterType == typeof(object)))));
             if (m == null) return new Result(2, ResultSeverity.Error, "No method " + method);
-            try { return m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { args ?? new object[0] }) as Result ?? Result.Success; }
+            args = args ?? new object[0];
+            object[] call = m.GetParameters().Length == 0 ? null : m.GetParameters()[0].ParameterType == typeof(object) ? new[] { args.FirstOrDefault() } : new object[] { args };
+            try { return m.Invoke(this, call) as Result ?? Result.Success; }
             catch (TargetInvocationException ex) { OpenErrorBox(ex.InnerException); return new Result(3, ResultSeverity.Error, ex.InnerException.Message, ex.InnerException); }
         }
 
@@ -138,6 +147,8 @@ namespace Welririx.UI.Web
         public Page Page { get { return m_ctx == null ? null : m_ctx.Page; } }
         public VisualContext VContext { get { return m_ctx; } }
         public VisualDelegate ParentDelegate { get { return m_parent == null ? null : new VisualDelegate(m_parent); } }
+        /// <summary>The contained applets of this applet's views.</summary>
+        public ArrayList ChildDelegates { get { return new ArrayList(m_contained.Select(c => new VisualDelegate(c)).ToList()); } }
 
         /// <summary>The virtual folder of the module's pages.</summary>
         public string PagePath { get { return (HttpRuntime.AppDomainAppVirtualPath ?? "").TrimEnd('/'); } }
@@ -191,7 +202,8 @@ namespace Welririx.UI.Web
 
         public static Result CallEventProc(VisualContext ctx, string method, object[] args, bool b)
         {
-            VisualApplet a = Stack.LastOrDefault(x => x.m_instanceId == ctx.InstanceId) ?? Stack.LastOrDefault();
+            VisualApplet a = Stack.Concat(Stack.SelectMany(x => x.m_contained)).FirstOrDefault(x => ctx.AppletId != 0 && x.GetHashCode() == ctx.AppletId)
+                ?? Stack.LastOrDefault(x => x.m_instanceId == ctx.InstanceId) ?? Stack.LastOrDefault();
             return a == null ? Result.NoDataFound : a.Invoke(method, args);
         }
 
@@ -234,7 +246,7 @@ namespace Welririx.UI.Web
 
         #region Controls
 
-        public Control FindControl(string id) { return Page == null ? null : Page.FindByAnyId(id); }
+        public Control FindControl(string id) { return Page == null ? null : (m_host != null && m_host.Page == Page ? Page.FindByAnyId(id, m_host) : null) ?? Page.FindByAnyId(id); }
         public T FindControl<T>(string id) where T : class { return FindControl(id) as T; }
 
         /// <summary>The name under which the control's value is posted, or null when the page has no such control.</summary>

@@ -136,11 +136,13 @@ namespace Welririx.UI.Web.Controls
         }
     }
 
-    /// <summary>A line of text.</summary>
-    public class Label : WxControl
+    /// <summary>A line of text; with a Method it is a link that runs that applet method.</summary>
+    public class Label : WxControl, IActionControl
     {
         public bool IsVisible { set { Visible = value; } }
-        protected override void RenderContents(HtmlTextWriter w) { w.Write(HttpUtility.HtmlEncode(Text)); }
+        public string Method { get; set; }
+        public string ActionMethod { get { return Method; } }
+        protected override void RenderContents(HtmlTextWriter w) { if (Method != null) RenderAction(w, this, Text); else w.Write(HttpUtility.HtmlEncode(Text)); }
     }
 
     /// <summary>A button that runs the applet method named by Method.</summary>
@@ -175,8 +177,6 @@ namespace Welririx.UI.Web.Controls
     public class GroupArea : Container { }
     /// <summary>The layout of search criteria over their result grid.</summary>
     public class SearchGridLayout : Container { }
-    /// <summary>A place that holds a user control.</summary>
-    public class UserControlContainer : Container { }
     /// <summary>The page's header.</summary>
     public class Header : Container { }
     /// <summary>A free text block.</summary>
@@ -223,20 +223,29 @@ namespace Welririx.UI.Web.Controls
     [Serializable]
     public class GridColumnCollection : List<GridColumn> { }
 
-    /// <summary>A grid of rows, each with a selection box; its rows come from its GridState.</summary>
+    /// <summary>
+    /// A grid of rows, each with a selection box; its rows come from its GridState, or from the
+    /// component collection that Bind names. Add, Edit (the selected row) and Delete (the selected
+    /// rows) run the applet methods that AddMethod, EditMethod and DeleteMethod name, when allowed.
+    /// </summary>
     [ParseChildren(false), PersistChildren(true)]
     public class Grid : WebControl
     {
         private readonly GridColumnCollection m_columns = new GridColumnCollection();
+        private bool m_canAdd, m_canDelete, m_canEdit;
         public Grid() : base(HtmlTextWriterTag.Div) { }
 
         public GridColumnCollection Columns { get { return m_columns; } }
         public int AddAccessID { get; set; }
         public int DeleteAccessID { get; set; }
         public int ViewAccessID { get; set; }
-        public bool CanAdd { get; set; }
-        public bool CanDelete { get; set; }
-        public bool CanEdit { get; set; }
+        public bool CanAdd { get { return State != null ? State.CanAdd : m_canAdd; } set { m_canAdd = value; if (State != null) State.CanAdd = value; } }
+        public bool CanDelete { get { return State != null ? State.CanDelete : m_canDelete; } set { m_canDelete = value; if (State != null) State.CanDelete = value; } }
+        public bool CanEdit { get { return State != null ? State.CanEdit : m_canEdit; } set { m_canEdit = value; if (State != null) State.CanEdit = value; } }
+        public string Bind { get; set; }
+        public string AddMethod { get; set; }
+        public string EditMethod { get; set; }
+        public string DeleteMethod { get; set; }
         /// <summary>The bind of the column whose value is the row key; the root component's key when unset.</summary>
         public string KeyColumn { get; set; }
         public bool MultiSelect { get; set; }
@@ -253,6 +262,8 @@ namespace Welririx.UI.Web.Controls
 
         public Result AddData(DataTablePager t) { return State == null ? Result.NoDataFound : State.AddData(t); }
 
+        private string GridButton(string verb, string text) { return "<button type=\"submit\" name=\"__ACT\" value=\"" + UniqueID + "$" + verb + "\">" + text + "</button>"; }
+
         protected override void RenderContents(HtmlTextWriter w)
         {
             w.Write("<table class=\"grid\" id=\"" + ClientID + "_table\"><tr><th></th>");
@@ -268,6 +279,9 @@ namespace Welririx.UI.Web.Controls
                     w.Write("</tr>");
                 }
             w.Write("</table>");
+            if (CanAdd && AddMethod != null) w.Write(GridButton("add", "Add"));
+            if (CanEdit && EditMethod != null) w.Write(GridButton("edit", "Edit"));
+            if (CanDelete && DeleteMethod != null) w.Write(GridButton("delete", "Delete"));
             base.RenderContents(w);
         }
     }

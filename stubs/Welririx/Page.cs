@@ -38,11 +38,14 @@ namespace Welririx.UI.Web.Controls
 
         #region Control lookup
 
-        /// <summary>Every control of the page, depth first.</summary>
-        internal IEnumerable<Control> AllControls()
+        /// <summary>The applet that runs this page.</summary>
+        internal VisualApplet CurrentApplet { get { return m_applet; } }
+
+        /// <summary>Every control of the page (or under the root), depth first.</summary>
+        internal IEnumerable<Control> AllControls(Control root = null)
         {
             Stack<Control> s = new Stack<Control>();
-            s.Push(this);
+            s.Push(root ?? this);
             while (s.Count > 0)
             {
                 Control c = s.Pop();
@@ -51,13 +54,17 @@ namespace Welririx.UI.Web.Controls
             }
         }
 
-        /// <summary>The control with that ID, decorated name (ClientID) or unique ID.</summary>
-        internal Control FindByAnyId(string id)
+        /// <summary>The control (under the root) with that ID, decorated name (ClientID) or unique ID; NAME_Outer is the control NAME.</summary>
+        internal Control FindByAnyId(string id, Control root = null)
         {
             if (string.IsNullOrEmpty(id)) return null;
-            return AllControls().FirstOrDefault(c => c.ID == id || c.ClientID == id || c.UniqueID == id)
-                ?? AllControls().OfType<Grid>().SelectMany(g => g.Columns).FirstOrDefault(c => c.ID == id);
+            if (id.EndsWith("_Outer", StringComparison.Ordinal)) id = id.Substring(0, id.Length - 6);
+            return AllControls(root).FirstOrDefault(c => c.ID == id || c.ClientID == id || c.UniqueID == id)
+                ?? AllControls(root).OfType<Grid>().SelectMany(g => g.Columns).FirstOrDefault(c => c.ID == id);
         }
+
+        /// <summary>The controls of the type that this page's applet runs (not those of a contained applet).</summary>
+        private IEnumerable<T> Own<T>() { return AllControls().OfType<T>().Where(c => Hosting.HostOf(c as Control) == null); }
 
         #endregion
 
@@ -116,20 +123,9 @@ namespace Welririx.UI.Web.Controls
             VisualContext ctx = new VisualContext(m_applet.InstanceId, this, null, 0, m_applet.GetType().FullName, null, null);
             m_applet.Attach(ctx);
             bool post = IsPostBack && Request.Form["__applet"] == m_applet.InstanceId;
-            List<IValueControl> values = AllControls().OfType<IValueControl>().ToList();
+            List<IValueControl> values = Own<IValueControl>().ToList();
             if (post) foreach (IValueControl v in values) v.ReadPost(Request.Form);
-            foreach (Grid g in AllControls().OfType<Grid>())
-            {
-                GridState gs = m_applet.m_grids[g.ClientID] as GridState;
-                if (gs == null)
-                {
-                    m_applet.m_grids[g.ClientID] = gs = new GridState(g.ClientID);
-                    gs.Columns.AddRange(g.Columns);
-                }
-                g.State = gs;
-                if (post) gs.SetSelection(Request.Form.GetValues(g.ClientID + "$sel"));
-                ctx.ControlValues[g.ClientID] = gs;
-            }
+            foreach (Grid g in Own<Grid>()) Hosting.AttachGrid(m_applet, g, post ? Request.Form : null);
             if (!post)
             {
                 bool first = m_applet.m_loadedView != m_view;
@@ -145,6 +141,7 @@ namespace Welririx.UI.Web.Controls
             m_applet.RunRetrieve();
             foreach (IValueControl v in values) Binder.ToComponent(m_applet, v);
             Control source = FindByAnyId(Request.Form["__ACT"]);
+            if (Hosting.HostOf(source) != null) source = null;
             IActionControl action = source as IActionControl;
             if (action != null)
             {
@@ -154,6 +151,7 @@ namespace Welririx.UI.Web.Controls
                 Result r = zoom != null ? m_applet.CallChildApplet(zoom.Moniker, null, zoom.Key) : m_applet.Invoke(action.ActionMethod, null);
                 if (r != null && r.HasFailed) ShowMessage(r.Description);
             }
+            else Hosting.RunGridAction(m_applet, Own<Grid>(), Request.Form["__ACT"]);
             m_applet.RunSave();
         }
 
@@ -181,7 +179,8 @@ namespace Welririx.UI.Web.Controls
                     FollowApplet();
                     return;
                 }
-                Binder.ToControls(m_applet, AllControls().OfType<IValueControl>());
+                Binder.ToControls(m_applet, Own<IValueControl>());
+                Hosting.FillGrids(m_applet, Own<Grid>());
                 ClientScript.RegisterHiddenField("__applet", m_applet.InstanceId);
             }
             foreach (Command c in m_commands) c.Apply(this);
