@@ -11,8 +11,6 @@ namespace Welririx.CDR.TradeLicense
 	using Welririx;
 	using Welririx.Core;
 	using Welririx.Core.Business;
-	using Welririx.Core.Types;
-	using Welririx.Core.ServerApplication;
 	
 	/// <summary>
 	///		Summary description for TradeInspCodeViolationGrid.

@@ -6,20 +6,12 @@ using System.Web.UI.HtmlControls;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
-using Welririx.UI.Web.Providers;
-using Welririx.UI.Web.Searches;
 namespace Welririx.CDR.TradeLicense
 {
     using Welririx;
 	using Welririx.UI.Web.Controls;
 	using Welririx.UI.Web.Events;
-	using Welririx.UI.Web.Providers;
-	using Welririx.UI.Web.Searches;
 	using Welririx.Core;
-	using Welririx.Core.Searches;
-	using Welririx.Core.Utilities;
-	using Welririx.Core.Types;
-	using Welririx.Core.ServerApplication;
 	using Welririx.Core.Business;
 	
 	/// <summary>
@@ -570,7 +562,7 @@ namespace Welririx.CDR.TradeLicense
 			Result oResult = Result.Success;
 			string sMessage = NullDefault.StringDefault;
 	
-			oResult += Strings.LoadLocalString(ref sMessage, this, p_strMsgID);
+			oResult += ServerApplication.Strings.LoadLocalString(ref sMessage, this, p_strMsgID);
 			if(oResult.IsSuccess)
 			{
 				if(p_strControlID.Equals(NullDefault.StringDefault))

@@ -8,8 +8,6 @@ using System.Web.UI.HtmlControls;
 using Welririx.Core;
 using Welririx.UI.Web.Controls;
 using Welririx.CDR;
-using Welririx.ProductFramework;
-using Welririx.CDR.ProductFramework;
 using Welririx.UI.Web;
 
 namespace Welririx.CDR.TradeLicense

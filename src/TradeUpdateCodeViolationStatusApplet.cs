@@ -1,5 +1,6 @@
 using System;
 using Welririx.CDR;
+using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.Core;
 

@@ -6,7 +6,6 @@ using System.Web.UI.HtmlControls;
 
 using Welririx.UI.Web.Controls;
 using Welririx.Core;
-using Welririx.Core.Security;
 
 namespace Welririx.CDR.TradeLicense
 {
