@@ -96,6 +96,7 @@ namespace Welririx.UI.Web
             a.m_parent = parent;
             a.m_callback = callback;
             a.m_ctx = new VisualContext(a.m_instanceId, page, null, 0, moniker, null, null);
+            if (parent != null && parent.m_ctx != null) a.m_ctx.SourceID = parent.m_ctx.SourceID;
             Stack.Add(a);
             a.SetDefaultValues();
             a.CallInitView(args ?? new object[0]);
@@ -131,7 +132,7 @@ namespace Welririx.UI.Web
             catch (TargetInvocationException ex) { OpenErrorBox(ex.InnerException); return new Result(3, ResultSeverity.Error, ex.InnerException.Message, ex.InnerException); }
         }
 
-        internal void RunDefaults() { SetDefaultValues(); }
+        internal virtual void RunDefaults() { SetDefaultValues(); }
         internal void RunInitialLoad() { InitialLoad(); }
         internal void RunRetrieve() { RetrieveStateSettings(); }
         internal void RunSave() { SaveStateSettings(false); }
@@ -147,8 +148,8 @@ namespace Welririx.UI.Web
         public Page Page { get { return m_ctx == null ? null : m_ctx.Page; } }
         public VisualContext VContext { get { return m_ctx; } }
         public VisualDelegate ParentDelegate { get { return m_parent == null ? null : new VisualDelegate(m_parent); } }
-        /// <summary>The contained applets of this applet's views.</summary>
-        public ArrayList ChildDelegates { get { return new ArrayList(m_contained.Select(c => new VisualDelegate(c)).ToList()); } }
+        /// <summary>The applets this applet opened that are still open, and the contained applets of its views.</summary>
+        public ArrayList ChildDelegates { get { return new ArrayList(Stack.Where(a => a.m_parent == this).Concat(m_contained).Select(a => new VisualDelegate(a)).ToList()); } }
 
         /// <summary>The virtual folder of the module's pages.</summary>
         public string PagePath { get { return (HttpRuntime.AppDomainAppVirtualPath ?? "").TrimEnd('/'); } }
@@ -195,7 +196,11 @@ namespace Welririx.UI.Web
 
         public Result CallChildApplet(string moniker, EventDelegate callback, params object[] args)
         {
-            if (ServerApplication.FindType(moniker) == null) return new Result(this, 4, ResultSeverity.Error, "No applet " + moniker);
+            if (ServerApplication.FindType(moniker) == null)
+            {
+                if (Page != null) Page.ShowMessage("No applet " + moniker);
+                return new Result(this, 4, ResultSeverity.Error, "No applet " + moniker);
+            }
             Start(moniker, this, callback, args, Page);
             return Result.Success;
         }

@@ -189,13 +189,15 @@ namespace Welririx.UI.Web.Controls
             return null;
         }
 
-        /// <summary>The value at the property path of the object, or null.</summary>
+        /// <summary>The value at the property path of the object (a leading component name that is no property is passed over), or null.</summary>
         internal static object Value(object o, string path)
         {
-            foreach (string seg in path.Split('.'))
+            string[] segs = path.Split('.');
+            for (int i = 0; i < segs.Length && o != null; i++)
             {
-                PropertyInfo p = o == null ? null : o.GetType().GetProperty(seg);
-                o = p == null ? null : p.GetValue(o, null);
+                PropertyInfo p = o.GetType().GetProperty(segs[i]) ?? o.GetType().GetInterfaces().Select(t => t.GetProperty(segs[i])).FirstOrDefault(x => x != null);
+                if (p != null) o = p.GetValue(o, null);
+                else if (i > 0 || segs.Length == 1) o = null;
             }
             return o;
         }

@@ -136,13 +136,14 @@ namespace Welririx.UI.Web.Controls
         }
     }
 
-    /// <summary>A line of text; with a Method it is a link that runs that applet method.</summary>
+    /// <summary>A line of text (with the controls it holds); with a Method it is a link that runs that applet method.</summary>
+    [ParseChildren(false), PersistChildren(true)]
     public class Label : WxControl, IActionControl
     {
         public bool IsVisible { set { Visible = value; } }
         public string Method { get; set; }
         public string ActionMethod { get { return Method; } }
-        protected override void RenderContents(HtmlTextWriter w) { if (Method != null) RenderAction(w, this, Text); else w.Write(HttpUtility.HtmlEncode(Text)); }
+        protected override void RenderContents(HtmlTextWriter w) { if (Method != null) RenderAction(w, this, Text); else w.Write(HttpUtility.HtmlEncode(Text)); RenderChildren(w); }
     }
 
     /// <summary>A button that runs the applet method named by Method.</summary>
@@ -275,7 +276,11 @@ namespace Welririx.UI.Web.Controls
                     string key = Convert.ToString(r.Key);
                     w.Write("<tr data-key=\"" + HttpUtility.HtmlAttributeEncode(key) + "\"><td><input type=\"checkbox\" name=\"" + ClientID + "$sel\" value=\"" + HttpUtility.HtmlAttributeEncode(key) + "\"" + (State.IsSelected(r.Key) ? " checked=\"checked\"" : "") + " /></td>");
                     foreach (GridColumn c in m_columns)
-                        if (!c.HideAlways) w.Write("<td>" + HttpUtility.HtmlEncode(Converter.CastToString(r.Cells[c.Bind] == null ? null : r.Cells[c.Bind].Value)) + "</td>");
+                        if (!c.HideAlways)
+                        {
+                            string text = HttpUtility.HtmlEncode(Converter.CastToString(r.Cells[c.Bind] == null ? null : r.Cells[c.Bind].Value));
+                            w.Write("<td>" + (string.IsNullOrEmpty(c.Zoom) ? text : "<button type=\"submit\" name=\"__ACT\" value=\"" + HttpUtility.HtmlAttributeEncode(UniqueID + "|" + c.ID + "|" + key) + "\">" + text + "</button>") + "</td>");
+                        }
                     w.Write("</tr>");
                 }
             w.Write("</table>");
