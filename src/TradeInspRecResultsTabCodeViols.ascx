@@ -1,1 +1,2 @@
 <%@ Control Language="C#" %>
+<w:UserControlContainer id="uccCodeViols" runat="server" Moniker="Welririx.CDR.TradeLicense.TradeInspCodeViolationGridApplet" Bind="Inspection.InspectionKey" />
