@@ -101,14 +101,27 @@ namespace Welririx.UI.Web.Controls
     /// </summary>
     public class UserControlContainer : Container
     {
+        #region Properties
+
+        /// <summary>The class of the contained applet that the container hosts.</summary>
         public string Moniker { get; set; }
+        /// <summary>The key of the record shown: the CompList ID of the parent's component, then the property.</summary>
         public string Bind { get; set; }
 
+        #endregion
+
+        #region Lifecycle
+
+        /// <summary>
+        /// Finds or starts the contained applet, shows its view, gives it its grids and posted
+        /// values; then InitViewEx and InitialLoad when it is new or the key changed, or else
+        /// LoadPrimaryComponent, the posted action and the callbacks left for it.
+        /// </summary>
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
             Page page = Page as Page;
-            VisualApplet parent = page == null ? null : page.CurrentApplet;
+            VisualApplet parent = page == null ? null : page.m_applet;
             if (Moniker == null || parent == null) return;
             ContainedVisualApplet a = parent.m_contained.FirstOrDefault(x => x.HostId == ID);
             bool fresh = a == null;
@@ -164,15 +177,18 @@ namespace Welririx.UI.Web.Controls
             a.RunSave();
         }
 
+        /// <summary>Shows the contained applet's components in its controls and grids.</summary>
         protected override void OnPreRender(EventArgs e)
         {
             base.OnPreRender(e);
             Page page = Page as Page;
-            ContainedVisualApplet a = page == null || page.CurrentApplet == null ? null : page.CurrentApplet.m_contained.FirstOrDefault(x => x.HostId == ID);
+            ContainedVisualApplet a = page == null || page.m_applet == null ? null : page.m_applet.m_contained.FirstOrDefault(x => x.HostId == ID);
             if (Moniker == null || a == null) return;
             Binder.ToControls(a, page.AllControls(this).OfType<IValueControl>());
             Hosting.FillGrids(a, page.AllControls(this).OfType<Grid>());
         }
+
+        #endregion
     }
 
     /// <summary>How a page and a container give grids their state, rows and actions.</summary>

@@ -41,9 +41,6 @@ namespace Welririx.UI.Web.Controls
 
         #region Control lookup
 
-        /// <summary>The applet that runs this page.</summary>
-        internal VisualApplet CurrentApplet { get { return m_applet; } }
-
         /// <summary>Every control of the page (or under the root), depth first.</summary>
         internal IEnumerable<Control> AllControls(Control root = null)
         {
