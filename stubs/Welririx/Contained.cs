@@ -233,12 +233,13 @@ namespace Welririx.UI.Web.Controls
             a.VContext.ControlValues[g.ClientID] = gs;
         }
 
-        /// <summary>Fills each grid that binds a component collection with a row an item, keyed by the item's key.</summary>
+        /// <summary>Fills each grid that binds a component collection (a CompList ID, or a property path from one) with a row an item, keyed by the item's key.</summary>
         internal static void FillGrids(VisualApplet a, IEnumerable<Grid> grids)
         {
             foreach (Grid g in grids.Where(x => x.Bind != null && x.State != null))
             {
-                IEnumerable items = Value(a.CompList.GetByID(g.Bind.Split('.')[0]), g.Bind.Substring(g.Bind.IndexOf('.') + 1)) as IEnumerable;
+                object comp = a.CompList.GetByID(g.Bind.Split('.')[0]);
+                IEnumerable items = (g.Bind.Contains(".") ? Value(comp, g.Bind.Substring(g.Bind.IndexOf('.') + 1)) : comp) as IEnumerable;
                 if (items == null) continue;
                 DataTablePager t = new DataTablePager();
                 t.Columns.Add("__key", typeof(object));
