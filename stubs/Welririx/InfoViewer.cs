@@ -38,12 +38,6 @@ namespace Welririx.UI.Web
 
         private object[] Keys { get { return GetStateValue("__ivKeys") as object[]; } }
 
-        /// <summary>The applets this viewer opened that are still open.</summary>
-        public ArrayList ChildDelegates
-        {
-            get { return new ArrayList(Stack.Where(a => a.m_parent == this).Select(a => new VisualDelegate(a)).ToList()); }
-        }
-
         #endregion
 
         #region Opening
@@ -179,7 +173,7 @@ namespace Welririx.UI.Web
             tp.AppletId = VContext.InstanceId;
             Result r = tp.LoadContent(url);
             SaveStateValue("__tab." + tp.Parent.ID, tp.ID);
-            foreach (Grid g in Descendants(tp).OfType<Grid>())
+            foreach (Grid g in Descendants(tp).OfType<Grid>().Where(g => Hosting.HostOf(g) == null))
             {
                 GridState gs = StateOf(g);
                 VContext.ControlValues[g.ClientID] = gs;
@@ -242,7 +236,7 @@ namespace Welririx.UI.Web
                     if (r.HasFailed) page.ShowMessage(r.Description);
                 }
                 pane.Current = tp;
-                foreach (WebControl c in Descendants(tp).OfType<WebControl>().Where(x => x is Grid || x is AttachmentsCtl).ToList())
+                foreach (WebControl c in Descendants(tp).OfType<WebControl>().Where(x => (x is Grid || x is AttachmentsCtl) && Hosting.HostOf(x) == null).ToList())
                 {
                     Grid g = c as Grid;
                     AttachmentsCtl ac = c as AttachmentsCtl;
@@ -251,7 +245,7 @@ namespace Welririx.UI.Web
                     c.Visible = a[0] != -1;
                     if (g != null) foreach (Welririx.UI.Web.Controls.Button bt in Descendants(tp).OfType<Welririx.UI.Web.Controls.Button>().Where(x => x.Method == "InfoDeleteRows")) bt.Visible = a[1] != -1;
                 }
-                foreach (WebControl c in Descendants(pane).OfType<IValueControl>().OfType<WebControl>()) c.Enabled = Editing;
+                foreach (WebControl c in Descendants(pane).OfType<IValueControl>().OfType<WebControl>().Where(c => Hosting.HostOf(c) == null)) c.Enabled = Editing;
             }
             object[] keys = Keys;
             int i = keys == null ? -1 : Array.FindIndex(keys, k => Convert.ToString(k) == Convert.ToString(InfoKey));
@@ -299,7 +293,7 @@ namespace Welririx.UI.Web
         /// <summary>The collection that the grid's Bind names, or null.</summary>
         internal static object Source(VisualApplet applet, Grid g)
         {
-            string bind = g == null ? null : g.Attributes["Bind"];
+            string bind = g == null ? null : g.Bind;
             if (string.IsNullOrEmpty(bind)) return null;
             string[] segs = bind.Split('.');
             object o = applet.CompList.GetByID(segs[0]);
@@ -312,33 +306,6 @@ namespace Welririx.UI.Web
         {
             PropertyInfo p = o.GetType().GetProperty(name) ?? o.GetType().GetInterfaces().Select(t => t.GetProperty(name)).FirstOrDefault(x => x != null);
             return p == null ? null : p.GetValue(o, null);
-        }
-
-        /// <summary>Lists each item of each bound grid's collection: a row by the item's key, a cell by its column's Bind after the first name.</summary>
-        internal static void Fill(VisualApplet applet, Page page)
-        {
-            foreach (Grid g in page.AllControls().OfType<Grid>().ToList())
-            {
-                IEnumerable src = Source(applet, g) as IEnumerable;
-                if (src == null || g.State == null) continue;
-                DataTablePager t = new DataTablePager();
-                t.Columns.Add("__key", typeof(object));
-                foreach (GridColumn c in g.Columns) if (!string.IsNullOrEmpty(c.Bind) && !t.Columns.Contains(c.Bind)) t.Columns.Add(c.Bind, typeof(object));
-                foreach (IComponent item in src.OfType<IComponent>())
-                {
-                    DataRow r = t.NewRow();
-                    r[0] = item.PrimaryKey;
-                    for (int i = 1; i < t.Columns.Count; i++)
-                    {
-                        object v = item;
-                        foreach (string s in t.Columns[i].ColumnName.Split('.').Skip(1)) v = v == null ? null : Prop(v, s);
-                        r[i] = v ?? DBNull.Value;
-                    }
-                    t.Rows.Add(r);
-                }
-                g.State.KeyBind = "__key";
-                g.State.AddData(t);
-            }
         }
     }
 }
