@@ -7,7 +7,10 @@
   <ul>
     <li><a href="View.aspx?applet=Welririx.CDR.TradeLicense.SearchTradeInspectionsApplet">Search inspections</a></li>
     <li><a href="CreateTradeInspection.aspx">Create an inspection</a></li>
+    <li><a href="View.aspx?applet=Welririx.CDR.TradeLicense.TradeInspectionScheduleSearchApplet">Schedule inspections</a></li>
   </ul>
-  <form id="form1" runat="server"></form>
+  <form id="form1" runat="server">
+    <w:ToDoList id="todo" runat="server" Text="Inspections to do" Applet="Welririx.CDR.TradeLicense.TradeInspectionCheckToDoListApplet" />
+  </form>
 </body>
 </html>

@@ -5,12 +5,10 @@ using System.Web.UI.HtmlControls;
 using Welririx.Core;
 using Welririx.Core.Data;
 using Welririx.Core.Data.Paging;
-using Welririx.UI;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 
 using Welririx.Resources;
-using Welririx.CDR.Common;
 
 namespace Welririx.CDR.TradeLicense
 {

@@ -14,14 +14,12 @@ using Welririx.Core.AccessControl;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
 using Welririx.Core.Data.Paging;
-using Welririx.UI;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Events;
 using Welririx.UI.Web.Controls;
 //Project References
 
 using Welririx.Resources;
-using Welririx.CDR.Common;
 
 namespace Welririx.CDR.TradeLicense
 {

@@ -71,3 +71,18 @@ INSERT INTO ACCESSRIGHT (USERID, ACCPATH) VALUES
   ('kdoe', 'CDR/Trade License/License Types/CONTR'), ('kdoe', 'CDR/Trade License/Status Codes');
 
 INSERT INTO TEMPLATESETUP (FAMILY, PROPERTYOPTION) VALUES (0, 0);
+
+-- Scheduling, the calendar and the to-do list (keys 500-599): licence TL-5002 is suspended,
+-- TL-5003's grace period has ended.
+INSERT INTO APTRADELIC (APTRADELICKEY, LICENSENO, BUSINESSNAME, ADDRESS, GROUPNAME, LICENSETYPEKEY, TRADELICSTATUS, GRACEEXPDT) VALUES
+  (501, 'TL-5001', 'Sunrise Cafe', '5 Dawn Rd', 'Downtown', 2, 'ACTIVE', NULL),
+  (502, 'TL-5002', 'Last Call Tavern', '9 Dusk St', 'Waterfront', 4, 'SUSP', NULL),
+  (503, 'TL-5003', 'Stone Masons Ltd', '1 Quarry Rd', 'North', 3, 'ACTIVE', '2026-06-30 00:00:00');
+INSERT INTO APTRADEINSP (APTRADEINSPKEY, APTRADELICKEY, APTRADEINSPTYPEKEY, RESULTCODE, ASSIGNEDTO, LOCATION, SCHEDDTTM, COMPLETEDDTTM, ISASSIGNED) VALUES
+  (501, 501, 2, '', '', 'Kitchen', NULL, NULL, 0), (502, 501, 3, '', '', 'Kitchen', NULL, NULL, 0),
+  (503, 502, 5, '', '', 'Bar', NULL, NULL, 0), (504, 503, 4, '', '', 'Yard', NULL, NULL, 0),
+  (505, 501, 2, '', 'JSMITH', 'Dining room', '2026-12-20 09:00:00', NULL, 1), (506, 503, 4, '', 'JSMITH', 'Yard', '2026-12-21 09:00:00', NULL, 1),
+  (507, 501, 3, '', 'JSMITH', 'Cellar', '2026-12-22 09:00:00', NULL, 1), (508, 501, 3, '', 'MJONES', 'Kitchen', '2026-12-23 09:00:00', NULL, 1),
+  (509, 501, 3, '', 'PLEE', 'Kitchen', '2026-12-31 15:00:00', NULL, 1), (510, 501, 2, '', '', 'Patio', '2026-12-30 10:00:00', NULL, 0),
+  (511, 502, 5, '', 'PLEE', 'Bar', '2026-12-29 10:00:00', NULL, 1), (512, 501, 2, '', 'PLEE', 'Store', '2026-12-28 10:00:00', NULL, 1),
+  (513, 501, 2, 'PASS', 'PLEE', 'Store', '2026-12-28 14:00:00', '2026-12-28 15:00:00', 1);

@@ -18,6 +18,7 @@ namespace Welririx.CDR.TradeLicense
     {
         string LicenseNumber { get; set; }
         ILicenseType LicenseType { get; }
+        DateTime? GracePeriodExpireDate { get; }
         void LoadByID();
         Result AddInspection(IInspection i);
         Result DeleteInspection(IInspection i);

@@ -66,6 +66,7 @@ namespace Welririx.UI.Web
         internal VisualApplet m_parent;
         internal EventDelegate m_callback;
         internal string m_loadedView;
+        private string m_popupSource;
         private VisualContext m_ctx;
 
         #region Session stack
@@ -185,6 +186,7 @@ namespace Welririx.UI.Web
         public Result CallChildApplet(string moniker, EventDelegate callback, params object[] args)
         {
             if (ServerApplication.FindType(moniker) == null) return new Result(this, 4, ResultSeverity.Error, "No applet " + moniker);
+            m_popupSource = VContext == null ? null : VContext.SourceID;
             Start(moniker, this, callback, args, Page);
             return Result.Success;
         }
@@ -228,7 +230,12 @@ namespace Welririx.UI.Web
 
         private static bool HasMethod(object o, string name) { return o.GetType().GetMethod(name, BindingFlags.Public | BindingFlags.Instance) != null; }
 
-        public Result SystemPopupClosed(params object[] values) { return Result.Success; }
+        /// <summary>A popup's chosen row: its key goes into the control that opened the popup.</summary>
+        public Result SystemPopupClosed(params object[] values)
+        {
+            GridState gs = values != null && values.Length > 0 ? values[0] as GridState : null;
+            return gs == null || gs.SelectedKey == null || m_popupSource == null ? Result.Success : SetControlValue(m_popupSource, Converter.CastToString(gs.SelectedKey));
+        }
 
         #endregion
 

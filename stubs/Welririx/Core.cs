@@ -103,6 +103,7 @@ namespace Welririx.Core
             }
         }
 
+        public static Welririx.Core.Data.SchemaLoader GetSchemaLoader(Welririx.Core.Data.IDataProvider provider) { return new Welririx.Core.Data.SchemaLoader(); }
         public static DateTime GetDateNow() { return DateTime.Now; }
         public static DateTime GetDateToday() { return DateTime.Today; }
 

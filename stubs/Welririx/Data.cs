@@ -95,6 +95,8 @@ namespace Welririx.Core.Data
         /// <summary>Text compares as the platform's database does: trailing blanks and case do not count.</summary>
         private static string Compare(SqlQuery q, string col, string op, object v)
         {
+            // A flag asked for as 'Y' or 'N' matches a flag stored as 1 or 0.
+            if ("Y".Equals(v) || "N".Equals(v)) return "(" + col + " " + op + " " + q.Param(v) + " OR " + col + " " + op + " " + q.Param("Y".Equals(v) ? 1 : 0) + ")";
             if (v is string) return "RTRIM(" + col + ") " + op + " RTRIM(" + q.Param(v) + ") COLLATE NOCASE";
             return col + " " + op + " " + q.Param(v);
         }
@@ -102,7 +104,9 @@ namespace Welririx.Core.Data
         private static string In(SqlQuery q, string col, IEnumerable values)
         {
             List<string> ps = new List<string>();
-            foreach (object o in values) ps.Add(q.Param(o));
+            bool text = true;
+            foreach (object o in values) { ps.Add(q.Param(o is string ? ((string)o).TrimEnd() : o)); text &= o is string; }
+            if (text) col = "RTRIM(" + col + ") COLLATE NOCASE";
             return ps.Count == 0 ? "0 = 1" : col + " IN (" + string.Join(", ", ps.ToArray()) + ")";
         }
     }
@@ -133,6 +137,35 @@ namespace Welririx.Core.Data
         public IDOperativeBase this[int i] { get { return (IDOperativeBase)List[i]; } }
 
         public void Add(IDOperativeBase op) { List.Add(op); }
+
+        /// <summary>
+        /// Adds the comparison that the expression states on a property path of the component T
+        /// ("c => c.TradeLicense.GracePeriodExpireDate > today").
+        /// </summary>
+        public void Add<T>(System.Linq.Expressions.Expression<Func<T, bool>> predicate)
+        {
+            System.Linq.Expressions.BinaryExpression b = (System.Linq.Expressions.BinaryExpression)predicate.Body;
+            string path = "";
+            for (System.Linq.Expressions.Expression e = Strip(b.Left); e is System.Linq.Expressions.MemberExpression; e = Strip(((System.Linq.Expressions.MemberExpression)e).Expression))
+                path = "." + ((System.Linq.Expressions.MemberExpression)e).Member.Name + path;
+            object v = System.Linq.Expressions.Expression.Lambda(b.Right).Compile().DynamicInvoke();
+            ComparisonOperator op;
+            switch (b.NodeType)
+            {
+                case System.Linq.Expressions.ExpressionType.GreaterThan: op = ComparisonOperator.GreaterThan; break;
+                case System.Linq.Expressions.ExpressionType.GreaterThanOrEqual: op = ComparisonOperator.GreaterThanOrEqual; break;
+                case System.Linq.Expressions.ExpressionType.LessThan: op = ComparisonOperator.LessThan; break;
+                case System.Linq.Expressions.ExpressionType.LessThanOrEqual: op = ComparisonOperator.LessOrEqual; break;
+                case System.Linq.Expressions.ExpressionType.NotEqual: op = ComparisonOperator.NotEquals; break;
+                default: op = ComparisonOperator.Equal; break;
+            }
+            Add(new IDOperativeByCommonID("", ServerApplication.FindImplementation(typeof(T)).Name + path, op, v));
+        }
+
+        private static System.Linq.Expressions.Expression Strip(System.Linq.Expressions.Expression e)
+        {
+            return e.NodeType == System.Linq.Expressions.ExpressionType.Convert ? ((System.Linq.Expressions.UnaryExpression)e).Operand : e;
+        }
 
         internal string ToSql(SqlQuery q, string joiner)
         {

@@ -101,7 +101,7 @@ namespace Welririx.UI.Web.Controls
         }
 
         /// <summary>Goes to the view of the applet on top of the stack, or to the start page when there is none.</summary>
-        private void FollowApplet()
+        internal void FollowApplet()
         {
             VisualApplet top = VisualApplet.Stack.LastOrDefault();
             if (m_messages.Count > 0) Session["__wx_messages"] = m_messages.ToArray();
