@@ -12,13 +12,15 @@ namespace Welririx.CDR.TradeLicense
     public interface IInspectionBase
     {
         int InspectionKey { get; set; }
+        IInspectionTypeBase InspectionType { get; }
+        ITradeLicenseBase TradeLicense { get; }
     }
 
     /// <summary>An inspection of a trade licence.</summary>
     public interface IInspection : IInspectionBase, IComponent
     {
-        ITradeLicense TradeLicense { get; set; }
-        IInspectionType InspectionType { get; set; }
+        new ITradeLicense TradeLicense { get; set; }
+        new IInspectionType InspectionType { get; set; }
         IInspectionResult InspectionResult { get; set; }
         IEmployee AssignedTo { get; set; }
         IEmployee InspectedBy { get; set; }
@@ -40,6 +42,9 @@ namespace Welririx.CDR.TradeLicense
         bool IsPartial { get; }
         IInspectionCodeViolationCollection InspectionCodeViolations { get; }
         ILogCollection Logs { get; }
+        IInspectionDetailCollection InspectionDetails { get; }
+        IComponent InspectionAttachments { get; }
+        object GetOriginalDataValue(string property);
         Result CheckScheduleCondition();
         Result RecordInspectionResult(IInspection reInspection, IInspectionCodeViolation codeViolation);
         Result Clear();
@@ -50,6 +55,8 @@ namespace Welririx.CDR.TradeLicense
     public interface IInspectionCodeViolation : IComponent
     {
         int InspectionCodeViolationKey { get; set; }
+        ICodeViolation CodeViolation { get; }
+        ICodeViolationStatus ViolationStatus { get; }
         string Comments { get; set; }
         string Location { get; set; }
         DateTime ViolationDateTime { get; set; }
@@ -64,6 +71,7 @@ namespace Welririx.CDR.TradeLicense
         int Inspection { set; }
         Result Add(IInspectionCodeViolation v);
         Result Clear();
+        Result ManageBulkUpdateCodeViolation();
     }
 
     #endregion
@@ -76,12 +84,16 @@ namespace Welririx.CDR.TradeLicense
     {
         private InspectionCodeViolationCollection m_codeViolations;
         private LogCollection m_logs;
+        private InspectionDetailCollection m_details;
+        private InspectionItemCollection<InspectionAttachment> m_attachments;
 
         #region Properties
 
         public int InspectionKey { get; set; }
         public ITradeLicense TradeLicense { get; set; }
         public IInspectionType InspectionType { get; set; }
+        IInspectionTypeBase IInspectionBase.InspectionType { get { return InspectionType; } }
+        ITradeLicenseBase IInspectionBase.TradeLicense { get { return TradeLicense; } }
         public IInspectionResult InspectionResult { get; set; }
         public IEmployee AssignedTo { get; set; }
         public IEmployee InspectedBy { get; set; }
@@ -121,9 +133,26 @@ namespace Welririx.CDR.TradeLicense
         /// <summary>The inspection's log entries (loaded by their Load).</summary>
         public ILogCollection Logs { get { return m_logs ?? (m_logs = new LogCollection(this)); } }
 
+        /// <summary>The inspection's details (loaded by their Load).</summary>
+        public IInspectionDetailCollection InspectionDetails { get { return m_details ?? (m_details = new InspectionDetailCollection(this)); } }
+
+        /// <summary>The files attached to the inspection (loaded by their Load).</summary>
+        public IComponent InspectionAttachments
+        {
+            get { return m_attachments ?? (m_attachments = new InspectionItemCollection<InspectionAttachment>(this, "InspectionAttachment.InspectionKey")); }
+        }
+
         #endregion
 
         #region Methods
+
+        /// <summary>Reads the inspection; its collections read their rows again when next used.</summary>
+        public override Result LoadByKey()
+        {
+            m_codeViolations?.Reset();
+            m_logs?.Reset();
+            return base.LoadByKey();
+        }
 
         /// <summary>
         /// The schedule condition of the inspection type (a formula on the licence and this
@@ -177,6 +206,8 @@ namespace Welririx.CDR.TradeLicense
     {
         public int InspectionCodeViolationKey { get; set; }
         public int InspectionKey { get; set; }
+        public ICodeViolation CodeViolation { get; set; }
+        public ICodeViolationStatus ViolationStatus { get; set; }
         public string Comments { get; set; }
         public string Location { get; set; }
         public DateTime ViolationDateTime { get; set; }
@@ -186,8 +217,19 @@ namespace Welririx.CDR.TradeLicense
     /// <summary>The code violations of one inspection.</summary>
     public class InspectionCodeViolationCollection : InspectionItemCollection<IInspectionCodeViolation>, IInspectionCodeViolationCollection
     {
+        /// <summary>A collection of violations of any inspections, saved together.</summary>
+        public InspectionCodeViolationCollection() : this(null) { }
+
         public InspectionCodeViolationCollection(Inspection owner) : base(owner, "InspectionCodeViolation.InspectionKey") { }
 
         public Result Add(IInspectionCodeViolation v) { return Add((IComponent)v); }
+
+        /// <summary>Saves every violation of the collection.</summary>
+        public Result ManageBulkUpdateCodeViolation()
+        {
+            Result result = Result.Success;
+            foreach (IInspectionCodeViolation v in this) result += ((Component)v).Update();
+            return result;
+        }
     }
 }

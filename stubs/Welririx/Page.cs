@@ -19,9 +19,9 @@ namespace Welririx.UI.Web.Controls
     /// <summary>A page of the module, run by an applet.</summary>
     public class Page : System.Web.UI.Page
     {
-        private readonly List<Command> m_commands = new List<Command>();
+        internal readonly List<Command> m_commands = new List<Command>();
         private readonly List<string> m_messages = new List<string>();
-        private VisualApplet m_applet;
+        internal VisualApplet m_applet;
         private string m_view;
 
         /// <summary>The class of the applet that this page starts when it is opened afresh.</summary>
@@ -34,15 +34,21 @@ namespace Welririx.UI.Web.Controls
             return Result.Success;
         }
 
+        /// <summary>True when the page stays on its applet's view (no other view follows).</summary>
+        internal bool Staying { get { return m_applet != null && m_applet == VisualApplet.Stack.LastOrDefault() && m_applet.CurrentView == m_view; } }
+
         internal void ShowMessage(string msg) { if (!string.IsNullOrEmpty(msg) && !m_messages.Contains(msg)) m_messages.Add(msg); }
 
         #region Control lookup
 
-        /// <summary>Every control of the page, depth first.</summary>
-        internal IEnumerable<Control> AllControls()
+        /// <summary>The applet that runs this page.</summary>
+        internal VisualApplet CurrentApplet { get { return m_applet; } }
+
+        /// <summary>Every control of the page (or under the root), depth first.</summary>
+        internal IEnumerable<Control> AllControls(Control root = null)
         {
             Stack<Control> s = new Stack<Control>();
-            s.Push(this);
+            s.Push(root ?? this);
             while (s.Count > 0)
             {
                 Control c = s.Pop();
@@ -51,13 +57,17 @@ namespace Welririx.UI.Web.Controls
             }
         }
 
-        /// <summary>The control with that ID, decorated name (ClientID) or unique ID.</summary>
-        internal Control FindByAnyId(string id)
+        /// <summary>The control (under the root) with that ID, decorated name (ClientID) or unique ID; NAME_Outer is the control NAME.</summary>
+        internal Control FindByAnyId(string id, Control root = null)
         {
             if (string.IsNullOrEmpty(id)) return null;
-            return AllControls().FirstOrDefault(c => c.ID == id || c.ClientID == id || c.UniqueID == id)
-                ?? AllControls().OfType<Grid>().SelectMany(g => g.Columns).FirstOrDefault(c => c.ID == id);
+            if (id.EndsWith("_Outer", StringComparison.Ordinal)) id = id.Substring(0, id.Length - 6);
+            return AllControls(root).FirstOrDefault(c => c.ID == id || c.ClientID == id || c.UniqueID == id)
+                ?? AllControls(root).OfType<Grid>().SelectMany(g => g.Columns).FirstOrDefault(c => c.ID == id);
         }
+
+        /// <summary>The controls of the type that this page's applet runs (not those of a contained applet).</summary>
+        private IEnumerable<T> Own<T>() { return AllControls().OfType<T>().Where(c => Hosting.HostOf(c as Control) == null); }
 
         #endregion
 
@@ -116,20 +126,9 @@ namespace Welririx.UI.Web.Controls
             VisualContext ctx = new VisualContext(m_applet.InstanceId, this, null, 0, m_applet.GetType().FullName, null, null);
             m_applet.Attach(ctx);
             bool post = IsPostBack && Request.Form["__applet"] == m_applet.InstanceId;
-            List<IValueControl> values = AllControls().OfType<IValueControl>().ToList();
+            List<IValueControl> values = Own<IValueControl>().ToList();
             if (post) foreach (IValueControl v in values) v.ReadPost(Request.Form);
-            foreach (Grid g in AllControls().OfType<Grid>())
-            {
-                GridState gs = m_applet.m_grids[g.ClientID] as GridState;
-                if (gs == null)
-                {
-                    m_applet.m_grids[g.ClientID] = gs = new GridState(g.ClientID);
-                    gs.Columns.AddRange(g.Columns);
-                }
-                g.State = gs;
-                if (post) gs.SetSelection(Request.Form.GetValues(g.ClientID + "$sel"));
-                ctx.ControlValues[g.ClientID] = gs;
-            }
+            foreach (Grid g in Own<Grid>()) Hosting.AttachGrid(m_applet, g, post ? Request.Form : null);
             if (!post)
             {
                 bool first = m_applet.m_loadedView != m_view;
@@ -145,6 +144,7 @@ namespace Welririx.UI.Web.Controls
             m_applet.RunRetrieve();
             foreach (IValueControl v in values) Binder.ToComponent(m_applet, v);
             Control source = FindByAnyId(Request.Form["__ACT"]);
+            if (Hosting.HostOf(source) != null) source = null;
             IActionControl action = source as IActionControl;
             if (action != null)
             {
@@ -153,6 +153,17 @@ namespace Welririx.UI.Web.Controls
                 CmdZoom zoom = tb == null ? null : tb.ClickCommand as CmdZoom;
                 Result r = zoom != null ? m_applet.CallChildApplet(zoom.Moniker, null, zoom.Key) : m_applet.Invoke(action.ActionMethod, null);
                 if (r != null && r.HasFailed) ShowMessage(r.Description);
+            }
+            else Hosting.RunGridAction(m_applet, Own<Grid>(), Request.Form["__ACT"]);
+            string[] zoomAct = (Request.Form["__ACT"] ?? "").Split('|');
+            Grid zg = zoomAct.Length == 3 ? FindByAnyId(zoomAct[0]) as Grid : null;
+            GridColumn zc = zg == null ? null : zg.Columns.Find(c => c.ID == zoomAct[1]);
+            if (zc != null)
+            {
+                ctx.SourceID = zg.ID;
+                int k;
+                Result r = m_applet.CallChildApplet(zc.Zoom, null, int.TryParse(zoomAct[2], out k) ? (object)k : zoomAct[2]);
+                if (r.HasFailed) ShowMessage(r.Description);
             }
             m_applet.RunSave();
         }
@@ -181,7 +192,8 @@ namespace Welririx.UI.Web.Controls
                     FollowApplet();
                     return;
                 }
-                Binder.ToControls(m_applet, AllControls().OfType<IValueControl>());
+                Hosting.FillGrids(m_applet, Own<Grid>());
+                Binder.ToControls(m_applet, Own<IValueControl>());
                 ClientScript.RegisterHiddenField("__applet", m_applet.InstanceId);
             }
             foreach (Command c in m_commands) c.Apply(this);
@@ -195,9 +207,6 @@ namespace Welririx.UI.Web.Controls
 
         #endregion
     }
-
-    /// <summary>A page that shows one record with its tabs.</summary>
-    public class InfoViewerPage : Page { }
 
     /// <summary>
     /// Copies values between controls and the applet's components: a bind names the CompList ID,
