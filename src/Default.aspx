@@ -7,6 +7,7 @@
   <ul>
     <li><a href="View.aspx?applet=Welririx.CDR.TradeLicense.SearchTradeInspectionsApplet">Search inspections</a></li>
     <li><a href="CreateTradeInspection.aspx">Create an inspection</a></li>
+    <li><a href="View.aspx?applet=Welririx.CDR.TradeLicense.TradeInspectionRecordResultSearchApplet">Record inspection results</a></li>
   </ul>
   <form id="form1" runat="server"></form>
 </body>

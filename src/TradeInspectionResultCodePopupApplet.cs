@@ -387,7 +387,7 @@ namespace Welririx.CDR.TradeLicense
 						{
 							lDBOpCollMain.Add(new IDOperativeByCommonID("CDR.TradeLicense",link+"."+prop+ ".Description", ComparisonOperator.Includes, objInsResult.Description));
 						}
-						string keyEffectiveOnly = this.GetDecoratedName("cbEffectiveOnly");
+						string keyEffectiveOnly = this.GetDecoratedName("ckEffectiveOnly");
 					
 						// If the checkbox name cannot be resolved, the filter defaults to
 						// effective codes only.
@@ -444,9 +444,8 @@ namespace Welririx.CDR.TradeLicense
 					{
 						lDBOpCollMain.Add(new IDOperativeByCommonID("CDR.TradeLicense", "InspectionResult.Description", ComparisonOperator.Includes, objInsResult.Description));
 					}
-					// This branch reads ckEffectiveOnly and compares against the current date and
-					// time, while the linked branch reads cbEffectiveOnly and compares against
-					// today's date.
+					// This branch compares against the current date and time, while the linked
+					// branch compares against today's date.
 					string keyEffectiveOnly = this.GetDecoratedName("ckEffectiveOnly");
 					
 					if (keyEffectiveOnly == null || (bool) GetControlValue(keyEffectiveOnly))

@@ -71,3 +71,40 @@ INSERT INTO ACCESSRIGHT (USERID, ACCPATH) VALUES
   ('kdoe', 'CDR/Trade License/License Types/CONTR'), ('kdoe', 'CDR/Trade License/Status Codes');
 
 INSERT INTO TEMPLATESETUP (FAMILY, PROPERTYOPTION) VALUES (0, 0);
+
+-- Recording results. More result codes: a re-inspection, a partial compliance, a compliance that
+-- closes open violations itself, and a code no longer in effect.
+INSERT INTO INSPRESULT (RESULTCODE, DESCRIPTION, CHECKFORPARTIAL, RESULTACTION, EXPIREDT) VALUES
+  ('REINSP', 'Re-inspection required', 0, 2, NULL), ('PCOMP', 'Partly complied', 1, 1, NULL),
+  ('CLOSE', 'Complied, violations closed', 0, 1, NULL), ('OLDPASS', 'Passed (old code)', 0, 1, '2024-01-01 00:00:00');
+-- Result codes allowed by inspection type on the record-result page (group 1) and the group page
+-- (group 0): all but cancelling an initial food inspection.
+INSERT INTO FILTERCODE (FILTERCODEKEY, FAMILY, GROUPTYPE, TYPEKEY, CODE)
+  SELECT 399 + ROW_NUMBER() OVER (ORDER BY g.G, t.APTRADEINSPTYPEKEY, r.RESULTCODE), 0, g.G, t.APTRADEINSPTYPEKEY, r.RESULTCODE
+  FROM INSPTYPE t, INSPRESULT r, (SELECT 0 AS G UNION SELECT 1) g
+  WHERE NOT (t.INSPTYPE = 'FOODINIT' AND r.RESULTCODE = 'CANC');
+-- Result-code filter groups of the result code popup: food types list their own codes; contractor
+-- sites show all codes; liquor types have no group, so all codes show.
+INSERT INTO FILTERGROUP (FILTERGROUPKEY, NAME, GROUPTYPE, SHOWALLCODE) VALUES (400, 'FOODRESULTS', 3, 0), (401, 'ALLRESULTS', 3, 1);
+INSERT INTO FILTERGROUPINSPTYPE (FGINSPTYPEKEY, FILTERGROUPKEY, APTRADEINSPTYPEKEY) VALUES (400, 400, 2), (401, 400, 3), (402, 401, 4);
+INSERT INTO INSPRESULTGROUPLINK (LINKKEY, FILTERGROUPKEY, RESULTCODE) VALUES
+  (400, 400, 'PASS'), (401, 400, 'FAIL'), (402, 400, 'PART'), (403, 400, 'REINSP'), (404, 400, 'PCOMP'), (405, 400, 'OLDPASS'), (406, 401, 'PASS');
+
+INSERT INTO APTRADELIC (APTRADELICKEY, LICENSENO, BUSINESSNAME, ADDRESS, GROUPNAME, LICENSETYPEKEY, TRADELICSTATUS) VALUES
+  (400, 'TL-4001', 'Blue Plate Diner', '5 Pier St', 'Harbor', 2, 'ACTIVE'),
+  (401, 'TL-4002', 'Green Grocer', '9 Mill Rd', 'Uptown', 2, 'ACTIVE'),
+  (402, 'TL-4003', 'Quick Roofing', '40 Slate Ave', 'Harbor', 3, 'PENDING');
+-- Inspections awaiting results, most assigned to jsmith, two to kdoe.
+INSERT INTO APTRADEINSP (APTRADEINSPKEY, APTRADELICKEY, APTRADEINSPTYPEKEY, RESULTCODE, ASSIGNEDTO, SCHEDULEDBY, LOCATION, PRIORITY, SCHEDDTTM, ISASSIGNED) VALUES
+  (410, 400, 2, '', 'JSMITH', 'ACLERK', 'Dining room', 'Normal', '2026-12-18 09:00:00', 1),
+  (411, 400, 3, '', 'JSMITH', 'ACLERK', 'Kitchen', 'Normal', '2026-12-18 11:00:00', 1),
+  (412, 401, 3, '', 'JSMITH', 'ACLERK', 'Storage', 'High', '2026-12-18 13:00:00', 1),
+  (413, 401, 2, '', 'JSMITH', 'ACLERK', 'Counter', 'Normal', '2026-12-19 09:00:00', 1),
+  (414, 401, 3, '', 'JSMITH', 'ACLERK', 'Back room', 'Low', '2026-12-19 11:00:00', 1),
+  (415, 402, 4, '', 'JSMITH', 'ACLERK', 'Roof', 'Normal', '2026-12-19 13:00:00', 1),
+  (416, 400, 2, '', 'JSMITH', 'ACLERK', 'Patio', 'Normal', '2026-12-20 09:00:00', 1),
+  (417, 401, 3, '', 'JSMITH', 'ACLERK', 'Freezer', 'Normal', '2026-12-20 11:00:00', 1),
+  (418, 400, 3, '', 'JSMITH', 'ACLERK', 'Cellar', 'Normal', '2026-12-20 13:00:00', 1),
+  (419, 402, 4, '', 'JSMITH', 'ACLERK', 'Yard', 'Normal', '2026-12-21 09:00:00', 1),
+  (420, 402, 4, '', 'KDOE', 'ACLERK', 'Gutters', 'Normal', '2026-12-21 11:00:00', 1),
+  (421, 400, 3, '', 'KDOE', 'ACLERK', 'Pantry', 'Normal', '2026-12-21 13:00:00', 1);

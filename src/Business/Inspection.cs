@@ -15,7 +15,7 @@ namespace Welririx.CDR.TradeLicense
     }
 
     /// <summary>An inspection of a trade licence.</summary>
-    public interface IInspection : IInspectionBase, IComponent
+    public partial interface IInspection : IInspectionBase, IComponent
     {
         ITradeLicense TradeLicense { get; set; }
         IInspectionType InspectionType { get; set; }
@@ -72,7 +72,7 @@ namespace Welririx.CDR.TradeLicense
     /// An inspection of a trade licence (APTRADEINSP); an inspection with no result recorded has a
     /// blank result code.
     /// </summary>
-    public class Inspection : Component, IInspection
+    public partial class Inspection : Component, IInspection
     {
         private InspectionCodeViolationCollection m_codeViolations;
         private LogCollection m_logs;
@@ -173,7 +173,7 @@ namespace Welririx.CDR.TradeLicense
     }
 
     /// <summary>A code violation found by an inspection (APTRADEINSPCV).</summary>
-    public class InspectionCodeViolation : Component, IInspectionCodeViolation
+    public partial class InspectionCodeViolation : Component, IInspectionCodeViolation
     {
         public int InspectionCodeViolationKey { get; set; }
         public int InspectionKey { get; set; }

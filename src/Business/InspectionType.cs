@@ -26,7 +26,7 @@ namespace Welririx.CDR.TradeLicense
     }
 
     /// <summary>A list of inspection types.</summary>
-    public interface IInspectionTypeCollection : IComponent, IEnumerable
+    public partial interface IInspectionTypeCollection : IComponent, IEnumerable
     {
         int Count { get; }
         Result Load(DBOperativeCollection ops);
@@ -39,7 +39,7 @@ namespace Welririx.CDR.TradeLicense
     }
 
     /// <summary>A result of an inspection.</summary>
-    public interface IInspectionResult : IComponent
+    public partial interface IInspectionResult : IComponent
     {
         string Code { get; set; }
         string Description { get; set; }
@@ -133,10 +133,10 @@ namespace Welririx.CDR.TradeLicense
     }
 
     /// <summary>A list of inspection types.</summary>
-    public class InspectionTypeCollection : ComponentCollection<IInspectionType>, IInspectionTypeCollection { }
+    public partial class InspectionTypeCollection : ComponentCollection<IInspectionType>, IInspectionTypeCollection { }
 
     /// <summary>An inspection result code (INSPRESULT); what it asks for is read when first needed.</summary>
-    public class InspectionResult : Component, IInspectionResult
+    public partial class InspectionResult : Component, IInspectionResult
     {
         private string m_loaded;
         private bool m_checkForPartial;

@@ -14,7 +14,7 @@ namespace Welririx.CDR.TradeLicense
     }
 
     /// <summary>A trade licence.</summary>
-    public interface ITradeLicense : ITradeLicenseBase, IComponent
+    public partial interface ITradeLicense : ITradeLicenseBase, IComponent
     {
         string LicenseNumber { get; set; }
         ILicenseType LicenseType { get; }
@@ -45,7 +45,7 @@ namespace Welririx.CDR.TradeLicense
     #endregion
 
     /// <summary>A trade licence (APTRADELIC).</summary>
-    public class TradeLicense : Component, ITradeLicense
+    public partial class TradeLicense : Component, ITradeLicense
     {
         #region Properties
 

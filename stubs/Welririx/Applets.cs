@@ -116,9 +116,11 @@ namespace Welririx.UI.Web
         /// <summary>Runs the named public method of the applet.</summary>
         internal Result Invoke(string method, object[] args)
         {
-            MethodInfo m = GetType().GetMethods().FirstOrDefault(x => x.Name == method && (x.GetParameters().Length == 0 || (x.GetParameters().Length == 1 && x.GetParameters()[0].ParameterType == typeof(object[]))));
+            MethodInfo m = GetType().GetMethods().FirstOrDefault(x => x.Name == method && (x.GetParameters().Length == 0 || (x.GetParameters().Length == 1 && x.GetParameters()[0].ParameterType == typeof(object[]))))
+                ?? GetType().GetMethods().FirstOrDefault(x => x.Name == method && args != null && x.GetParameters().Length == args.Length);
             if (m == null) return new Result(2, ResultSeverity.Error, "No method " + method);
-            try { return m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { args ?? new object[0] }) as Result ?? Result.Success; }
+            int n = m.GetParameters().Length;
+            try { return m.Invoke(this, n == 0 ? null : n == 1 && m.GetParameters()[0].ParameterType == typeof(object[]) ? new object[] { args ?? new object[0] } : args) as Result ?? Result.Success; }
             catch (TargetInvocationException ex) { OpenErrorBox(ex.InnerException); return new Result(3, ResultSeverity.Error, ex.InnerException.Message, ex.InnerException); }
         }
 
@@ -208,7 +210,7 @@ namespace Welririx.UI.Web
             if (m_views.Count > 1)
             {
                 m_views.RemoveAt(m_views.Count - 1);
-                if (method != null && HasMethod(this, method)) m_pending.Add(() => Invoke(method, null));
+                if (method != null && HasMethod(this, method)) m_pending.Add(() => Invoke(method, values.Skip(1).ToArray()));
                 return Result.Success;
             }
             CleanUpStateSettings();
@@ -216,7 +218,7 @@ namespace Welririx.UI.Web
             VisualApplet parent = m_parent;
             if (parent != null)
             {
-                if (method != null && HasMethod(parent, method)) parent.m_pending.Add(() => parent.Invoke(method, null));
+                if (method != null && HasMethod(parent, method)) parent.m_pending.Add(() => parent.Invoke(method, values.Skip(1).ToArray()));
                 else if (m_callback != null)
                 {
                     EventDelegate cb = m_callback;
@@ -339,7 +341,7 @@ namespace Welririx.UI.Web
     }
 
     /// <summary>An applet that runs in its own window, opened from another applet or from the menu.</summary>
-    public abstract class ChildVisualApplet : VisualApplet
+    public abstract partial class ChildVisualApplet : VisualApplet
     {
         protected ChildVisualApplet() { }
 

@@ -86,6 +86,7 @@ namespace Welririx.UI.Web.Controls
                 Control holder = FindControl("phView") ?? Form;
                 holder.Controls.Add(uc);
             }
+            foreach (UserControlContainer c in AllControls().OfType<UserControlContainer>().ToList()) GridBinder.LoadSwap(m_applet, c);
         }
 
         /// <summary>True when this request shows that view (a user control shows on the host page View.aspx).</summary>
@@ -129,12 +130,12 @@ namespace Welririx.UI.Web.Controls
                 g.State = gs;
                 if (post) gs.SetSelection(Request.Form.GetValues(g.ClientID + "$sel"));
                 ctx.ControlValues[g.ClientID] = gs;
+                if (m_applet is Welririx.Search.SearchApplet && !ctx.ControlValues.ContainsKey(Welririx.Search.SearchApplet.EditBoxGridName)) ctx.ControlValues[Welririx.Search.SearchApplet.EditBoxGridName] = g.ClientID;
             }
             if (!post)
             {
                 bool first = m_applet.m_loadedView != m_view;
                 m_applet.m_loadedView = m_view;
-                if (first) m_applet.RunDefaults();
                 Binder.ToControls(m_applet, values);
                 CollectValues(ctx, values);
                 if (first) m_applet.RunInitialLoad();
@@ -182,6 +183,7 @@ namespace Welririx.UI.Web.Controls
                     return;
                 }
                 Binder.ToControls(m_applet, AllControls().OfType<IValueControl>());
+                foreach (Grid g in AllControls().OfType<Grid>().ToList()) GridBinder.Fill(m_applet, g);
                 ClientScript.RegisterHiddenField("__applet", m_applet.InstanceId);
             }
             foreach (Command c in m_commands) c.Apply(this);

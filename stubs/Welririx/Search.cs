@@ -27,7 +27,8 @@ namespace Welririx.Search
         public string DefaultTitle { get; set; }
 
         public Result InitView(bool modal, string url) { return InitView(modal, false, url, null); }
-        public Result InitView(bool modal, string url, DBOperativeCollection ops) { return InitView(modal, false, url, ops); }
+        /// <summary>Shows the search view, searching at once with the operatives.</summary>
+        public Result InitView(bool modal, string url, DBOperativeCollection ops) { return InitView(modal, ops != null, url, ops); }
         public Result InitView(bool modal, bool b, string url) { return InitView(modal, b, url, null); }
 
         /// <summary>Shows the search view; the operatives are added to every search it runs, which starts when the view loads when b is set.</summary>

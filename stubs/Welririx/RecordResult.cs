@@ -1,0 +1,103 @@
+// Stand-in for parts of the Welririx platform that recording inspection results uses: a query's
+// named source and free-form conditions (Welririx.Core.Data), grids whose rows are the items of a
+// component collection, and swapping the user control shown in a container. Written for this
+// module; not the platform's own code.
+using System;
+using System.Collections;
+using System.Linq;
+using System.Web.UI;
+using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.UI.Web.Controls;
+
+namespace Welririx.Core.Data
+{
+    /// <summary>Names the source (a table or view) that a query reads.</summary>
+    [Serializable]
+    public class IDOperative : IDOperativeBase
+    {
+        public IDOperative(string product, string name) { Name = name; }
+        public string Name { get; private set; }
+        internal override string ToSql(SqlQuery q) { return "1 = 1"; }
+    }
+
+    /// <summary>A condition written as SQL over the source's names.</summary>
+    [Serializable]
+    public class IDOpFreeForm : IDOperativeBase
+    {
+        public IDOpFreeForm(string text) { Text = text; }
+        public string Text { get; private set; }
+        internal override string ToSql(SqlQuery q) { return "(" + Text + ")"; }
+    }
+}
+
+namespace Welririx.UI.Web.Controls
+{
+    /// <summary>Swaps the user control shown in a container.</summary>
+    public class CmdSwapView : Command
+    {
+        public CmdSwapView(string containerId, string url) { ContainerId = containerId; Url = url; }
+        public string ContainerId { get; private set; }
+        public string Url { get; private set; }
+        internal override void Apply(Page page) { }
+    }
+
+    /// <summary>Fills grids bound to a collection, and loads the swapped user controls of containers.</summary>
+    internal static class GridBinder
+    {
+        /// <summary>Makes the rows of a grid bound to a collection (Grid.Bind) the collection's items, keeping the selection.</summary>
+        internal static void Fill(VisualApplet a, Grid g)
+        {
+            IEnumerable items = string.IsNullOrEmpty(g.Bind) ? null : a.CompList.GetById<IEnumerable>(g.Bind);
+            if (items == null) return;
+            GridState gs = g.State ?? a.m_grids[g.ClientID] as GridState;
+            if (gs == null) { a.m_grids[g.ClientID] = gs = new GridState(g.ClientID); gs.Columns.AddRange(g.Columns); }
+            g.State = gs;
+            gs.Rows.Clear();
+            foreach (object item in items)
+            {
+                GridState.GridRow row = new GridState.GridRow { Key = item is IComponent ? ((IComponent)item).PrimaryKey : item };
+                foreach (GridColumn c in gs.Columns) row.Cells.Add(new GridState.GridCell(c, Value(item, c.Bind)));
+                gs.Rows.Add(row);
+            }
+            a.VContext.ControlValues[g.ClientID] = gs;
+        }
+
+        private static object Value(object o, string path)
+        {
+            foreach (string p in (path ?? "").Split(new[] { '.' }, StringSplitOptions.RemoveEmptyEntries))
+                o = o == null || o.GetType().GetProperty(p) == null ? null : o.GetType().GetProperty(p).GetValue(o, null);
+            return o;
+        }
+
+        /// <summary>Shows in the container the user control that the applet swapped into it.</summary>
+        internal static void LoadSwap(VisualApplet a, UserControlContainer c)
+        {
+            string url = a.GetStateValue("__swap_" + c.ID) as string;
+            if (url == null || c.Controls.Count > 0) return;
+            Control uc = c.Page.LoadControl(url);
+            uc.ID = "sw";
+            c.Controls.Add(uc);
+        }
+    }
+}
+
+namespace Welririx.UI.Web
+{
+    public abstract partial class ChildVisualApplet
+    {
+        /// <summary>Shows the user control in the container, now and on the page's later loads.</summary>
+        public Result SwapView(string containerId, string url, out CmdSwapView cmd)
+        {
+            cmd = new CmdSwapView(containerId, url);
+            SaveStateValue("__swap_" + containerId, url);
+            UserControlContainer c = FindControl(containerId) as UserControlContainer;
+            if (c != null)
+            {
+                c.Controls.Clear();
+                GridBinder.LoadSwap(this, c);
+            }
+            return Result.Success;
+        }
+    }
+}
