@@ -239,8 +239,6 @@ namespace Welririx.UI.Web.Controls
         public bool CanEdit { get; set; }
         /// <summary>The bind of the column whose value is the row key; the root component's key when unset.</summary>
         public string KeyColumn { get; set; }
-        /// <summary>The CompList ID of the collection whose items are the rows; the columns bind paths within an item.</summary>
-        public string Bind { get; set; }
         public bool MultiSelect { get; set; }
         public string SortColumn { get; set; }
         public bool UseBindForId { get; set; }

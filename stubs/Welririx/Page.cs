@@ -183,7 +183,6 @@ namespace Welririx.UI.Web.Controls
                     return;
                 }
                 Binder.ToControls(m_applet, AllControls().OfType<IValueControl>());
-                foreach (Grid g in AllControls().OfType<Grid>().ToList()) GridBinder.Fill(m_applet, g);
                 ClientScript.RegisterHiddenField("__applet", m_applet.InstanceId);
             }
             foreach (Command c in m_commands) c.Apply(this);

@@ -1,7 +1,6 @@
 // Stand-in for parts of the Welririx platform that recording inspection results uses: a query's
-// named source and free-form conditions (Welririx.Core.Data), grids whose rows are the items of a
-// component collection, and swapping the user control shown in a container. Written for this
-// module; not the platform's own code.
+// named source and free-form conditions (Welririx.Core.Data), and swapping the user control shown
+// in a container. Written for this module; not the platform's own code.
 using System;
 using System.Collections;
 using System.Linq;
@@ -42,34 +41,9 @@ namespace Welririx.UI.Web.Controls
         internal override void Apply(Page page) { }
     }
 
-    /// <summary>Fills grids bound to a collection, and loads the swapped user controls of containers.</summary>
+    /// <summary>Loads the swapped user controls of containers.</summary>
     internal static class GridBinder
     {
-        /// <summary>Makes the rows of a grid bound to a collection (Grid.Bind) the collection's items, keeping the selection.</summary>
-        internal static void Fill(VisualApplet a, Grid g)
-        {
-            IEnumerable items = string.IsNullOrEmpty(g.Bind) ? null : a.CompList.GetById<IEnumerable>(g.Bind);
-            if (items == null) return;
-            GridState gs = g.State ?? a.m_grids[g.ClientID] as GridState;
-            if (gs == null) { a.m_grids[g.ClientID] = gs = new GridState(g.ClientID); gs.Columns.AddRange(g.Columns); }
-            g.State = gs;
-            gs.Rows.Clear();
-            foreach (object item in items)
-            {
-                GridState.GridRow row = new GridState.GridRow { Key = item is IComponent ? ((IComponent)item).PrimaryKey : item };
-                foreach (GridColumn c in gs.Columns) row.Cells.Add(new GridState.GridCell(c, Value(item, c.Bind)));
-                gs.Rows.Add(row);
-            }
-            a.VContext.ControlValues[g.ClientID] = gs;
-        }
-
-        private static object Value(object o, string path)
-        {
-            foreach (string p in (path ?? "").Split(new[] { '.' }, StringSplitOptions.RemoveEmptyEntries))
-                o = o == null || o.GetType().GetProperty(p) == null ? null : o.GetType().GetProperty(p).GetValue(o, null);
-            return o;
-        }
-
         /// <summary>Shows in the container the user control that the applet swapped into it.</summary>
         internal static void LoadSwap(VisualApplet a, UserControlContainer c)
         {
