@@ -70,6 +70,7 @@ namespace Welririx.UI.Web
             {
                 c.Controls.Clear();
                 GridBinder.LoadSwap(this, c);
+                foreach (Grid g in Page.AllControls(c).OfType<Grid>()) Hosting.AttachGrid(this, g, null);
             }
             return Result.Success;
         }
