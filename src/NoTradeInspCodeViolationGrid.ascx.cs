@@ -8,7 +8,6 @@ using Welririx.Core;
 using Welririx.CDR.TradeLicense;
 using Welririx.Core.Data;
 using Welririx.Core.AccessControl;
-using Welririx.UI.FormSetup;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Events;

@@ -4,16 +4,10 @@ using System;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
-using Welririx;
 using Welririx.Core;
 using Welririx.Core.Business;
-using Welririx.Core.ServerApplication;
-using Welririx.Core.Types;
-using Welririx.Core.Utilities;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
-using Welririx.UI.Web.Providers;
-using Welririx.UI.Web.Searches;
 
 	/// <summary>
 	/// Provides addition capability for code violations on an inspection.

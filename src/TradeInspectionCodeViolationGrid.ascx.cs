@@ -6,7 +6,6 @@ using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.Core;
 using Welririx.Core.Data.Paging;
-using Welririx.CDR.Common;
 
 namespace Welririx.CDR.TradeLicense
 {

@@ -3,31 +3,8 @@
 using System;
 using Welririx.CDR.TradeLicense;
 
-using Welririx.UI.Web.Utility;
 using Welririx.UI.Web.Controls;
-using Welririx.CDR.Common.Retriever;
-using Welririx.CDR.Common.DataValidation;
-using Welririx.Utility.UserResource;
-using Welririx.Core.NameIDMapper;
-using Welririx.TransactionManager.LocalSession;
-using Welririx.TransactionManager;
-using Welririx.ActionModel;
-using  Welririx.CDR.Common;
-using Welririx.CDR.Common.ActionModel.Attributes;
-using Welririx.Search.Adapter.Implementation;
-using Welririx.MetaData.NameValue;
-using Welririx.Utility.Unit;
-using Welririx.UI.Web.Module;
-using Welririx.Applet.BasicModule;
-using Welririx.ActionModel.Definitions;
-using Welririx.UI.Web.Control;
-using Welririx.Applet.BasicModule.Claim;
-using Welririx.Applet.UtilityModule;
-using Welririx.CDR.Common.Model;
-using Welririx.CDR.Common.Model.Base;
 using PageBase = Welririx.UI.Web.Controls.Page;
-using Welririx.Applet.BasicModule.Hub;
-using Welririx.Applet.BasicModule.License.TradeLicense;
 
 
 namespace Welririx.CDR.TradeLicense

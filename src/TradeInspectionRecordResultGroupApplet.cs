@@ -6,11 +6,8 @@ using Welririx.Core.AccessControl;
 using Welririx.Core.Business;
 using Welririx.CDR;
 using Welririx.CDR.TradeLicense;
-using Welririx.CDR.Resources;
-using Welririx.EventHandler;
 using Welririx.Search;
 using Welririx.UI.Web;
-using Welririx.UI.Web.Html;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
 
@@ -1152,7 +1149,7 @@ namespace Welririx.CDR.TradeLicense
         {
             Result oRslt = Result.Success;
 
-            if (keys.Length > 0)
+            if (keys.Length > 0 && keys[0] is IInspectionCodeViolation)
             {
                 IInspectionCodeViolation oCodeV = (IInspectionCodeViolation)keys[0];
                 IInspection oMainInsp = (IInspection)CompList.GetByID(INSPECTION);

@@ -74,9 +74,9 @@ INSERT INTO TEMPLATESETUP (FAMILY, PROPERTYOPTION) VALUES (0, 0);
 
 -- Recording results. More result codes: a re-inspection, a partial compliance, a compliance that
 -- closes open violations itself, and a code no longer in effect.
-INSERT INTO INSPRESULT (RESULTCODE, DESCRIPTION, CHECKFORPARTIAL, RESULTACTION, EXPIREDT) VALUES
-  ('REINSP', 'Re-inspection required', 0, 2, NULL), ('PCOMP', 'Partly complied', 1, 1, NULL),
-  ('CLOSE', 'Complied, violations closed', 0, 1, NULL), ('OLDPASS', 'Passed (old code)', 0, 1, '2024-01-01 00:00:00');
+INSERT INTO INSPRESULT (RESULTCODE, DESCRIPTION, CHECKFORPARTIAL, RESULTACTION, EXPIREDT, AUTOCVSTATUS) VALUES
+  ('REINSP', 'Re-inspection required', 0, 2, NULL, NULL), ('PCOMP', 'Partly complied', 1, 1, NULL, NULL),
+  ('CLOSE', 'Complied, violations closed', 0, 1, NULL, 'CLOSED'), ('OLDPASS', 'Passed (old code)', 0, 1, '2024-01-01 00:00:00', NULL);
 -- Result codes allowed by inspection type on the record-result page (group 1) and the group page
 -- (group 0): all but cancelling an initial food inspection.
 INSERT INTO FILTERCODE (FILTERCODEKEY, FAMILY, GROUPTYPE, TYPEKEY, CODE)
@@ -178,3 +178,8 @@ INSERT INTO ACCESSRIGHT (USERID, ACCPATH) VALUES
   ('kdoe', 'CDR/Trade License/License Types/FOOD/Inspection/FOODINIT/View Inspection/View Inspection Details'),
   ('kdoe', 'CDR/Trade License/License Types/FOOD/Inspection/FOODINIT/View Inspection/View License Information'),
   ('kdoe', 'CDR/Trade License/Inspection Detail Types/Signage');
+-- Open code violations (blank status) of inspections awaiting results.
+INSERT INTO APTRADEINSPCV (APTRADEINSPCVKEY, APTRADEINSPKEY, CODEVIOLKEY, CVSTATUS, VIOLDTTM, LOCATION, COMMENTS) VALUES
+  (400, 413, 300, ' ', '2026-12-01 09:00:00', 'Counter fridge', 'Too warm'), (401, 413, 302, ' ', '2026-12-01 09:10:00', 'Sink', NULL),
+  (402, 414, 300, ' ', '2026-12-01 10:00:00', 'Back fridge', NULL), (403, 415, 304, ' ', '2026-12-02 13:00:00', 'Roof edge', 'No rail'),
+  (404, 419, 304, ' ', '2026-12-02 14:00:00', 'Yard', NULL);

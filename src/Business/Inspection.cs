@@ -173,8 +173,10 @@ namespace Welririx.CDR.TradeLicense
         }
 
         /// <summary>
-        /// Saves the recorded result, then the re-inspection on the same licence and type, and the
-        /// code violation when it has any content.
+        /// Saves the recorded result, then the re-inspection on the same licence and type (unless a
+        /// compliance result asks for none); for a
+        /// compliance result, the violation's status closes the open violations, otherwise the
+        /// code violation is saved when it has any content.
         /// </summary>
         public Result RecordInspectionResult(IInspection reInspection, IInspectionCodeViolation codeViolation)
         {
@@ -182,7 +184,7 @@ namespace Welririx.CDR.TradeLicense
             if (!string.IsNullOrWhiteSpace(InspectionResult.Code) && ResultDateTime == NullDefault.DateTimeDefault)
                 ResultDateTime = ServerApplication.GetDateNow();
             result += Update();
-            if (reInspection != null)
+            if (reInspection != null && (InspectionResult.ResultAction != TradeInspectionResultAction.Comply || (InspectionResult.CheckForPartial && IsPartial)))
             {
                 reInspection.TradeLicense = TradeLicense;
                 reInspection.InspectionType = InspectionType;
@@ -190,7 +192,9 @@ namespace Welririx.CDR.TradeLicense
                 result += reInspection.Update();
             }
             InspectionCodeViolation cv = codeViolation as InspectionCodeViolation;
-            if (cv != null && (!string.IsNullOrWhiteSpace(cv.Comments) || !string.IsNullOrWhiteSpace(cv.Location)))
+            if (cv != null && InspectionResult.ResultAction == TradeInspectionResultAction.Comply && !string.IsNullOrWhiteSpace(cv.ViolationStatus.Code))
+                result += CloseOpenCodeViolations(cv);
+            else if (cv != null && (!string.IsNullOrWhiteSpace(cv.Comments) || !string.IsNullOrWhiteSpace(cv.Location)))
             {
                 cv.InspectionKey = InspectionKey;
                 result += cv.Update();

@@ -21,6 +21,12 @@ namespace Welririx.CDR.TradeLicense
         Result RecordInspectionResult(IInspection mainInspection, IInspectionCodeViolation compliance, IInspection reInspection, bool useReInspection, bool useCompliance);
     }
 
+    public partial interface IInspectionResult
+    {
+        /// <summary>The status a compliance result closes the open code violations with; blank when the user gives it.</summary>
+        ICodeViolationStatus AutoComplianceCodeViolationStatus { get; }
+    }
+
     public partial interface ITradeLicense
     {
         Result GetAssignedInspector(IInspection i, ref IEmployee inspector);
@@ -99,6 +105,21 @@ namespace Welririx.CDR.TradeLicense
             open.Add(new IDOperativeByCommonID("CDR.TradeLicense", "InspectionCodeViolation.ViolationStatus", ComparisonOperator.Equal, ""));
             ops.Add(new IDOpNestCollection(open, Concatinator.OR, Concatinator.AND));
             return new SqlQuery("InspectionCodeViolation").Select(new[] { "InspectionCodeViolation.InspectionCodeViolationKey" }, ops, 0).Rows.Count;
+        }
+
+        /// <summary>Gives the open code violations the status (and status date) of the compliance information.</summary>
+        internal Result CloseOpenCodeViolations(IInspectionCodeViolation compliance)
+        {
+            Result result = Result.Success;
+            ((InspectionCodeViolationCollection)InspectionCodeViolations).Reset();
+            foreach (InspectionCodeViolation v in InspectionCodeViolations)
+                if (string.IsNullOrWhiteSpace(v.ViolationStatus.Code))
+                {
+                    v.ViolationStatus.Code = compliance.ViolationStatus.Code;
+                    v.StatusDateTime = compliance.StatusDateTime == NullDefault.DateTimeDefault ? ServerApplication.GetDateNow() : compliance.StatusDateTime;
+                    result += v.Update();
+                }
+            return result;
         }
 
         /// <summary>Saves the recorded result alone.</summary>
@@ -260,6 +281,7 @@ namespace Welririx.CDR.TradeLicense
     {
         public DateTime EffectiveDate { get; set; }
         public DateTime ExpireDate { get; set; }
+        public ICodeViolationStatus AutoComplianceCodeViolationStatus { get; set; }
     }
 
     #endregion

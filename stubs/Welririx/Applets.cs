@@ -385,7 +385,8 @@ namespace Welririx.UI.Web
 
         public Result SetValidationMessage(string id, string msg) { return Page.AddCommand(new CmdSetValidationMsg(id, msg)); }
 
-        protected virtual Result DeleteGridRows(GridState gs) { return Result.Success; }
+        /// <summary>Deletes the items of the grid's collection whose keys are marked deleted.</summary>
+        protected virtual Result DeleteGridRows(GridState gs) { return GridBinder.DeleteRows(this, gs); }
     }
 }
 

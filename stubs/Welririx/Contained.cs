@@ -220,7 +220,7 @@ namespace Welririx.UI.Web.Controls
         {
             foreach (Grid g in grids.Where(x => x.Bind != null && x.State != null))
             {
-                IEnumerable items = Value(a.CompList.GetByID(g.Bind.Split('.')[0]), g.Bind.Substring(g.Bind.IndexOf('.') + 1)) as IEnumerable;
+                IEnumerable items = CollectionGrids.Source(a, g) as IEnumerable;
                 if (items == null) continue;
                 DataTablePager t = new DataTablePager();
                 t.Columns.Add("__key", typeof(object));

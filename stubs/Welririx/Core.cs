@@ -36,7 +36,8 @@ namespace Welririx.Core
         public ResultSeverity Severity { get; private set; }
         public string Description { get; private set; }
         public Exception Exception { get; private set; }
-        public bool IsSuccess { get { return Severity == ResultSeverity.Success; } }
+        /// <summary>True unless it failed or warns: a look-up that found nothing succeeded.</summary>
+        public bool IsSuccess { get { return Severity <= ResultSeverity.NoDataFound; } }
         public bool IsNoDataFound { get { return Severity == ResultSeverity.NoDataFound; } }
         public bool HasFailed { get { return Severity >= ResultSeverity.Error; } }
 

@@ -427,6 +427,7 @@ namespace Welririx.UI.Web.Controls
         private readonly string m_id;
         private readonly bool m_disabled;
         public CmdSetInternalButtonDisabled(string id, bool disabled) { m_id = id; m_disabled = disabled; }
+        public CmdSetInternalButtonDisabled(string bar, string id, bool disabled) : this(id, disabled) { }
         internal override void Apply(Page page) { WebControl c = page.FindByAnyId(m_id) as WebControl; if (c != null) c.Enabled = !m_disabled; }
     }
 

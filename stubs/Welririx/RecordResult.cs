@@ -44,6 +44,18 @@ namespace Welririx.UI.Web.Controls
     /// <summary>Loads the swapped user controls of containers.</summary>
     internal static class GridBinder
     {
+        /// <summary>Deletes the items of the grid's collection whose keys are marked deleted, then reads the collection again.</summary>
+        internal static Result DeleteRows(VisualApplet a, GridState gs)
+        {
+            Result r = Result.Success;
+            IEnumerable src = CollectionGrids.Source(a, a.FindControl(gs.ID) as Grid) as IEnumerable;
+            if (src == null) return r;
+            foreach (Component c in src.OfType<Component>().Where(c => gs.DeletedKeys.Cast<object>().Any(k => Convert.ToString(k) == Convert.ToString(c.PrimaryKey))).ToList())
+                r += c.Delete();
+            gs.DeletedKeys.Clear();
+            return r + ((IReadOnlyComponent)src).Load();
+        }
+
         /// <summary>Shows in the container the user control that the applet swapped into it.</summary>
         internal static void LoadSwap(VisualApplet a, UserControlContainer c)
         {
@@ -60,6 +72,13 @@ namespace Welririx.UI.Web
 {
     public abstract partial class ChildVisualApplet
     {
+        /// <summary>A grid's Delete: its selected rows, marked deleted, go through DeleteGridRows.</summary>
+        public Result DeleteSelectedRows()
+        {
+            Grid g = FindControl(VContext.SourceID) as Grid;
+            return g == null || g.State == null ? Result.NoDataFound : DeleteGridRows(g.State);
+        }
+
         /// <summary>Shows the user control in the container, now and on the page's later loads.</summary>
         public Result SwapView(string containerId, string url, out CmdSwapView cmd)
         {
