@@ -8,6 +8,7 @@
     <li><a href="View.aspx?applet=Welririx.CDR.TradeLicense.SearchTradeInspectionsApplet">Search inspections</a></li>
     <li><a href="CreateTradeInspection.aspx">Create an inspection</a></li>
     <li><a href="View.aspx?applet=Welririx.CDR.TradeLicense.TradeInspectionScheduleSearchApplet">Schedule inspections</a></li>
+    <li><a href="View.aspx?applet=Welririx.CDR.TradeLicense.TradeInspectionRecordResultSearchApplet">Record inspection results</a></li>
   </ul>
   <form id="form1" runat="server">
     <w:ToDoList id="todo" runat="server" Text="Inspections to do" Applet="Welririx.CDR.TradeLicense.TradeInspectionCheckToDoListApplet" />

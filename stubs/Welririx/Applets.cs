@@ -125,10 +125,12 @@ namespace Welririx.UI.Web
         /// <summary>Runs the named public method of the applet.</summary>
         internal Result Invoke(string method, object[] args)
         {
-            MethodInfo m = GetType().GetMethods().FirstOrDefault(x => x.Name == method && (x.GetParameters().Length == 0 || (x.GetParameters().Length == 1 && (x.GetParameters()[0].ParameterType == typeof(object[]) || x.GetParameters()[0].ParameterType == typeof(object)))));
+            MethodInfo m = GetType().GetMethods().FirstOrDefault(x => x.Name == method && (x.GetParameters().Length == 0 || (x.GetParameters().Length == 1 && (x.GetParameters()[0].ParameterType == typeof(object[]) || x.GetParameters()[0].ParameterType == typeof(object)))))
+                ?? GetType().GetMethods().FirstOrDefault(x => x.Name == method && args != null && x.GetParameters().Length == args.Length);
             if (m == null) return new Result(2, ResultSeverity.Error, "No method " + method);
             args = args ?? new object[0];
-            object[] call = m.GetParameters().Length == 0 ? null : m.GetParameters()[0].ParameterType == typeof(object) ? new[] { args.FirstOrDefault() } : new object[] { args };
+            ParameterInfo[] ps = m.GetParameters();
+            object[] call = ps.Length == 0 ? null : ps.Length == 1 && ps[0].ParameterType == typeof(object[]) ? new object[] { args } : ps.Length == 1 && ps[0].ParameterType == typeof(object) ? new[] { args.FirstOrDefault() } : args;
             try { return m.Invoke(this, call) as Result ?? Result.Success; }
             catch (TargetInvocationException ex) { OpenErrorBox(ex.InnerException); return new Result(3, ResultSeverity.Error, ex.InnerException.Message, ex.InnerException); }
         }
@@ -227,7 +229,7 @@ namespace Welririx.UI.Web
             if (m_views.Count > 1)
             {
                 m_views.RemoveAt(m_views.Count - 1);
-                if (method != null && HasMethod(this, method)) m_pending.Add(() => Invoke(method, null));
+                if (method != null && HasMethod(this, method)) m_pending.Add(() => Invoke(method, values.Skip(1).ToArray()));
                 return Result.Success;
             }
             CleanUpStateSettings();
@@ -235,7 +237,7 @@ namespace Welririx.UI.Web
             VisualApplet parent = m_parent;
             if (parent != null)
             {
-                if (method != null && HasMethod(parent, method)) parent.m_pending.Add(() => parent.Invoke(method, null));
+                if (method != null && HasMethod(parent, method)) parent.m_pending.Add(() => parent.Invoke(method, values.Skip(1).ToArray()));
                 else if (m_callback != null)
                 {
                     EventDelegate cb = m_callback;
@@ -363,7 +365,7 @@ namespace Welririx.UI.Web
     }
 
     /// <summary>An applet that runs in its own window, opened from another applet or from the menu.</summary>
-    public abstract class ChildVisualApplet : VisualApplet
+    public abstract partial class ChildVisualApplet : VisualApplet
     {
         protected ChildVisualApplet() { }
 
@@ -390,7 +392,8 @@ namespace Welririx.UI.Web
 
         public Result SetValidationMessage(string id, string msg) { return Page.AddCommand(new CmdSetValidationMsg(id, msg)); }
 
-        protected virtual Result DeleteGridRows(GridState gs) { return Result.Success; }
+        /// <summary>Deletes the items of the grid's collection whose keys are marked deleted.</summary>
+        protected virtual Result DeleteGridRows(GridState gs) { return GridBinder.DeleteRows(this, gs); }
     }
 }
 

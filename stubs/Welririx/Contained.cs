@@ -222,7 +222,7 @@ namespace Welririx.UI.Web.Controls
         {
             foreach (Grid g in grids.Where(x => x.Bind != null && x.State != null))
             {
-                IEnumerable items = Value(a.CompList.GetByID(g.Bind.Split('.')[0]), g.Bind.Substring(g.Bind.IndexOf('.') + 1)) as IEnumerable;
+                IEnumerable items = CollectionGrids.Source(a, g) as IEnumerable;
                 if (items == null) continue;
                 DataTablePager t = new DataTablePager();
                 t.Columns.Add("__key", typeof(object));
@@ -231,7 +231,7 @@ namespace Welririx.UI.Web.Controls
                 {
                     DataRow r = t.NewRow();
                     r[0] = g.KeyColumn != null ? Value(item, g.KeyColumn) : ((IComponent)item).PrimaryKey;
-                    for (int i = 1; i < t.Columns.Count; i++) r[i] = Value(item, t.Columns[i].ColumnName) ?? DBNull.Value;
+                    for (int i = 1; i < t.Columns.Count; i++) r[i] = Cell(item, t.Columns[i].ColumnName) ?? DBNull.Value;
                     t.Rows.Add(r);
                 }
                 g.State.KeyBind = "__key";
@@ -240,6 +240,15 @@ namespace Welririx.UI.Web.Controls
         }
 
         /// <summary>Runs a grid's Add, Edit (on the selected row's key) or Delete (of the selected rows), posted as GRID$verb.</summary>
+        /// <summary>A column's value: a path within the item, which may start with the item's name.</summary>
+        private static object Cell(object item, string bind)
+        {
+            string[] segs = bind.Split('.');
+            object o = item;
+            foreach (string s in segs.Skip(segs.Length > 1 && CollectionGrids.Prop(item, segs[0]) == null ? 1 : 0)) o = o == null ? null : CollectionGrids.Prop(o, s);
+            return o;
+        }
+
         internal static Result RunGridAction(VisualApplet a, IEnumerable<Grid> grids, string act)
         {
             Grid g = act == null ? null : grids.FirstOrDefault(x => act.StartsWith(x.UniqueID + "$", StringComparison.Ordinal));

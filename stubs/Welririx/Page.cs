@@ -96,6 +96,7 @@ namespace Welririx.UI.Web.Controls
                 Control holder = FindControl("phView") ?? Form;
                 holder.Controls.Add(uc);
             }
+            foreach (UserControlContainer c in AllControls().OfType<UserControlContainer>().ToList()) GridBinder.LoadSwap(m_applet, c);
         }
 
         /// <summary>True when this request shows that view (a user control shows on the host page View.aspx).</summary>
@@ -129,11 +130,12 @@ namespace Welririx.UI.Web.Controls
             List<IValueControl> values = Own<IValueControl>().ToList();
             if (post) foreach (IValueControl v in values) v.ReadPost(Request.Form);
             foreach (Grid g in Own<Grid>()) Hosting.AttachGrid(m_applet, g, post ? Request.Form : null);
+            Grid result = m_applet is Welririx.Search.SearchApplet ? Own<Grid>().FirstOrDefault() : null;
+            if (result != null) ctx.ControlValues[Welririx.Search.SearchApplet.EditBoxGridName] = result.ClientID;
             if (!post)
             {
                 bool first = m_applet.m_loadedView != m_view;
                 m_applet.m_loadedView = m_view;
-                if (first) m_applet.RunDefaults();
                 Binder.ToControls(m_applet, values);
                 CollectValues(ctx, values);
                 if (first) m_applet.RunInitialLoad();
