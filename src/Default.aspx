@@ -12,6 +12,7 @@
   </ul>
   <form id="form1" runat="server">
     <w:ToDoList id="todo" runat="server" Text="Inspections to do" Applet="Welririx.CDR.TradeLicense.TradeInspectionCheckToDoListApplet" />
+    <w:InspectionCalendar id="cal" runat="server" Applet="Welririx.CDR.TradeLicense.TradeInspectionCalendarApplet" />
   </form>
 </body>
 </html>

@@ -1,15 +1,12 @@
 using System;
 using System.Collections;
 using Welririx.Core;
-using Welririx.Core.Configuration;
 using Welririx.Core.Data;
 using Welririx.Core.Business;
 using Welririx.Core.AccessControl;
-using Welririx.Core.Calendar;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Calendar;
 using Welririx.UI.Web.Events;
-using Welririx.CDR.Common;
 
 namespace Welririx.CDR.TradeLicense
 {
@@ -74,9 +71,9 @@ namespace Welririx.CDR.TradeLicense
                 oResult += oInspections.Load(oInspectionOperatives);
                 if (oResult.IsSuccess && oInspections.Count > 0)
                 {
-                    // The loop stops before EndRange, so the last day of the range gets no summary
-                    // item even though its inspections were loaded.
-                    for (DateTime dtDate = oItems.BeginRange; dtDate < oItems.EndRange; dtDate = dtDate.AddDays(1))
+                    // The loop runs through EndRange, so the last day of the range gets its summary
+                    // item too, as the query includes that day.
+                    for (DateTime dtDate = oItems.BeginRange; dtDate <= oItems.EndRange; dtDate = dtDate.AddDays(1))
                     {
                         // Counting rescans every loaded inspection for each day, so the cost grows
                         // with days times inspections.

@@ -30,7 +30,7 @@ namespace Welririx.Core.ExpressionFormula
         internal static Result Run(int handlerKey, ref object result, object[] args)
         {
             Formula f = new Formula { HandlerKey = handlerKey };
-            if (!f.LoadByKey().IsSuccess) return Result.Success; // no formula: nothing to run, no answer
+            if (f.LoadByKey().Severity != ResultSeverity.Success) return Result.Success; // no formula: nothing to run, no answer
             List<object> values = new List<object>();
             string sql = Regex.Replace(f.Expression, @"\{(\d+)\.([\w.]+)\}", m =>
             {
