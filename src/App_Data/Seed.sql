@@ -85,7 +85,7 @@ INSERT INTO APTRADEINSP (APTRADEINSPKEY, APTRADELICKEY, APTRADEINSPTYPEKEY, RESU
   (507, 501, 3, '', 'JSMITH', 'Cellar', '2026-12-22 09:00:00', NULL, 1), (508, 501, 3, '', 'MJONES', 'Kitchen', '2026-12-23 09:00:00', NULL, 1),
   (509, 501, 3, '', 'PLEE', 'Kitchen', '2026-12-31 15:00:00', NULL, 1), (510, 501, 2, '', '', 'Patio', '2026-12-30 10:00:00', NULL, 0),
   (511, 502, 5, '', 'PLEE', 'Bar', '2026-12-29 10:00:00', NULL, 1), (512, 501, 2, '', 'PLEE', 'Store', '2026-12-28 10:00:00', NULL, 1),
-  (513, 501, 2, 'PASS', 'PLEE', 'Store', '2026-12-28 14:00:00', '2026-12-28 15:00:00', 1);
+  (513, 501, 2, 'PASS', 'PLEE', 'Store', '2026-12-31 16:00:00', '2026-12-31 17:00:00', 1);
 -- Recording results. More result codes: a re-inspection, a partial compliance, a compliance that
 -- closes open violations itself, and a code no longer in effect.
 INSERT INTO INSPRESULT (RESULTCODE, DESCRIPTION, CHECKFORPARTIAL, RESULTACTION, EXPIREDT, AUTOCVSTATUS) VALUES

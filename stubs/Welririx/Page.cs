@@ -163,8 +163,7 @@ namespace Welririx.UI.Web.Controls
             if (zc != null)
             {
                 ctx.SourceID = zg.ID;
-                int k;
-                Result r = m_applet.CallChildApplet(zc.Zoom, null, int.TryParse(zoomAct[2], out k) ? (object)k : zoomAct[2]);
+                Result r = m_applet.CallChildApplet(zc.Zoom, null, ToDoList.ZoomKey(zg, zc, zoomAct[2]));
                 if (r.HasFailed) ShowMessage(r.Description);
             }
             m_applet.RunSave();

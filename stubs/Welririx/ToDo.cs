@@ -93,8 +93,8 @@ namespace Welririx.UI.Web.Controls
 {
     /// <summary>
     /// The host's to-do list. It has its IToDoList applet set up and fill the grid once, lists the
-    /// applet's action commands (each runs with the grid's ID), a zoom for each zoom column of a
-    /// row, and on the start page a link to the applet's full page. On that full page it serves the
+    /// applet's action commands (each runs with the grid's ID), zooms from the grid's zoom columns,
+    /// and on the start page opens the applet's full page. On that full page it serves the
     /// page's applet; on the start page it keeps its own applet in the session.
     /// </summary>
     public class ToDoList : Container
@@ -122,6 +122,8 @@ namespace Welririx.UI.Web.Controls
                 m_applet.Attach(new VisualContext(m_applet.InstanceId, (Page)Page, null, 0, Applet, null, null));
             }
             Controls.Add(m_grid = new Grid { ID = "gTradeInspections" });
+            GridState gs = m_applet.m_grids[m_grid.ClientID] as GridState;
+            if (gs != null) m_grid.Columns.AddRange(gs.Columns);
         }
 
         protected override void OnLoad(EventArgs e)
@@ -153,12 +155,22 @@ namespace Welririx.UI.Web.Controls
                 todo.UpdateToDoListGrid(id, gs, user, new StringDictionary());
                 m_applet.SaveStateValue("__todo", true);
             }
-            else m_grid.Columns.AddRange(gs.Columns);
-            string act = Page.Request.Form["__ACT"];
-            if (act != null && act.StartsWith(UniqueID + "$")) Act(act.Substring(UniqueID.Length + 1).Split('$'), id);
+            string act = Page.Request.Form["__ACT"] ?? "";
+            if (act.StartsWith(UniqueID + "$")) Act(act.Substring(UniqueID.Length + 1).Split('$'), id);
+            else if (m_own && act.StartsWith(m_grid.UniqueID + "|")) Act(("z|" + act.Substring(m_grid.UniqueID.Length + 1)).Split('|'), id);
         }
 
-        /// <summary>Runs a command ("c$method"), a zoom ("z$column$key") or opens the full page ("full").</summary>
+        /// <summary>The key a zoom column opens its applet on: the row's value of its ZoomColumn, else the row's key.</summary>
+        internal static object ZoomKey(Grid grid, GridColumn column, string rowKey)
+        {
+            GridColumn zc = column.ZoomColumn == null ? null : grid.Columns.Find(c => c.ID == column.ZoomColumn);
+            GridState.GridRow row = zc == null || grid.State == null ? null : grid.State.Rows.Cast<GridState.GridRow>().FirstOrDefault(r => Convert.ToString(r.Key) == rowKey);
+            string v = row == null || row.Cells[zc.Bind] == null ? rowKey : Converter.CastToString(row.Cells[zc.Bind].Value);
+            int k;
+            return int.TryParse(v, out k) ? (object)k : v;
+        }
+
+        /// <summary>Runs a command ("c$method"), a grid's zoom ("z|column|row key") or opens the full page ("full").</summary>
         private void Act(string[] a, string gridId)
         {
             Page page = (Page)Page;
@@ -169,7 +181,7 @@ namespace Welririx.UI.Web.Controls
             }
             Result r = Result.Success;
             if (a[0] == "c") r = (Result)m_applet.GetType().GetMethod(a[1]).Invoke(m_applet, new object[] { gridId });
-            else if (a[0] == "z") r = m_applet.CallChildApplet(m_grid.Columns.First(c => c.ID == a[1]).Zoom, null, a[2].All(char.IsDigit) ? (object)int.Parse(a[2]) : a[2]);
+            else if (a[0] == "z") r = m_applet.CallChildApplet(m_grid.Columns.First(c => c.ID == a[1]).Zoom, null, ZoomKey(m_grid, m_grid.Columns.First(c => c.ID == a[1]), a[2]));
             else
             {
                 BusObjPageCollection pages;
@@ -186,9 +198,6 @@ namespace Welririx.UI.Web.Controls
             MenuCommandCollection commands = new MenuCommandCollection();
             ((IToDoList)m_applet).PopulateToDoListActionCommands(commands);
             foreach (MenuCommand c in commands) Button(w, "c$" + c.Method, c.Text);
-            foreach (GridState.GridRow r in m_grid.State.Rows)
-                foreach (GridColumn c in m_grid.Columns.Where(x => x.Zoom != null))
-                    Button(w, "z$" + c.ID + "$" + Converter.CastToString(r.Cells[m_grid.Columns.First(x => x.ID == c.ZoomColumn).Bind].Value), c.Header + " " + Converter.CastToString(r.Cells[c.Bind].Value));
             if (m_own) Button(w, "full", "Open the full list");
         }
 
