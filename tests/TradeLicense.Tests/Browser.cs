@@ -213,6 +213,14 @@ namespace TradeLicense.Tests
             return null;
         }
 
+        /// <summary>Ticks the selection boxes of the grid's rows with these keys, and unticks the others.</summary>
+        public HtmlPage Select(string gridIdSuffix, params string[] keys)
+        {
+            foreach (FormControl c in m_controls.Where(c => c.Name.EndsWith(gridIdSuffix + "$sel", StringComparison.Ordinal)))
+                c.Included = keys.Contains(c.Values[0]);
+            return this;
+        }
+
         /// <summary>The name/value pairs the form would post (without any submit button).</summary>
         internal List<KeyValuePair<string, string>> FormValues()
         {

@@ -1,0 +1,63 @@
+using System.Collections.Generic;
+using Xunit;
+
+namespace TradeLicense.Tests
+{
+    /// <summary>The inspection calendar on the start page (TradeInspectionCalendarApplet).</summary>
+    [Collection("app")]
+    public class CalendarTests
+    {
+        private readonly AppFixture m_app;
+        public CalendarTests(AppFixture app) { m_app = app; }
+
+        private static HtmlPage Show(Browser b, Dictionary<string, string> fields)
+        {
+            HtmlPage page = b.Get("Default.aspx");
+            fields["cal_month"] = "2026-12";
+            return b.Post(page, fields, page.ActionValue("cal$show"));
+        }
+
+        [Fact]
+        public void TheMonthsLastDayHasItsSummary()
+        {
+            using (Browser b = m_app.NewBrowser())
+            {
+                HtmlPage open = Show(b, new Dictionary<string, string> { { "cal_emps", "PLEE" } });
+                Assert.Equal(new[] { "2026-12-31", "1 inspection(s)" }, open.GridRows("cal_month")[open.GridKeys("cal_month").IndexOf("2026-12-31")]);
+                HtmlPage all = Show(b, new Dictionary<string, string> { { "cal_emps", "PLEE" }, { "cal_done", "on" } });
+                Assert.Equal(new[] { "2026-12-31", "2 inspection(s)" }, all.GridRows("cal_month")[all.GridKeys("cal_month").IndexOf("2026-12-31")]);
+            }
+        }
+
+        [Fact]
+        public void TheDayListsTheChosenEmployeesItemsWithOrWithoutUnassignedOnesAndZooms()
+        {
+            using (Browser b = m_app.NewBrowser())
+            {
+                Assert.Equal(new[] { "509" }, Show(b, new Dictionary<string, string> { { "cal_day", "2026-12-31" }, { "cal_emps", "PLEE,MJONES" } }).GridKeys("cal_day"));
+                Assert.Empty(Show(b, new Dictionary<string, string> { { "cal_day", "2026-12-30" }, { "cal_emps", "PLEE" } }).GridKeys("cal_day"));
+                HtmlPage day = Show(b, new Dictionary<string, string> { { "cal_day", "2026-12-30" }, { "cal_emps", "PLEE" }, { "cal_none", "on" } });
+                Assert.Equal(new[] { "2026-12-30 10:00", "", "Trade Inspection", "Inspection FOODINIT", "Open" }, day.GridRows("cal_day")[0]);
+
+                HtmlPage viewer = b.Post(day, day.ActionValue("cal$zoom$510"));
+                Assert.Contains("TradeInspectionViewer.aspx", viewer.Url);
+            }
+        }
+
+        [Fact]
+        public void RescheduleMovesTheItemUnlessTheScheduleConditionFails()
+        {
+            using (Browser b = m_app.NewBrowser())
+            {
+                HtmlPage page = Show(b, new Dictionary<string, string> { { "cal_day", "2026-12-27" }, { "cal_emps", "MJONES" } });
+                HtmlPage refused = b.Post(page, new Dictionary<string, string> { { "cal_rkey", "511" }, { "cal_remp", "MJONES" }, { "cal_rdate", "2026-12-27 11:00" } }, page.ActionValue("cal$move"));
+                Assert.Contains("LIQPREM cannot be scheduled.", refused.Messages);
+                Assert.Equal(new[] { "PLEE|2026-12-29 10:00:00" }, m_app.Sql("SELECT ASSIGNEDTO, SCHEDDTTM FROM APTRADEINSP WHERE APTRADEINSPKEY = 511"));
+
+                HtmlPage moved = b.Post(page, new Dictionary<string, string> { { "cal_rkey", "512" }, { "cal_remp", "MJONES" }, { "cal_rdate", "2026-12-27 11:00" } }, page.ActionValue("cal$move"));
+                Assert.Equal(new[] { "512" }, moved.GridKeys("cal_day"));
+                Assert.Equal(new[] { "MJONES|2026-12-27 11:00:00|JSMITH" }, m_app.Sql("SELECT ASSIGNEDTO, SCHEDDTTM, SCHEDULEDBY FROM APTRADEINSP WHERE APTRADEINSPKEY = 512"));
+            }
+        }
+    }
+}
