@@ -30,11 +30,17 @@ namespace Welririx.CDR
 
         #region Properties
 
+        /// <summary>The interface of the components scheduled.</summary>
         protected abstract Type ComponentType { get; }
+        /// <summary>The ID the page's binds name the entered component by.</summary>
         protected abstract string CompListID { get; }
+        /// <summary>The schedule page.</summary>
         protected abstract string ViewPage { get; }
+        /// <summary>The dialog's title.</summary>
         protected abstract string Title { get; }
+        /// <summary>The dialog's width.</summary>
         protected abstract int Width { get; }
+        /// <summary>The dialog's height.</summary>
         protected abstract int Height { get; }
 
         #endregion

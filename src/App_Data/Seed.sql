@@ -80,7 +80,7 @@ INSERT INTO APTRADELIC (APTRADELICKEY, LICENSENO, BUSINESSNAME, ADDRESS, GROUPNA
   (503, 'TL-5003', 'Stone Masons Ltd', '1 Quarry Rd', 'North', 3, 'ACTIVE', '2026-06-30 00:00:00');
 INSERT INTO APTRADEINSP (APTRADEINSPKEY, APTRADELICKEY, APTRADEINSPTYPEKEY, RESULTCODE, ASSIGNEDTO, LOCATION, SCHEDDTTM, COMPLETEDDTTM, ISASSIGNED) VALUES
   (501, 501, 2, '', '', 'Kitchen', NULL, NULL, 0), (502, 501, 3, '', '', 'Kitchen', NULL, NULL, 0),
-  (503, 502, 5, '', '', 'Bar', NULL, NULL, 0), (504, 503, 4, '', '', 'Yard', NULL, NULL, 0),
+  (503, 502, 5, '', '', 'Bar', NULL, NULL, 0), (504, 503, 4, ' ', '', 'Yard', NULL, NULL, 0),
   (505, 501, 2, '', 'JSMITH', 'Dining room', '2026-12-20 09:00:00', NULL, 1), (506, 503, 4, '', 'JSMITH', 'Yard', '2026-12-21 09:00:00', NULL, 1),
   (507, 501, 3, '', 'JSMITH', 'Cellar', '2026-12-22 09:00:00', NULL, 1), (508, 501, 3, '', 'MJONES', 'Kitchen', '2026-12-23 09:00:00', NULL, 1),
   (509, 501, 3, '', 'PLEE', 'Kitchen', '2026-12-31 15:00:00', NULL, 1), (510, 501, 2, '', '', 'Patio', '2026-12-30 10:00:00', NULL, 0),

@@ -65,11 +65,13 @@ namespace Welririx.UI.Web.Calendar
         public DateTime EndRange { get; private set; }
     }
 
+    /// <summary>The summaries of a range of days.</summary>
     public class SummaryCalendarItemCollection : CalendarItemCollection<SummaryCalendarItem>, ISummaryCalendarItemCollection
     {
         public SummaryCalendarItemCollection(DateTime begin, DateTime end) : base(begin, end) { }
     }
 
+    /// <summary>The items of a range of days.</summary>
     public class DetailCalendarItemCollection : CalendarItemCollection<DetailCalendarItem>, IDetailCalendarItemCollection
     {
         public DetailCalendarItemCollection(DateTime begin, DateTime end) : base(begin, end) { }
@@ -84,9 +86,13 @@ namespace Welririx.UI.Web.Calendar
     /// <summary>An applet that fills the host's calendar.</summary>
     public interface ICalendarPopulator
     {
+        /// <summary>Adds a summary for each day of the range that has items of the employees.</summary>
         Result GetSummaryCalendarItems(ISummaryCalendarItemCollection items, string[] employeeIds, bool showCompleted, bool showUnassigned);
+        /// <summary>Adds the items of the employees in the range.</summary>
         Result GetDetailCalendarItems(IDetailCalendarItemCollection items, string[] employeeIds, bool showCompleted, bool showUnassigned);
+        /// <summary>Opens the item's record.</summary>
         Result OnZoom(string key);
+        /// <summary>Moves the item to the employee and date, and adds it anew to the items.</summary>
         Result OnRescheduleItem(string key, string empid, DateTime startDate, IDetailCalendarItemCollection items);
     }
 

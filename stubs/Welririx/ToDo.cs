@@ -79,12 +79,19 @@ namespace Welririx.UI.Web
     /// <summary>An applet whose list the host shows as a to-do list.</summary>
     public interface IToDoList
     {
+        /// <summary>Readies the applet for the host.</summary>
         Result InitView(object key);
+        /// <summary>Checks the options before the list is pulled.</summary>
         Result OnValidate();
+        /// <summary>Names the grid the list is shown in.</summary>
         Result SetToDoListGridId(string gridId);
+        /// <summary>Sets up the grid's columns and key, and fills it for the user.</summary>
         Result InitializeToDoListGrid(Grid grid, IAccessUser user, StringDictionary parameters);
+        /// <summary>Fills the grid's state for the user.</summary>
         Result UpdateToDoListGrid(string gridId, GridState gstate, IAccessUser user, StringDictionary parameters);
+        /// <summary>Lists the commands that run on the grid's selected row.</summary>
         Result PopulateToDoListActionCommands(MenuCommandCollection commands);
+        /// <summary>Names the applet's full page.</summary>
         Result GetMainBusObjPageCollection(out BusObjPageCollection coll);
     }
 }
