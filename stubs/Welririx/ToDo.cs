@@ -99,7 +99,8 @@ namespace Welririx.UI.Web
 namespace Welririx.UI.Web.Controls
 {
     /// <summary>
-    /// The host's to-do list. It has its IToDoList applet set up and fill the grid once, lists the
+    /// The host's to-do list. It has its IToDoList applet set up and fill the grid (on the start
+    /// page it fills it again each time the page opens), lists the
     /// applet's action commands (each runs with the grid's ID), zooms from the grid's zoom columns,
     /// and on the start page opens the applet's full page. On that full page it serves the
     /// page's applet; on the start page it keeps its own applet in the session.
@@ -162,6 +163,7 @@ namespace Welririx.UI.Web.Controls
                 todo.UpdateToDoListGrid(id, gs, user, new StringDictionary());
                 m_applet.SaveStateValue("__todo", true);
             }
+            else if (m_own && Page.Request.HttpMethod == "GET") todo.UpdateToDoListGrid(id, gs, user, new StringDictionary());
             string act = Page.Request.Form["__ACT"] ?? "";
             if (act.StartsWith(UniqueID + "$")) Act(act.Substring(UniqueID.Length + 1).Split('$'), id);
             else if (m_own && act.StartsWith(m_grid.UniqueID + "|")) Act(("z|" + act.Substring(m_grid.UniqueID.Length + 1)).Split('|'), id);
