@@ -46,6 +46,7 @@ namespace Welririx.CDR.TradeLicense
         IComponent InspectionAttachments { get; }
         object GetOriginalDataValue(string property);
         Result CheckScheduleCondition();
+        Result CheckIn();
         Result RecordInspectionResult(IInspection reInspection, IInspectionCodeViolation codeViolation);
         Result Clear();
         Result Update();
@@ -170,6 +171,14 @@ namespace Welririx.CDR.TradeLicense
                 result = new Result(this, 4748010, ResultSeverity.Error, msg);
             }
             return result;
+        }
+
+        /// <summary>Brings the inspection back from the mobile device it was taken out on.</summary>
+        public Result CheckIn()
+        {
+            MobileEmployee = NullDefault.StringDefault;
+            MobileDateTime = NullDefault.DateTimeDefault;
+            return Update();
         }
 
         /// <summary>
