@@ -1476,7 +1476,7 @@ namespace Welririx.CDR.TradeLicense
 					insType, "Record Inspection Results",
 					"View Application Details", "Delete") &&
 					CurrentUser.HasAccess("CDR", "Trade License",
-					"Status Codes", m_TradeInspection, "Record Inspection Results", "View License Details",
+					"Status Codes", m_TradeInspection, "Record Inspection Results", "View Application Details",
 					"Delete", "Status", stCode)
 					);
 

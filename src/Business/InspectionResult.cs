@@ -182,13 +182,13 @@ namespace Welririx.CDR.TradeLicense
 
     public partial class TradeLicense
     {
-        /// <summary>The inspector of the inspection: the one it is assigned to, or else the one who inspected it.</summary>
+        /// <summary>The inspector of the inspection (a copy): the one it is assigned to, or else the one who inspected it.</summary>
         public Result GetAssignedInspector(IInspection i, ref IEmployee inspector)
         {
             foreach (IEmployee e in new[] { i.AssignedTo, i.InspectedBy })
                 if (e != null && !string.IsNullOrWhiteSpace(e.EmployeeID) && e.IsInspector)
                 {
-                    inspector = e;
+                    inspector = new Employee { EmployeeID = e.EmployeeID };
                     return Result.Success;
                 }
             return Result.NoDataFound;

@@ -31,12 +31,21 @@ namespace Welririx.UI.Web
         #region State
 
         /// <summary>The key of the record shown.</summary>
-        protected object InfoKey { get { return GetStateValue("__ivKey"); } set { SaveStateValue("__ivKey", value); } }
+        protected object InfoKey { get { return GetStateValue("__ivKey") ?? GetStateValue("InfoViewerInitVal"); } set { SaveStateValue("__ivKey", value); } }
 
         /// <summary>True while the record is being edited.</summary>
         protected bool Editing { get { return true.Equals(GetStateValue("__ivEdit")); } set { SaveStateValue("__ivEdit", value); } }
 
-        private object[] Keys { get { return GetStateValue("__ivKeys") as object[]; } }
+        private object[] Keys { get { return GetStateValue("__ivKeys") as object[] ?? OpenerKeys(GetStateValue("InfoViewerGridName") as string); } }
+
+        /// <summary>The keys of the opener's grid that an InitInfoViewer of the applet's own names (state InfoViewerGridName).</summary>
+        private object[] OpenerKeys(string grid)
+        {
+            GridState gs = grid == null || m_parent == null ? null : m_parent.m_grids[grid] as GridState;
+            return gs == null ? null : gs.Rows.Cast<GridState.GridRow>().Select(r => r.Key).ToArray();
+        }
+
+        private string ComponentName { get { return (GetStateValue("__ivComp") ?? GetStateValue("InfoViewerComponentName")) as string; } }
 
         /// <summary>The applets this viewer opened that are still open.</summary>
         public ArrayList ChildDelegates
@@ -71,7 +80,7 @@ namespace Welririx.UI.Web
         internal override void RunDefaults()
         {
             base.RunDefaults();
-            IComponent c = CompList.GetByID(GetStateValue("__ivComp") as string);
+            IComponent c = CompList.GetByID(ComponentName);
             if (c != null && InfoKey != null) { c.PrimaryKey = InfoKey; c.LoadByKey(); }
         }
 
@@ -120,7 +129,7 @@ namespace Welririx.UI.Web
             InfoKey = key;
             Editing = false;
             SaveStateValue("__ivFill", true);
-            IComponent c = CompList.GetByID(GetStateValue("__ivComp") as string);
+            IComponent c = CompList.GetByID(ComponentName);
             if (c == null) return Result.Success;
             c.PrimaryKey = key;
             return c.LoadByKey();
@@ -239,7 +248,7 @@ namespace Welririx.UI.Web
                     if (r.HasFailed) page.ShowMessage(r.Description);
                 }
                 pane.Current = tp;
-                foreach (WebControl c in Descendants(pane).OfType<IValueControl>().OfType<WebControl>()) c.Enabled = Editing;
+                foreach (WebControl c in Descendants(pane).OfType<IValueControl>().OfType<WebControl>()) c.Enabled = Editing || PageValidationMode == PageValidationMode.Design;
             }
             object[] keys = Keys;
             int i = keys == null ? -1 : Array.FindIndex(keys, k => Convert.ToString(k) == Convert.ToString(InfoKey));
