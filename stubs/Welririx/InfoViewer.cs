@@ -245,7 +245,7 @@ namespace Welririx.UI.Web
                     if (r.HasFailed) page.ShowMessage(r.Description);
                 }
                 pane.Current = tp;
-                foreach (WebControl c in Descendants(tp).OfType<WebControl>().Where(x => x is Grid || x is AttachmentsCtl).ToList())
+                foreach (WebControl c in Descendants(tp).OfType<WebControl>().Where(x => (x is Grid || x is AttachmentsCtl) && Hosting.HostOf(x) == null).ToList())
                 {
                     Grid g = c as Grid;
                     AttachmentsCtl ac = c as AttachmentsCtl;

@@ -41,9 +41,6 @@ namespace Welririx.UI.Web.Controls
 
         #region Control lookup
 
-        /// <summary>The applet that runs this page.</summary>
-        internal VisualApplet CurrentApplet { get { return m_applet; } }
-
         /// <summary>Every control of the page (or under the root), depth first.</summary>
         internal IEnumerable<Control> AllControls(Control root = null)
         {
@@ -203,7 +200,7 @@ namespace Welririx.UI.Web.Controls
             List<string> all = (carried ?? new string[0]).Concat(m_messages).ToList();
             if (!string.IsNullOrEmpty(HeaderTitle)) Header.Title = HeaderTitle;
             if (Form != null && all.Count > 0)
-                Form.Controls.AddAt(0, new LiteralControl(string.Concat(all.Select(m => "<div class=\"message\">" + HttpUtility.HtmlEncode(m) + "</div>"))));
+                Form.Controls.Add(new LiteralControl(string.Concat(all.Select(m => "<div class=\"message\">" + HttpUtility.HtmlEncode(m) + "</div>"))));
         }
 
         #endregion
