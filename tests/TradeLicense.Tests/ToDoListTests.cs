@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace TradeLicense.Tests
@@ -17,7 +18,7 @@ namespace TradeLicense.Tests
             {
                 HtmlPage home = b.Get("Default.aspx");
                 List<string> keys = home.GridKeys("gTradeInspections");
-                Assert.Subset(new HashSet<string>(keys), new HashSet<string> { "505", "507" });
+                Assert.Contains("505", keys);
                 foreach (string other in new[] { "506", "508", "513" }) Assert.DoesNotContain(other, keys);
 
                 HtmlPage licence = b.Post(home, home.ActionValue("gTradeInspections|LICENSENO|505"));
@@ -25,18 +26,25 @@ namespace TradeLicense.Tests
                 Assert.Contains("Sunrise Cafe", licence.Html);
                 HtmlPage viewer = b.Post(b.Get("Default.aspx"), home.ActionValue("gTradeInspections|APTradeINSPKEY|505"));
                 Assert.Contains("TradeInspectionViewer.aspx", viewer.Url);
+                Assert.Equal(keys[keys.IndexOf("505") - 1], InspNo(b.Post(viewer, viewer.ActionValue("btPrevious"))));
             }
         }
 
+        private static string InspNo(HtmlPage p) { return Regex.Match(p.Html, "id=\"[^\"]*ebInspNo\" value=\"([^\"]*)\"").Groups[1].Value; }
+
         [Fact]
-        public void RecordResultsOpensTheRecordResultPageForTheSelectedRow()
+        public void RecordResultsOnTheSelectedRowReloadsTheListOnReturn()
         {
             using (Browser b = m_app.NewBrowser())
             {
                 HtmlPage home = b.Get("Default.aspx");
-                HtmlPage page = b.Post(home.Select("gTradeInspections", "507"), home.ActionValue("todo$c$OnRecordResult"));
-                // Until the record-result applet joins the build, the page reports it missing.
-                Assert.True(page.Url.Contains("TradeInspectionRecordResult.aspx") || page.Messages.Contains("No applet Welririx.CDR.TradeLicense.TradeInspectionRecordResultApplet"), page.Text);
+                HtmlPage full = b.Post(home, home.ActionValue("todo$full"));
+                HtmlPage record = b.Post(full.Select("gTradeInspections", "507"), full.ActionValue("todo$c$OnRecordResult"));
+                Assert.Contains("TradeInspectionRecordResult.aspx", record.Url);
+                HtmlPage back = b.Post(record, new Dictionary<string, string> { { "ebInspectionResult", "PASS" }, { "ebInspBy", "JSMITH" } }, record.ActionValue("btnSaveClose"));
+                Assert.Contains("TradeInspectionCheckToDoList.aspx", back.Url);
+                Assert.DoesNotContain("507", back.GridKeys("gTradeInspections"));
+                Assert.Equal(new[] { "PASS" }, m_app.Sql("SELECT RESULTCODE FROM APTRADEINSP WHERE APTRADEINSPKEY = 507"));
             }
         }
 
