@@ -83,6 +83,56 @@ INSERT INTO APTRADEINSP (APTRADEINSPKEY, APTRADELICKEY, APTRADEINSPTYPEKEY, RESU
   (154, 12, 2, 'FAIL', 'MJONES', 'ACLERK', 'Freezer', 'High', '2026-11-01 09:00:00', '2026-11-03 09:00:00', NULL, NULL, 1);
 INSERT INTO APTRADEINSPCV (APTRADEINSPCVKEY, APTRADEINSPKEY, COMMENTS, LOCATION, VIOLDTTM) VALUES (150, 154, 'Freezer above -18C', 'Freezer', '2026-11-03 09:30:00');
 
+-- Scheduling, the calendar and the to-do list (keys 500-599): licence TL-5002 is suspended,
+-- TL-5003's grace period has ended.
+INSERT INTO APTRADELIC (APTRADELICKEY, LICENSENO, BUSINESSNAME, ADDRESS, GROUPNAME, LICENSETYPEKEY, TRADELICSTATUS, GRACEEXPDT) VALUES
+  (501, 'TL-5001', 'Sunrise Cafe', '5 Dawn Rd', 'Downtown', 2, 'ACTIVE', NULL),
+  (502, 'TL-5002', 'Last Call Tavern', '9 Dusk St', 'Waterfront', 4, 'SUSP', NULL),
+  (503, 'TL-5003', 'Stone Masons Ltd', '1 Quarry Rd', 'North', 3, 'ACTIVE', '2026-06-30 00:00:00');
+INSERT INTO APTRADEINSP (APTRADEINSPKEY, APTRADELICKEY, APTRADEINSPTYPEKEY, RESULTCODE, ASSIGNEDTO, LOCATION, SCHEDDTTM, COMPLETEDDTTM, ISASSIGNED) VALUES
+  (501, 501, 2, '', '', 'Kitchen', NULL, NULL, 0), (502, 501, 3, '', '', 'Kitchen', NULL, NULL, 0),
+  (503, 502, 5, '', '', 'Bar', NULL, NULL, 0), (504, 503, 4, ' ', '', 'Yard', NULL, NULL, 0),
+  (505, 501, 2, '', 'JSMITH', 'Dining room', '2026-12-20 09:00:00', NULL, 1), (506, 503, 4, '', 'JSMITH', 'Yard', '2026-12-21 09:00:00', NULL, 1),
+  (507, 501, 3, '', 'JSMITH', 'Cellar', '2026-12-22 09:00:00', NULL, 1), (508, 501, 3, '', 'MJONES', 'Kitchen', '2026-12-23 09:00:00', NULL, 1),
+  (509, 501, 3, '', 'PLEE', 'Kitchen', '2026-12-31 15:00:00', NULL, 1), (510, 501, 2, '', '', 'Patio', '2026-12-30 10:00:00', NULL, 0),
+  (511, 502, 5, '', 'PLEE', 'Bar', '2026-12-29 10:00:00', NULL, 1), (512, 501, 2, '', 'PLEE', 'Store', '2026-12-28 10:00:00', NULL, 1),
+  (513, 501, 2, 'PASS', 'PLEE', 'Store', '2026-12-31 16:00:00', '2026-12-31 17:00:00', 1);
+-- Recording results. More result codes: a re-inspection, a partial compliance, a compliance that
+-- closes open violations itself, and a code no longer in effect.
+INSERT INTO INSPRESULT (RESULTCODE, DESCRIPTION, CHECKFORPARTIAL, RESULTACTION, EXPIREDT, AUTOCVSTATUS) VALUES
+  ('REINSP', 'Re-inspection required', 0, 2, NULL, NULL), ('PCOMP', 'Partly complied', 1, 1, NULL, NULL),
+  ('CLOSE', 'Complied, violations closed', 0, 1, NULL, 'CLOSED'), ('OLDPASS', 'Passed (old code)', 0, 1, '2024-01-01 00:00:00', NULL);
+-- Result codes allowed by inspection type on the record-result page (group 1) and the group page
+-- (group 0): all but cancelling an initial food inspection.
+INSERT INTO FILTERCODE (FILTERCODEKEY, FAMILY, GROUPTYPE, TYPEKEY, CODE)
+  SELECT 399 + ROW_NUMBER() OVER (ORDER BY g.G, t.APTRADEINSPTYPEKEY, r.RESULTCODE), 0, g.G, t.APTRADEINSPTYPEKEY, r.RESULTCODE
+  FROM INSPTYPE t, INSPRESULT r, (SELECT 0 AS G UNION SELECT 1) g
+  WHERE NOT (t.INSPTYPE = 'FOODINIT' AND r.RESULTCODE = 'CANC');
+-- Result-code filter groups of the result code popup: food types list their own codes; contractor
+-- sites show all codes; liquor types have no group, so all codes show.
+INSERT INTO FILTERGROUP (FILTERGROUPKEY, NAME, GROUPTYPE, SHOWALLCODE) VALUES (400, 'FOODRESULTS', 3, 0), (401, 'ALLRESULTS', 3, 1);
+INSERT INTO FILTERGROUPINSPTYPE (FGINSPTYPEKEY, FILTERGROUPKEY, APTRADEINSPTYPEKEY) VALUES (400, 400, 2), (401, 400, 3), (402, 401, 4);
+INSERT INTO INSPRESULTGROUPLINK (LINKKEY, FILTERGROUPKEY, RESULTCODE) VALUES
+  (400, 400, 'PASS'), (401, 400, 'FAIL'), (402, 400, 'PART'), (403, 400, 'REINSP'), (404, 400, 'PCOMP'), (405, 400, 'OLDPASS'), (406, 401, 'PASS');
+
+INSERT INTO APTRADELIC (APTRADELICKEY, LICENSENO, BUSINESSNAME, ADDRESS, GROUPNAME, LICENSETYPEKEY, TRADELICSTATUS) VALUES
+  (400, 'TL-4001', 'Blue Plate Diner', '5 Pier St', 'Harbor', 2, 'ACTIVE'),
+  (401, 'TL-4002', 'Green Grocer', '9 Mill Rd', 'Uptown', 2, 'ACTIVE'),
+  (402, 'TL-4003', 'Quick Roofing', '40 Slate Ave', 'Harbor', 3, 'PENDING');
+-- Inspections awaiting results, most assigned to jsmith, two to kdoe.
+INSERT INTO APTRADEINSP (APTRADEINSPKEY, APTRADELICKEY, APTRADEINSPTYPEKEY, RESULTCODE, ASSIGNEDTO, SCHEDULEDBY, LOCATION, PRIORITY, SCHEDDTTM, ISASSIGNED) VALUES
+  (410, 400, 2, '', 'JSMITH', 'ACLERK', 'Dining room', 'Normal', '2026-12-18 09:00:00', 1),
+  (411, 400, 3, '', 'JSMITH', 'ACLERK', 'Kitchen', 'Normal', '2026-12-18 11:00:00', 1),
+  (412, 401, 3, '', 'JSMITH', 'ACLERK', 'Storage', 'High', '2026-12-18 13:00:00', 1),
+  (413, 401, 2, '', 'JSMITH', 'ACLERK', 'Counter', 'Normal', '2026-12-19 09:00:00', 1),
+  (414, 401, 3, '', 'JSMITH', 'ACLERK', 'Back room', 'Low', '2026-12-19 11:00:00', 1),
+  (415, 402, 4, '', 'JSMITH', 'ACLERK', 'Roof', 'Normal', '2026-12-19 13:00:00', 1),
+  (416, 400, 2, '', 'JSMITH', 'ACLERK', 'Patio', 'Normal', '2026-12-20 09:00:00', 1),
+  (417, 401, 3, '', 'JSMITH', 'ACLERK', 'Freezer', 'Normal', '2026-12-20 11:00:00', 1),
+  (418, 400, 3, '', 'JSMITH', 'ACLERK', 'Cellar', 'Normal', '2026-12-20 13:00:00', 1),
+  (419, 402, 4, '', 'JSMITH', 'ACLERK', 'Yard', 'Normal', '2026-12-21 09:00:00', 1),
+  (420, 402, 4, '', 'KDOE', 'ACLERK', 'Gutters', 'Normal', '2026-12-21 11:00:00', 1),
+  (421, 400, 3, '', 'KDOE', 'ACLERK', 'Pantry', 'Normal', '2026-12-21 13:00:00', 1);
 -- Code violations (keys 300-399): types by inspection type, codes, statuses; three inspections
 -- with violations and log entries.
 INSERT INTO CODEVIOLTYPE (CVTYPEKEY, CVTYPE, DESCRIPTION, APTRADEINSPTYPEKEY) VALUES
@@ -153,3 +203,8 @@ INSERT INTO ACCESSRIGHT (USERID, ACCPATH) VALUES
   ('kdoe', 'CDR/Trade License/License Types/FOOD/Inspection/FOODINIT/View Inspection/View Inspection Details'),
   ('kdoe', 'CDR/Trade License/License Types/FOOD/Inspection/FOODINIT/View Inspection/View License Information'),
   ('kdoe', 'CDR/Trade License/Inspection Detail Types/Signage');
+-- Open code violations (blank status) of inspections awaiting results.
+INSERT INTO APTRADEINSPCV (APTRADEINSPCVKEY, APTRADEINSPKEY, CODEVIOLKEY, CVSTATUS, VIOLDTTM, LOCATION, COMMENTS) VALUES
+  (400, 413, 300, ' ', '2026-12-01 09:00:00', 'Counter fridge', 'Too warm'), (401, 413, 302, ' ', '2026-12-01 09:10:00', 'Sink', NULL),
+  (402, 414, 300, ' ', '2026-12-01 10:00:00', 'Back fridge', NULL), (403, 415, 304, ' ', '2026-12-02 13:00:00', 'Roof edge', 'No rail'),
+  (404, 419, 304, ' ', '2026-12-02 14:00:00', 'Yard', NULL);

@@ -17,7 +17,7 @@ namespace Welririx.CDR.TradeLicense
     }
 
     /// <summary>An inspection of a trade licence.</summary>
-    public interface IInspection : IInspectionBase, IComponent
+    public partial interface IInspection : IInspectionBase, IComponent
     {
         new ITradeLicense TradeLicense { get; set; }
         new IInspectionType InspectionType { get; set; }
@@ -81,7 +81,7 @@ namespace Welririx.CDR.TradeLicense
     /// An inspection of a trade licence (APTRADEINSP); an inspection with no result recorded has a
     /// blank result code.
     /// </summary>
-    public class Inspection : Component, IInspection
+    public partial class Inspection : Component, IInspection
     {
         private InspectionCodeViolationCollection m_codeViolations;
         private LogCollection m_logs;
@@ -182,8 +182,10 @@ namespace Welririx.CDR.TradeLicense
         }
 
         /// <summary>
-        /// Saves the recorded result, then the re-inspection on the same licence and type, and the
-        /// code violation when it has any content.
+        /// Saves the recorded result, then the re-inspection on the same licence and type (unless a
+        /// compliance result asks for none); for a
+        /// compliance result, the violation's status closes the open violations, otherwise the
+        /// code violation is saved when it has any content.
         /// </summary>
         public Result RecordInspectionResult(IInspection reInspection, IInspectionCodeViolation codeViolation)
         {
@@ -191,7 +193,7 @@ namespace Welririx.CDR.TradeLicense
             if (!string.IsNullOrWhiteSpace(InspectionResult.Code) && ResultDateTime == NullDefault.DateTimeDefault)
                 ResultDateTime = ServerApplication.GetDateNow();
             result += Update();
-            if (reInspection != null)
+            if (reInspection != null && (InspectionResult.ResultAction != TradeInspectionResultAction.Comply || (InspectionResult.CheckForPartial && IsPartial)))
             {
                 reInspection.TradeLicense = TradeLicense;
                 reInspection.InspectionType = InspectionType;
@@ -199,7 +201,9 @@ namespace Welririx.CDR.TradeLicense
                 result += reInspection.Update();
             }
             InspectionCodeViolation cv = codeViolation as InspectionCodeViolation;
-            if (cv != null && (!string.IsNullOrWhiteSpace(cv.Comments) || !string.IsNullOrWhiteSpace(cv.Location)))
+            if (cv != null && InspectionResult.ResultAction == TradeInspectionResultAction.Comply && !string.IsNullOrWhiteSpace(cv.ViolationStatus.Code))
+                result += CloseOpenCodeViolations(cv);
+            else if (cv != null && (!string.IsNullOrWhiteSpace(cv.Comments) || !string.IsNullOrWhiteSpace(cv.Location)))
             {
                 cv.InspectionKey = InspectionKey;
                 result += cv.Update();
@@ -211,7 +215,7 @@ namespace Welririx.CDR.TradeLicense
     }
 
     /// <summary>A code violation found by an inspection (APTRADEINSPCV).</summary>
-    public class InspectionCodeViolation : Component, IInspectionCodeViolation
+    public partial class InspectionCodeViolation : Component, IInspectionCodeViolation
     {
         public int InspectionCodeViolationKey { get; set; }
         public int InspectionKey { get; set; }

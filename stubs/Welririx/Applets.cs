@@ -75,6 +75,7 @@ namespace Welririx.UI.Web
         internal EventDelegate m_callback;
         internal string m_openedBy;
         internal string m_loadedView;
+        private string m_popupSource;
         private VisualContext m_ctx;
 
         #region Session stack
@@ -117,6 +118,8 @@ namespace Welririx.UI.Web
                     if (args[i] == null ? ps[i].ParameterType.IsValueType : !ps[i].ParameterType.IsInstanceOfType(args[i])) fits = false;
                 if (fits) return (Result)m.Invoke(this, args);
             }
+            MethodInfo all = GetType().GetMethods().FirstOrDefault(m => m.Name == "InitView" && m.GetParameters().Length == 1 && m.GetParameters()[0].IsDefined(typeof(ParamArrayAttribute), false));
+            if (all != null && args.Length > 1) return (Result)all.Invoke(this, new object[] { args });
             return args.Length == 1 ? InitView(args[0]) : InitView();
         }
 
@@ -127,10 +130,12 @@ namespace Welririx.UI.Web
         /// <summary>Runs the named public method of the applet.</summary>
         internal Result Invoke(string method, object[] args)
         {
-            MethodInfo m = GetType().GetMethods().FirstOrDefault(x => x.Name == method && (x.GetParameters().Length == 0 || (x.GetParameters().Length == 1 && (x.GetParameters()[0].ParameterType == typeof(object[]) || x.GetParameters()[0].ParameterType == typeof(object)))));
+            MethodInfo m = GetType().GetMethods().FirstOrDefault(x => x.Name == method && (x.GetParameters().Length == 0 || (x.GetParameters().Length == 1 && (x.GetParameters()[0].ParameterType == typeof(object[]) || x.GetParameters()[0].ParameterType == typeof(object)))))
+                ?? GetType().GetMethods().FirstOrDefault(x => x.Name == method && args != null && x.GetParameters().Length == args.Length);
             if (m == null) return new Result(2, ResultSeverity.Error, "No method " + method);
             args = args ?? new object[0];
-            object[] call = m.GetParameters().Length == 0 ? null : m.GetParameters()[0].ParameterType == typeof(object) ? new[] { args.FirstOrDefault() } : new object[] { args };
+            ParameterInfo[] ps = m.GetParameters();
+            object[] call = ps.Length == 0 ? null : ps.Length == 1 && ps[0].ParameterType == typeof(object[]) ? new object[] { args } : ps.Length == 1 && ps[0].ParameterType == typeof(object) ? new[] { args.FirstOrDefault() } : args;
             try { return m.Invoke(this, call) as Result ?? Result.Success; }
             catch (TargetInvocationException ex) { OpenErrorBox(ex.InnerException); return new Result(3, ResultSeverity.Error, ex.InnerException.Message, ex.InnerException); }
         }
@@ -204,6 +209,7 @@ namespace Welririx.UI.Web
                 if (Page != null) Page.ShowMessage("No applet " + moniker);
                 return new Result(this, 4, ResultSeverity.Error, "No applet " + moniker);
             }
+            m_popupSource = VContext == null ? null : VContext.SourceID;
             Start(moniker, this, callback, args, Page);
             return Result.Success;
         }
@@ -235,7 +241,7 @@ namespace Welririx.UI.Web
                     m_viewCallbacks.Remove(view);
                     m_pending.Add(() => viewCallback(values));
                 }
-                else if (method != null && HasMethod(this, method)) m_pending.Add(() => Invoke(method, null));
+                else if (method != null && HasMethod(this, method)) m_pending.Add(() => Invoke(method, values.Skip(1).ToArray()));
                 return Result.Success;
             }
             CleanUpStateSettings();
@@ -243,7 +249,7 @@ namespace Welririx.UI.Web
             VisualApplet parent = m_parent;
             if (parent != null)
             {
-                if (method != null && HasMethod(parent, method)) parent.m_pending.Add(() => parent.Invoke(method, null));
+                if (method != null && HasMethod(parent, method)) parent.m_pending.Add(() => parent.Invoke(method, values.Skip(1).ToArray()));
                 else if (m_callback != null)
                 {
                     EventDelegate cb = m_callback;
@@ -256,7 +262,12 @@ namespace Welririx.UI.Web
 
         private static bool HasMethod(object o, string name) { return o.GetType().GetMethod(name, BindingFlags.Public | BindingFlags.Instance) != null; }
 
-        public Result SystemPopupClosed(params object[] values) { return Result.Success; }
+        /// <summary>A popup's chosen row: its key goes into the control that opened the popup.</summary>
+        public Result SystemPopupClosed(params object[] values)
+        {
+            GridState gs = values != null && values.Length > 0 ? values[0] as GridState : null;
+            return gs == null || gs.SelectedKey == null || m_popupSource == null ? Result.Success : SetControlValue(m_popupSource, Converter.CastToString(gs.SelectedKey));
+        }
 
         #endregion
 
@@ -367,7 +378,7 @@ namespace Welririx.UI.Web
     }
 
     /// <summary>An applet that runs in its own window, opened from another applet or from the menu.</summary>
-    public abstract class ChildVisualApplet : VisualApplet
+    public abstract partial class ChildVisualApplet : VisualApplet
     {
         protected ChildVisualApplet() { }
 
@@ -394,7 +405,8 @@ namespace Welririx.UI.Web
 
         public Result SetValidationMessage(string id, string msg) { return Page.AddCommand(new CmdSetValidationMsg(id, msg)); }
 
-        protected virtual Result DeleteGridRows(GridState gs) { return Result.Success; }
+        /// <summary>Deletes the items of the grid's collection whose keys are marked deleted.</summary>
+        protected virtual Result DeleteGridRows(GridState gs) { return GridBinder.DeleteRows(this, gs); }
     }
 }
 

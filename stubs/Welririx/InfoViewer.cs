@@ -31,12 +31,21 @@ namespace Welririx.UI.Web
         #region State
 
         /// <summary>The key of the record shown.</summary>
-        protected object InfoKey { get { return GetStateValue("__ivKey"); } set { SaveStateValue("__ivKey", value); } }
+        protected object InfoKey { get { return GetStateValue("__ivKey") ?? GetStateValue("InfoViewerInitVal"); } set { SaveStateValue("__ivKey", value); } }
 
         /// <summary>True while the record is being edited.</summary>
         protected bool Editing { get { return true.Equals(GetStateValue("__ivEdit")); } set { SaveStateValue("__ivEdit", value); } }
 
-        private object[] Keys { get { return GetStateValue("__ivKeys") as object[]; } }
+        private object[] Keys { get { return GetStateValue("__ivKeys") as object[] ?? OpenerKeys(GetStateValue("InfoViewerGridName") as string); } }
+
+        /// <summary>The keys of the opener's grid that an InitInfoViewer of the applet's own names (state InfoViewerGridName).</summary>
+        private object[] OpenerKeys(string grid)
+        {
+            GridState gs = grid == null || m_parent == null ? null : m_parent.m_grids[grid] as GridState;
+            return gs == null ? null : gs.Rows.Cast<GridState.GridRow>().Select(r => r.Key).ToArray();
+        }
+
+        private string ComponentName { get { return (GetStateValue("__ivComp") ?? GetStateValue("InfoViewerComponentName")) as string; } }
 
         #endregion
 
@@ -65,7 +74,7 @@ namespace Welririx.UI.Web
         internal override void RunDefaults()
         {
             base.RunDefaults();
-            IComponent c = CompList.GetByID(GetStateValue("__ivComp") as string);
+            IComponent c = CompList.GetByID(ComponentName);
             if (c != null && InfoKey != null) { c.PrimaryKey = InfoKey; c.LoadByKey(); }
         }
 
@@ -115,7 +124,7 @@ namespace Welririx.UI.Web
             InfoKey = key;
             Editing = false;
             SaveStateValue("__ivFill", true);
-            IComponent c = CompList.GetByID(GetStateValue("__ivComp") as string);
+            IComponent c = CompList.GetByID(ComponentName);
             if (c == null) return Result.Success;
             c.PrimaryKey = key;
             return c.LoadByKey();
@@ -245,7 +254,7 @@ namespace Welririx.UI.Web
                     c.Visible = a[0] != -1;
                     if (g != null) foreach (Welririx.UI.Web.Controls.Button bt in Descendants(tp).OfType<Welririx.UI.Web.Controls.Button>().Where(x => x.Method == "InfoDeleteRows")) bt.Visible = a[1] != -1;
                 }
-                foreach (WebControl c in Descendants(pane).OfType<IValueControl>().OfType<WebControl>().Where(c => Hosting.HostOf(c) == null)) c.Enabled = Editing;
+                foreach (WebControl c in Descendants(pane).OfType<IValueControl>().OfType<WebControl>().Where(c => Hosting.HostOf(c) == null)) c.Enabled = Editing || PageValidationMode == PageValidationMode.Design;
             }
             object[] keys = Keys;
             int i = keys == null ? -1 : Array.FindIndex(keys, k => Convert.ToString(k) == Convert.ToString(InfoKey));
@@ -407,6 +416,7 @@ namespace Welririx.UI.Web.Controls
         private readonly string m_id;
         private readonly bool m_disabled;
         public CmdSetInternalButtonDisabled(string id, bool disabled) { m_id = id; m_disabled = disabled; }
+        public CmdSetInternalButtonDisabled(string bar, string id, bool disabled) : this(id, disabled) { }
         internal override void Apply(Page page) { WebControl c = page.FindByAnyId(m_id) as WebControl; if (c != null) c.Enabled = !m_disabled; }
     }
 

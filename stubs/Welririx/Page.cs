@@ -93,6 +93,7 @@ namespace Welririx.UI.Web.Controls
                 Control holder = FindControl("phView") ?? Form;
                 holder.Controls.Add(uc);
             }
+            foreach (UserControlContainer c in AllControls().OfType<UserControlContainer>().ToList()) GridBinder.LoadSwap(m_applet, c);
         }
 
         /// <summary>True when this request shows that view (a user control shows on the host page View.aspx).</summary>
@@ -108,7 +109,7 @@ namespace Welririx.UI.Web.Controls
         }
 
         /// <summary>Goes to the view of the applet on top of the stack, or to the start page when there is none.</summary>
-        private void FollowApplet()
+        internal void FollowApplet()
         {
             VisualApplet top = VisualApplet.Stack.LastOrDefault();
             if (m_messages.Count > 0) Session["__wx_messages"] = m_messages.ToArray();
@@ -126,11 +127,12 @@ namespace Welririx.UI.Web.Controls
             List<IValueControl> values = Own<IValueControl>().ToList();
             if (post) foreach (IValueControl v in values) v.ReadPost(Request.Form);
             foreach (Grid g in Own<Grid>()) Hosting.AttachGrid(m_applet, g, post ? Request.Form : null);
+            Grid result = m_applet is Welririx.Search.SearchApplet ? Own<Grid>().FirstOrDefault() : null;
+            if (result != null) ctx.ControlValues[Welririx.Search.SearchApplet.EditBoxGridName] = result.ClientID;
             if (!post)
             {
                 bool first = m_applet.m_loadedView != m_view;
                 m_applet.m_loadedView = m_view;
-                if (first) m_applet.RunDefaults();
                 Binder.ToControls(m_applet, values);
                 CollectValues(ctx, values);
                 if (first) m_applet.RunInitialLoad();
@@ -158,8 +160,7 @@ namespace Welririx.UI.Web.Controls
             if (zc != null)
             {
                 ctx.SourceID = zg.ID;
-                int k;
-                Result r = m_applet.CallChildApplet(zc.Zoom, null, int.TryParse(zoomAct[2], out k) ? (object)k : zoomAct[2]);
+                Result r = m_applet.CallChildApplet(zc.Zoom, null, ToDoList.ZoomKey(zg, zc, zoomAct[2]));
                 if (r.HasFailed) ShowMessage(r.Description);
             }
             m_applet.RunSave();
