@@ -290,8 +290,10 @@ namespace Welririx.UI.Web
             return name == null ? null : m_ctx.ControlValues[name];
         }
 
+        /// <summary>The value of the first control whose name contains the ID; null when there is none (or no ID).</summary>
         public object GetControlValueContaining(string id)
         {
+            if (id == null) return null;
             foreach (DictionaryEntry e in m_ctx.ControlValues)
                 if (e.Key.ToString().IndexOf(id, StringComparison.Ordinal) >= 0) return e.Value;
             return null;

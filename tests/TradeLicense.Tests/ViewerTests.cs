@@ -106,6 +106,7 @@ namespace TradeLicense.Tests
                 HtmlPage p = Open(b, 201);
                 Assert.Null(p.ActionValue("btPrevious"));
                 p = Act(b, p, "btNext");
+                Assert.Empty(p.Messages);
                 Assert.Equal("202", Value(p, "ebInspNo"));
                 Assert.Equal("12/18/2026 09:00", Value(p, "ebInspSched"));
                 Assert.Equal("201", Value(Act(b, p, "btPrevious"), "ebInspNo"));
