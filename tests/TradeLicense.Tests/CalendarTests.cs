@@ -41,6 +41,9 @@ namespace TradeLicense.Tests
 
                 HtmlPage viewer = b.Post(day, day.ActionValue("cal$zoom$510"));
                 Assert.Contains("TradeInspectionViewer.aspx", viewer.Url);
+                HtmlPage back = b.Post(viewer, viewer.ActionValue("btClose"));
+                Assert.Contains("Default.aspx", back.Url);
+                Assert.Empty(back.Messages);
             }
         }
 
