@@ -92,9 +92,10 @@ namespace Welririx.Core.AccessControl
             return false;
         }
 
+        /// <summary>True when the user has the rights of both paths (by licence type, and by status).</summary>
         public bool HaveAccRight(string path, string path2)
         {
-            return HasAccess(path, path2);
+            return HasAccess(path) && HasAccess(path2);
         }
 
         /// <summary>The path of an access item (ACCESSITEM), or NoDataFound.</summary>
