@@ -101,7 +101,7 @@ namespace Welririx.Core.AccessControl
         public Result GetAccPath(int accessId, ref string path)
         {
             object p = Db.Scalar("SELECT ACCPATH FROM ACCESSITEM WHERE ACCESSID = @p0", accessId);
-            if (p == null) return Result.NoDataFound;
+            if (p == null) return new Result(5, ResultSeverity.Error, "No access item " + accessId);
             path = (string)p;
             return Result.Success;
         }
@@ -110,7 +110,7 @@ namespace Welririx.Core.AccessControl
         public void GetAccessId(string[] path, ref Result accessId)
         {
             object id = Db.Scalar("SELECT ACCESSID FROM ACCESSITEM WHERE ACCPATH = @p0", string.Join("/", path));
-            accessId = id == null ? Result.NoDataFound : new Result(Convert.ToInt64(id), ResultSeverity.Success, "");
+            accessId = id == null ? new Result(5, ResultSeverity.Error, "No access item " + string.Join("/", path)) : new Result(Convert.ToInt64(id), ResultSeverity.Success, "");
         }
     }
 }

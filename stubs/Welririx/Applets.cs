@@ -227,6 +227,7 @@ namespace Welririx.UI.Web
             if (m_views.Count > 1)
             {
                 m_views.RemoveAt(m_views.Count - 1);
+                m_loadedView = CurrentView;
                 if (method != null && HasMethod(this, method)) m_pending.Add(() => Invoke(method, values.Skip(1).ToArray()));
                 return Result.Success;
             }

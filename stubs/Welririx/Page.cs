@@ -204,7 +204,7 @@ namespace Welririx.UI.Web.Controls
             List<string> all = (carried ?? new string[0]).Concat(m_messages).ToList();
             if (!string.IsNullOrEmpty(HeaderTitle)) Header.Title = HeaderTitle;
             if (Form != null && all.Count > 0)
-                Form.Controls.AddAt(0, new LiteralControl(string.Concat(all.Select(m => "<div class=\"message\">" + HttpUtility.HtmlEncode(m) + "</div>"))));
+                Form.Controls.Add(new LiteralControl(string.Concat(all.Select(m => "<div class=\"message\">" + HttpUtility.HtmlEncode(m) + "</div>"))));
         }
 
         #endregion

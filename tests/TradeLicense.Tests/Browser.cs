@@ -32,7 +32,8 @@ namespace TradeLicense.Tests
 
         /// <summary>
         /// Posts the page's form with its current values, overridden by <paramref name="fields"/>
-        /// (a null value removes the field, e.g. unticks a checkbox; a key may be a full name or a
+        /// (a null value removes the field, e.g. unticks a checkbox; a value with line breaks posts
+        /// one value a line, e.g. several grid rows; a key may be a full name or a
         /// name suffix of a form field), plus __ACT=<paramref name="action"/> when not null.
         /// </summary>
         public HtmlPage Post(HtmlPage page, IDictionary<string, string> fields, string action)
@@ -45,8 +46,11 @@ namespace TradeLicense.Tests
                     int at = values.FindIndex(v => v.Key == name);
                     values.RemoveAll(v => v.Key == name);
                     if (f.Value == null) continue;
-                    var pair = new KeyValuePair<string, string>(name, f.Value);
-                    if (at >= 0 && at <= values.Count) values.Insert(at, pair); else values.Add(pair);
+                    foreach (string v in f.Value.Split('\n').Reverse())
+                    {
+                        var pair = new KeyValuePair<string, string>(name, v);
+                        if (at >= 0 && at <= values.Count) values.Insert(at, pair); else values.Add(pair);
+                    }
                 }
             if (action != null)
             {
