@@ -150,8 +150,8 @@ namespace Welririx.UI.Web
         public Page Page { get { return m_ctx == null ? null : m_ctx.Page; } }
         public VisualContext VContext { get { return m_ctx; } }
         public VisualDelegate ParentDelegate { get { return m_parent == null ? null : new VisualDelegate(m_parent); } }
-        /// <summary>The contained applets of this applet's views.</summary>
-        public ArrayList ChildDelegates { get { return new ArrayList(m_contained.Select(c => new VisualDelegate(c)).ToList()); } }
+        /// <summary>The applets this applet opened that are still open, and the contained applets of its views.</summary>
+        public ArrayList ChildDelegates { get { return new ArrayList(Stack.Where(a => a.m_parent == this).Concat(m_contained).Select(a => new VisualDelegate(a)).ToList()); } }
 
         /// <summary>The virtual folder of the module's pages.</summary>
         public string PagePath { get { return (HttpRuntime.AppDomainAppVirtualPath ?? "").TrimEnd('/'); } }

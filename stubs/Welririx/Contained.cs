@@ -101,14 +101,27 @@ namespace Welririx.UI.Web.Controls
     /// </summary>
     public class UserControlContainer : Container
     {
+        #region Properties
+
+        /// <summary>The class of the contained applet that the container hosts.</summary>
         public string Moniker { get; set; }
+        /// <summary>The key of the record shown: the CompList ID of the parent's component, then the property.</summary>
         public string Bind { get; set; }
 
+        #endregion
+
+        #region Lifecycle
+
+        /// <summary>
+        /// Finds or starts the contained applet, shows its view, gives it its grids and posted
+        /// values; then InitViewEx and InitialLoad when it is new or the key changed, or else
+        /// LoadPrimaryComponent, the posted action and the callbacks left for it.
+        /// </summary>
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
             Page page = Page as Page;
-            VisualApplet parent = page == null ? null : page.CurrentApplet;
+            VisualApplet parent = page == null ? null : page.m_applet;
             if (Moniker == null || parent == null) return;
             ContainedVisualApplet a = parent.m_contained.FirstOrDefault(x => x.HostId == ID);
             bool fresh = a == null;
@@ -164,15 +177,18 @@ namespace Welririx.UI.Web.Controls
             a.RunSave();
         }
 
+        /// <summary>Shows the contained applet's components in its controls and grids.</summary>
         protected override void OnPreRender(EventArgs e)
         {
             base.OnPreRender(e);
             Page page = Page as Page;
-            ContainedVisualApplet a = page == null || page.CurrentApplet == null ? null : page.CurrentApplet.m_contained.FirstOrDefault(x => x.HostId == ID);
+            ContainedVisualApplet a = page == null || page.m_applet == null ? null : page.m_applet.m_contained.FirstOrDefault(x => x.HostId == ID);
             if (Moniker == null || a == null) return;
             Binder.ToControls(a, page.AllControls(this).OfType<IValueControl>());
             Hosting.FillGrids(a, page.AllControls(this).OfType<Grid>());
         }
+
+        #endregion
     }
 
     /// <summary>How a page and a container give grids their state, rows and actions.</summary>
@@ -189,13 +205,15 @@ namespace Welririx.UI.Web.Controls
             return null;
         }
 
-        /// <summary>The value at the property path of the object, or null.</summary>
+        /// <summary>The value at the property path of the object (a leading component name that is no property is passed over), or null.</summary>
         internal static object Value(object o, string path)
         {
-            foreach (string seg in path.Split('.'))
+            string[] segs = path.Split('.');
+            for (int i = 0; i < segs.Length && o != null; i++)
             {
-                PropertyInfo p = o == null ? null : o.GetType().GetProperty(seg);
-                o = p == null ? null : p.GetValue(o, null);
+                PropertyInfo p = o.GetType().GetProperty(segs[i]) ?? o.GetType().GetInterfaces().Select(t => t.GetProperty(segs[i])).FirstOrDefault(x => x != null);
+                if (p != null) o = p.GetValue(o, null);
+                else if (i > 0 || segs.Length == 1) o = null;
             }
             return o;
         }
@@ -215,12 +233,13 @@ namespace Welririx.UI.Web.Controls
             a.VContext.ControlValues[g.ClientID] = gs;
         }
 
-        /// <summary>Fills each grid that binds a component collection with a row an item, keyed by the item's key.</summary>
+        /// <summary>Fills each grid that binds a component collection (a CompList ID, or a property path from one) with a row an item, keyed by the item's key.</summary>
         internal static void FillGrids(VisualApplet a, IEnumerable<Grid> grids)
         {
             foreach (Grid g in grids.Where(x => x.Bind != null && x.State != null))
             {
-                IEnumerable items = CollectionGrids.Source(a, g) as IEnumerable;
+                object comp = a.CompList.GetByID(g.Bind.Split('.')[0]);
+                IEnumerable items = (g.Bind.Contains(".") ? Value(comp, g.Bind.Substring(g.Bind.IndexOf('.') + 1)) : comp) as IEnumerable;
                 if (items == null) continue;
                 DataTablePager t = new DataTablePager();
                 t.Columns.Add("__key", typeof(object));
@@ -229,7 +248,7 @@ namespace Welririx.UI.Web.Controls
                 {
                     DataRow r = t.NewRow();
                     r[0] = g.KeyColumn != null ? Value(item, g.KeyColumn) : ((IComponent)item).PrimaryKey;
-                    for (int i = 1; i < t.Columns.Count; i++) r[i] = Cell(item, t.Columns[i].ColumnName) ?? DBNull.Value;
+                    for (int i = 1; i < t.Columns.Count; i++) r[i] = Value(item, t.Columns[i].ColumnName) ?? DBNull.Value;
                     t.Rows.Add(r);
                 }
                 g.State.KeyBind = "__key";
@@ -238,15 +257,6 @@ namespace Welririx.UI.Web.Controls
         }
 
         /// <summary>Runs a grid's Add, Edit (on the selected row's key) or Delete (of the selected rows), posted as GRID$verb.</summary>
-        /// <summary>A column's value: a path within the item, which may start with the item's name.</summary>
-        private static object Cell(object item, string bind)
-        {
-            string[] segs = bind.Split('.');
-            object o = item;
-            foreach (string s in segs.Skip(segs.Length > 1 && CollectionGrids.Prop(item, segs[0]) == null ? 1 : 0)) o = o == null ? null : CollectionGrids.Prop(o, s);
-            return o;
-        }
-
         internal static Result RunGridAction(VisualApplet a, IEnumerable<Grid> grids, string act)
         {
             Grid g = act == null ? null : grids.FirstOrDefault(x => act.StartsWith(x.UniqueID + "$", StringComparison.Ordinal));

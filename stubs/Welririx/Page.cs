@@ -41,9 +41,6 @@ namespace Welririx.UI.Web.Controls
 
         #region Control lookup
 
-        /// <summary>The applet that runs this page.</summary>
-        internal VisualApplet CurrentApplet { get { return m_applet; } }
-
         /// <summary>Every control of the page (or under the root), depth first.</summary>
         internal IEnumerable<Control> AllControls(Control root = null)
         {
@@ -194,8 +191,8 @@ namespace Welririx.UI.Web.Controls
                     FollowApplet();
                     return;
                 }
-                Binder.ToControls(m_applet, Own<IValueControl>());
                 Hosting.FillGrids(m_applet, Own<Grid>());
+                Binder.ToControls(m_applet, Own<IValueControl>());
                 ClientScript.RegisterHiddenField("__applet", m_applet.InstanceId);
             }
             foreach (Command c in m_commands) c.Apply(this);
