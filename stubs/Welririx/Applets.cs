@@ -114,6 +114,8 @@ namespace Welririx.UI.Web
                     if (args[i] == null ? ps[i].ParameterType.IsValueType : !ps[i].ParameterType.IsInstanceOfType(args[i])) fits = false;
                 if (fits) return (Result)m.Invoke(this, args);
             }
+            MethodInfo all = GetType().GetMethods().FirstOrDefault(m => m.Name == "InitView" && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == typeof(object[]));
+            if (all != null && args.Length > 1) return (Result)all.Invoke(this, new object[] { args });
             return args.Length == 1 ? InitView(args[0]) : InitView();
         }
 

@@ -206,5 +206,48 @@ namespace TradeLicense.Tests
                 Assert.Contains("TradeInspectionRecordResultGroup.aspx", Act(b, Act(b, group, "ebInspResult"), "btnClose").Url);
             }
         }
+        [Fact]
+        public void GroupViolationsAreAddedChangedAndGivenAStatusThenSavedOnEachInspection()
+        {
+            using (Browser b = m_app.NewBrowser())
+            {
+                HtmlPage group = Open(b, "422", "423");
+                Assert.Equal(new[] { "405" }, group.GridKeys("gInspCodeViols"));
+                group = Act(b, Act(b, group, "gNewCodeViols$add"), "btnSave", "ebLocation", "Door", "HTMLComments2", "Loose hinge");
+                string key = group.GridKeys("gNewCodeViols").Single();
+                HtmlPage edit = Act(b, group, "gNewCodeViols$edit", "gNewCodeViols$sel", key);
+                Assert.Equal("Door", edit.Field("ebLocation"));
+                group = Act(b, edit, "btnClose");
+                Assert.Empty(group.Messages);
+                group = Act(b, Act(b, group, "gNewCodeViols$edit", "gNewCodeViols$sel", key), "btnSave", "ebLocation", "Back door");
+                Assert.Equal("Back door", group.GridRows("gNewCodeViols")[0][2]);
+
+                Assert.Contains("Select an inspection first.", Act(b, group, "lblUpdateStatus").Messages);
+                group = Act(b, Act(b, group, "lblUpdateStatus", "gInspCodeViols$sel", "405"), "btnSave", "ebStatus", "CORR", "ebCVComments", "Fixed");
+                Assert.Equal("CORR", Status("405"));
+                Assert.Empty(group.GridKeys("gInspCodeViols"));
+
+                Act(b, group, "nbSave", "ebInspResult", "CANC");
+                Assert.Equal("CANC", Row("422"));
+                Assert.Equal(new[] { "422|Back door|Loose hinge", "423|Back door|Loose hinge" },
+                    m_app.Sql("SELECT APTRADEINSPKEY, LOCATION, COMMENTS FROM APTRADEINSPCV WHERE APTRADEINSPKEY IN (422, 423) AND APTRADEINSPCVKEY <> 405 ORDER BY APTRADEINSPKEY"));
+            }
+        }
+
+        [Fact]
+        public void TheViewerOpensTheRecordResultPages()
+        {
+            using (Browser b = m_app.NewBrowser())
+            {
+                System.Func<HtmlPage> viewer = () =>
+                {
+                    HtmlPage search = b.Get("View.aspx?applet=Welririx.CDR.TradeLicense.SearchTradeInspectionsApplet");
+                    return Act(b, Act(b, search, "button1", "ebApNumber", "TL-4001"), "gcInspApplKey|424");
+                };
+                Assert.Equal("424", Shown(Act(b, viewer(), "mcInspRecordResults")));
+                Assert.Equal("424", Shown(Act(b, Act(b, viewer(), "tabHistory"), "btRecordResult", "historyGrid$sel", "424")));
+                Assert.Contains("TradeInspectionRecordResultGroup.aspx", Act(b, Act(b, viewer(), "tabHistory"), "btRecordResult", "historyGrid$sel", "416\n424").Url);
+            }
+        }
     }
 }
