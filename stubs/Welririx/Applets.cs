@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Linq;
 using System.Reflection;
 using System.Web;
@@ -75,6 +76,7 @@ namespace Welririx.UI.Web
         internal EventDelegate m_callback;
         internal string m_openedBy;
         internal string m_loadedView;
+        internal readonly Dictionary<string, NameValueCollection> m_viewForms = new Dictionary<string, NameValueCollection>();
         private string m_popupSource;
         private VisualContext m_ctx;
 

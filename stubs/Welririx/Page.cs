@@ -5,6 +5,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Linq;
 using System.Reflection;
 using System.Web;
@@ -126,6 +127,7 @@ namespace Welririx.UI.Web.Controls
             bool post = IsPostBack && Request.Form["__applet"] == m_applet.InstanceId;
             List<IValueControl> values = Own<IValueControl>().ToList();
             if (post) foreach (IValueControl v in values) v.ReadPost(Request.Form);
+            if (post) m_applet.m_viewForms[m_view] = new NameValueCollection(Request.Form);
             foreach (Grid g in Own<Grid>()) Hosting.AttachGrid(m_applet, g, post ? Request.Form : null);
             Grid result = m_applet is Welririx.Search.SearchApplet ? Own<Grid>().FirstOrDefault() : null;
             if (result != null) ctx.ControlValues[Welririx.Search.SearchApplet.EditBoxGridName] = result.ClientID;
@@ -133,6 +135,10 @@ namespace Welririx.UI.Web.Controls
             {
                 bool first = m_applet.m_loadedView != m_view;
                 m_applet.m_loadedView = m_view;
+                // Back on a view from a window over it: its unbound fields keep what they last posted.
+                NameValueCollection form;
+                if (!first && m_applet.m_viewForms.TryGetValue(m_view, out form))
+                    foreach (IValueControl v in values) if (string.IsNullOrEmpty(v.Bind)) v.ReadPost(form);
                 Binder.ToControls(m_applet, values);
                 CollectValues(ctx, values);
                 if (first) m_applet.RunInitialLoad();

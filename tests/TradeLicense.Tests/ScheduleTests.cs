@@ -69,7 +69,8 @@ namespace TradeLicense.Tests
         {
             using (Browser b = m_app.NewBrowser())
             {
-                HtmlPage dialog = Open(b, "501", "502");
+                HtmlPage found = Find(b, new Dictionary<string, string> { { "ebApNumber", "TL-50" }, { "cbUnassignedOnly", "on" } });
+                HtmlPage dialog = b.Post(found.Select("gTradeInspections", "501", "502"), found.ActionValue("mcSchedule"));
                 Assert.Contains("TradeInspectionSchedule.aspx", dialog.Url);
                 var fields = new Dictionary<string, string>
                 {
@@ -83,7 +84,9 @@ namespace TradeLicense.Tests
                 fields["ebAssignedTo"] = "PLEE";
                 HtmlPage back = b.Post(refused, fields, refused.ActionValue("btnApply"));
                 Assert.Contains("View.aspx", back.Url);
-                Assert.Contains("501", back.GridKeys("gTradeInspections"));
+                Assert.Equal("on", back.Field("cbUnassignedOnly"));
+                Assert.Contains("510", back.GridKeys("gTradeInspections"));
+                Assert.DoesNotContain("501", back.GridKeys("gTradeInspections"));
                 foreach (int key in new[] { 501, 502 }) Assert.Equal("PLEE|1|2026-12-18 10:00:00||Bring a ladder|JSMITH", Row(key));
             }
         }
