@@ -147,7 +147,7 @@ namespace Welririx.UI.Web.Controls
             foreach (Grid g in page.AllControls(this).OfType<Grid>()) Hosting.AttachGrid(a, g, post ? page.Request.Form : null);
             foreach (WxControl c in page.AllControls(this).OfType<WxControl>())
                 ctx.ControlValues[c.ClientID] = c is IValueControl ? ((IValueControl)c).Value : c.Text;
-            object key = Hosting.Value(parent.CompList.GetByID(Bind.Split('.')[0]), Bind.Substring(Bind.IndexOf('.') + 1));
+            object key = CollectionGrids.Source(parent, Bind);
             if (fresh || !Equals(key, a.PrimaryKey))
             {
                 if (fresh) a.RunDefaults();
@@ -211,7 +211,7 @@ namespace Welririx.UI.Web.Controls
             string[] segs = path.Split('.');
             for (int i = 0; i < segs.Length && o != null; i++)
             {
-                PropertyInfo p = o.GetType().GetProperty(segs[i]) ?? o.GetType().GetInterfaces().Select(t => t.GetProperty(segs[i])).FirstOrDefault(x => x != null);
+                PropertyInfo p = CollectionGrids.Find(o, segs[i]);
                 if (p != null) o = p.GetValue(o, null);
                 else if (i > 0 || segs.Length == 1) o = null;
             }

@@ -109,10 +109,16 @@ namespace Welririx.UI.Web
         private Result Step(int by)
         {
             object[] keys = Keys;
-            int i = keys == null ? -1 : Array.FindIndex(keys, k => Convert.ToString(k) == Convert.ToString(InfoKey)) + by;
+            int i = KeyIndex(keys) + by;
             if (keys == null || i < 0 || i >= keys.Length) return Result.NoDataFound;
             object key = keys[i] is string ? keys[i] : (object)Convert.ToInt32(keys[i]);
             return by > 0 ? InfoNextButtonClicked(key, false) : InfoPreviousButtonClicked(key, false);
+        }
+
+        /// <summary>Where the record shown stands among the keys, or -1.</summary>
+        private int KeyIndex(object[] keys)
+        {
+            return keys == null ? -1 : Array.FindIndex(keys, k => Convert.ToString(k) == Convert.ToString(InfoKey));
         }
 
         public virtual Result InfoNextButtonClicked(object val, bool windowClosed) { return ShowRecord(val); }
@@ -184,8 +190,7 @@ namespace Welririx.UI.Web
             SaveStateValue("__tab." + tp.Parent.ID, tp.ID);
             foreach (Grid g in Descendants(tp).OfType<Grid>().Where(g => Hosting.HostOf(g) == null))
             {
-                GridState gs = StateOf(g);
-                VContext.ControlValues[g.ClientID] = gs;
+                Hosting.AttachGrid(this, g, null);
                 IReadOnlyComponent src = CollectionGrids.Source(this, g) as IReadOnlyComponent;
                 if (src != null) r += src.Load();
             }
@@ -197,18 +202,6 @@ namespace Welririx.UI.Web
 
         /// <summary>Hands the record to the applets the tabs hold.</summary>
         public Result ToChildApplets() { return Result.Success; }
-
-        internal GridState StateOf(Grid g)
-        {
-            GridState gs = m_grids[g.ClientID] as GridState;
-            if (gs == null)
-            {
-                m_grids[g.ClientID] = gs = new GridState(g.ClientID);
-                gs.Columns.AddRange(g.Columns);
-            }
-            g.State = gs;
-            return gs;
-        }
 
         internal static IEnumerable<Control> Descendants(Control c)
         {
@@ -257,7 +250,7 @@ namespace Welririx.UI.Web
                 foreach (WebControl c in Descendants(pane).OfType<IValueControl>().OfType<WebControl>().Where(c => Hosting.HostOf(c) == null)) c.Enabled = Editing || PageValidationMode == PageValidationMode.Design;
             }
             object[] keys = Keys;
-            int i = keys == null ? -1 : Array.FindIndex(keys, k => Convert.ToString(k) == Convert.ToString(InfoKey));
+            int i = KeyIndex(keys);
             if (GetStateValue("__ivFirst") != null && FindControl("btNext") != null && !FindControl("btNext").Visible) SaveStateValue("__ivNoNav", true);
             ClearStateValue("__ivFirst");
             ShowControl("btNext", i >= 0 && i < keys.Length - 1 && GetStateValue("__ivNoNav") == null);
@@ -265,19 +258,6 @@ namespace Welririx.UI.Web
             ShowControl("btEdit", !Editing);
             ShowControl("btSave", Editing);
             ShowControl("btCancel", Editing);
-        }
-
-        /// <summary>Deletes the rows of the keys marked deleted from the grid's collection.</summary>
-        protected override Result DeleteGridRows(GridState gs)
-        {
-            Result r = Result.Success;
-            IEnumerable src = CollectionGrids.Source(this, FindControl(gs.ID) as Grid) as IEnumerable;
-            if (src == null) return r;
-            foreach (object k in gs.DeletedKeys)
-                foreach (Component c in src.OfType<Component>().Where(c => Convert.ToString(c.PrimaryKey) == Convert.ToString(k)).ToList())
-                    r += c.Delete();
-            gs.DeletedKeys.Clear();
-            return r + ((IReadOnlyComponent)src).Load();
         }
 
         /// <summary>The Delete button of a grid: the selected rows of the page's grids are deleted.</summary>
@@ -300,9 +280,11 @@ namespace Welririx.UI.Web
     internal static class CollectionGrids
     {
         /// <summary>The collection that the grid's Bind names, or null.</summary>
-        internal static object Source(VisualApplet applet, Grid g)
+        internal static object Source(VisualApplet applet, Grid g) { return Source(applet, g == null ? null : g.Bind); }
+
+        /// <summary>The value that a bind names: a component of the applet's CompList, then a property path, or null.</summary>
+        internal static object Source(VisualApplet applet, string bind)
         {
-            string bind = g == null ? null : g.Bind;
             if (string.IsNullOrEmpty(bind)) return null;
             string[] segs = bind.Split('.');
             object o = applet.CompList.GetByID(segs[0]);
@@ -310,11 +292,17 @@ namespace Welririx.UI.Web
             return o;
         }
 
-        /// <summary>A property of the object, also one that it implements explicitly.</summary>
+        /// <summary>The value of a property of the object (also one that it implements explicitly), or null.</summary>
         internal static object Prop(object o, string name)
         {
-            PropertyInfo p = o.GetType().GetProperty(name) ?? o.GetType().GetInterfaces().Select(t => t.GetProperty(name)).FirstOrDefault(x => x != null);
+            PropertyInfo p = Find(o, name);
             return p == null ? null : p.GetValue(o, null);
+        }
+
+        /// <summary>The property of the object of that name, also one that it implements explicitly, or null.</summary>
+        internal static PropertyInfo Find(object o, string name)
+        {
+            return o.GetType().GetProperty(name) ?? o.GetType().GetInterfaces().Select(t => t.GetProperty(name)).FirstOrDefault(x => x != null);
         }
     }
 }
