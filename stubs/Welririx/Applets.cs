@@ -77,7 +77,6 @@ namespace Welririx.UI.Web
         internal string m_openedBy;
         internal string m_loadedView;
         internal readonly Dictionary<string, NameValueCollection> m_viewForms = new Dictionary<string, NameValueCollection>();
-        private string m_popupSource;
         private VisualContext m_ctx;
 
         #region Session stack
@@ -100,9 +99,8 @@ namespace Welririx.UI.Web
             VisualApplet a = (VisualApplet)Activator.CreateInstance(t);
             a.m_parent = parent;
             a.m_callback = callback;
-            a.m_openedBy = parent == null || parent.m_ctx == null ? null : parent.m_ctx.SourceID;
             a.m_ctx = new VisualContext(a.m_instanceId, page, null, 0, moniker, null, null);
-            if (parent != null && parent.m_ctx != null) a.m_ctx.SourceID = parent.m_ctx.SourceID;
+            a.m_openedBy = a.m_ctx.SourceID = parent == null || parent.m_ctx == null ? null : parent.m_ctx.SourceID;
             Stack.Add(a);
             a.SetDefaultValues();
             a.CallInitView(args ?? new object[0]);
@@ -211,7 +209,6 @@ namespace Welririx.UI.Web
                 if (Page != null) Page.ShowMessage("No applet " + moniker);
                 return new Result(this, 4, ResultSeverity.Error, "No applet " + moniker);
             }
-            m_popupSource = VContext == null ? null : VContext.SourceID;
             Start(moniker, this, callback, args, Page);
             return Result.Success;
         }
@@ -265,11 +262,11 @@ namespace Welririx.UI.Web
 
         private static bool HasMethod(object o, string name) { return o.GetType().GetMethod(name, BindingFlags.Public | BindingFlags.Instance) != null; }
 
-        /// <summary>A popup's chosen row: its key goes into the control that opened the popup.</summary>
+        /// <summary>A popup's chosen row: its key goes into the control that opened the popup (the callback's SourceID).</summary>
         public Result SystemPopupClosed(params object[] values)
         {
             GridState gs = values != null && values.Length > 0 ? values[0] as GridState : null;
-            return gs == null || gs.SelectedKey == null || m_popupSource == null ? Result.Success : SetControlValue(m_popupSource, Converter.CastToString(gs.SelectedKey));
+            return gs == null || gs.SelectedKey == null || VContext.SourceID == null ? Result.Success : SetControlValue(VContext.SourceID, Converter.CastToString(gs.SelectedKey));
         }
 
         #endregion
