@@ -140,7 +140,7 @@ namespace Welririx.UI.Web
             catch (TargetInvocationException ex) { OpenErrorBox(ex.InnerException); return new Result(3, ResultSeverity.Error, ex.InnerException.Message, ex.InnerException); }
         }
 
-        internal virtual void RunDefaults() { SetDefaultValues(); }
+        internal void RunDefaults() { SetDefaultValues(); }
         internal void RunInitialLoad() { InitialLoad(); }
         internal void RunRetrieve() { RetrieveStateSettings(); }
         internal void RunSave() { SaveStateSettings(false); }

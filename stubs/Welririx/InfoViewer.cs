@@ -70,14 +70,6 @@ namespace Welririx.UI.Web
             return Result.Success;
         }
 
-        /// <summary>The page's defaults run again on its first load: the record is read again by its key.</summary>
-        internal override void RunDefaults()
-        {
-            base.RunDefaults();
-            IComponent c = CompList.GetByID(ComponentName);
-            if (c != null && InfoKey != null) { c.PrimaryKey = InfoKey; c.LoadByKey(); }
-        }
-
         /// <summary>The first tab is filled before the page renders.</summary>
         protected override Result InitialLoad()
         {
