@@ -326,7 +326,7 @@ namespace Welririx.CDR.TradeLicense
 
                 string sEmployeeID = null;
 
-                if (oEmployeeId != null)
+                if (oEmployeeId != null && oEmployeeId.ToString().Length > 0)
                 {
                     sEmployeeID = oEmployeeId.ToString();
                 }

@@ -72,7 +72,7 @@ INSERT INTO ACCESSRIGHT (USERID, ACCPATH) VALUES
 
 INSERT INTO TEMPLATESETUP (FAMILY, PROPERTYOPTION) VALUES (0, 0);
 -- The application groups that the licences name.
-INSERT INTO APPGROUP (APPGROUPKEY, FAMILY, GROUPNAME) VALUES (2, 0, 'Downtown'), (3, 0, 'North'), (4, 0, 'Waterfront');
+INSERT INTO APPGROUP (APPGROUPKEY, FAMILY, GROUPNAME) VALUES (2, 0, 'Downtown'), (3, 0, 'North'), (4, 0, 'Waterfront'), (5, 0, 'Harbor'), (6, 0, 'Uptown');
 -- Inspections for the search's delete and check-in: 150 and 151 are out on a mobile device;
 -- 154 has a code violation, so it cannot be deleted.
 INSERT INTO APTRADEINSP (APTRADEINSPKEY, APTRADELICKEY, APTRADEINSPTYPEKEY, RESULTCODE, ASSIGNEDTO, SCHEDULEDBY, LOCATION, PRIORITY, CALLDTTM, SCHEDDTTM, MOBILEEMPLOYEE, MOBILEDTTM, ISASSIGNED) VALUES

@@ -4,7 +4,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Collections.Specialized;
 using System.Linq;
 using System.Reflection;
 using System.Web;
@@ -76,7 +75,8 @@ namespace Welririx.UI.Web
         internal EventDelegate m_callback;
         internal string m_openedBy;
         internal string m_loadedView;
-        internal readonly Dictionary<string, NameValueCollection> m_viewForms = new Dictionary<string, NameValueCollection>();
+        /// <summary>What each control of a view was last given (by view, then control), to give back when the view shows again.</summary>
+        internal readonly Dictionary<string, Dictionary<string, Dictionary<string, object>>> m_viewStates = new Dictionary<string, Dictionary<string, Dictionary<string, object>>>();
         private VisualContext m_ctx;
 
         #region Session stack

@@ -154,9 +154,14 @@ namespace Welririx.UI.Web.Controls
             string act = Page.Request.Form["__ACT"] ?? "", form = UniqueID + "_";
             Result r = Result.Success;
             if (act == UniqueID + "$move")
-                r = DateTime.TryParse(Page.Request.Form[form + "rdate"], CultureInfo.InvariantCulture, DateTimeStyles.None, out moveTo)
-                    ? cal.OnRescheduleItem(Page.Request.Form[form + "rkey"], Page.Request.Form[form + "remp"], moveTo, m_day)
-                    : new Result(6, ResultSeverity.Error, "Enter the date to move the item to.");
+            {
+                // Only an item that the day lists, and that may be rescheduled, can be moved.
+                string key = Page.Request.Form[form + "rkey"];
+                r = cal.GetDetailCalendarItems(m_day, emps, m_done, m_none);
+                if (!m_day.Any(i => i.Key == key && i.CanReschedule)) r = new Result(6, ResultSeverity.Error, "Choose an item of the day to move.");
+                else if (!DateTime.TryParse(Page.Request.Form[form + "rdate"], CultureInfo.InvariantCulture, DateTimeStyles.None, out moveTo)) r = new Result(6, ResultSeverity.Error, "Enter the date to move the item to.");
+                else r = cal.OnRescheduleItem(key, Page.Request.Form[form + "remp"], moveTo, new DetailCalendarItemCollection(day, day));
+            }
             else if (act.StartsWith(UniqueID + "$zoom$"))
             {
                 foreach (VisualApplet x in VisualApplet.Stack.ToArray()) x.RunCleanUp();
@@ -189,7 +194,10 @@ namespace Welririx.UI.Web.Controls
                 w.Write("<tr data-key=\"" + HttpUtility.HtmlAttributeEncode(i.Key) + "\"><td>" + i.Start.ToString("yyyy-MM-dd HH:mm") + "</td><td>" + HttpUtility.HtmlEncode(i.EmployeeID) + "</td><td>"
                     + HttpUtility.HtmlEncode(i.Type) + "</td><td>" + HttpUtility.HtmlEncode(i.Description) + "</td><td><button type=\"submit\" name=\"__ACT\" value=\"" + id + "$zoom$"
                     + HttpUtility.HtmlAttributeEncode(i.Key) + "\">Open</button></td></tr>");
-            w.Write("</table>Move item <input type=\"text\" name=\"" + id + "_rkey\" /> to employee <input type=\"text\" name=\"" + id + "_remp\" /> on <input type=\"text\" name=\"" + id + "_rdate\" /> ");
+            w.Write("</table>Move item <select name=\"" + id + "_rkey\"><option value=\"\"></option>");
+            foreach (DetailCalendarItem i in m_day.Where(x => x.CanReschedule))
+                w.Write("<option value=\"" + HttpUtility.HtmlAttributeEncode(i.Key) + "\">" + HttpUtility.HtmlEncode(i.Start.ToString("HH:mm") + " " + i.Description) + "</option>");
+            w.Write("</select> to employee <input type=\"text\" name=\"" + id + "_remp\" /> on <input type=\"text\" name=\"" + id + "_rdate\" /> ");
             w.Write("<button type=\"submit\" name=\"__ACT\" value=\"" + id + "$move\">Reschedule</button>");
         }
     }

@@ -251,6 +251,7 @@ namespace Welririx.UI.Web.Controls
                     t.Rows.Add(r);
                 }
                 g.State.KeyBind = "__key";
+                g.State.Items = items;
                 g.State.AddData(t);
             }
         }

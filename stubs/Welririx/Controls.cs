@@ -6,6 +6,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Data;
+using System.Linq;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -41,6 +42,13 @@ namespace Welririx.UI.Web.Controls
         public string Format { get; set; }
         public bool Required { get { return ViewState["Required"] is bool && (bool)ViewState["Required"]; } set { ViewState["Required"] = value; } }
         internal string ValidationMessage { get; set; }
+
+        /// <summary>What the control was given (its view state), to give back when its view shows again.</summary>
+        internal Dictionary<string, object> State
+        {
+            get { return ViewState.Keys.Cast<string>().ToDictionary(k => k, k => ViewState[k]); }
+            set { foreach (KeyValuePair<string, object> e in value) ViewState[e.Key] = e.Value; }
+        }
 
         protected void RenderLabel(HtmlTextWriter w)
         {
@@ -168,6 +176,8 @@ namespace Welririx.UI.Web.Controls
     public class TextButton : Button
     {
         public Command ClickCommand { get { return (Command)ViewState["ClickCommand"]; } set { ViewState["ClickCommand"] = value; } }
+        /// <summary>Without a method or command it is plain text.</summary>
+        protected override void RenderContents(HtmlTextWriter w) { if (Method == null && ClickCommand == null) w.Write(HttpUtility.HtmlEncode(Text)); else base.RenderContents(w); }
     }
 
     /// <summary>A bar of buttons.</summary>
@@ -314,6 +324,8 @@ namespace Welririx.UI.Web.Controls
         public bool CanEdit { get; set; }
         /// <summary>The bind of the column whose value is the row key (the first column when unset).</summary>
         public string KeyBind { get; set; }
+        /// <summary>The bind of the column that orders the rows (the grid's SortColumn); the table's order when unset.</summary>
+        internal string SortBind { get; set; }
         public ArrayList DeletedKeys { get { return m_deleted; } }
         public GridRowCollection AddedRows { get { return new GridRowCollection(); } }
         public GridRowCollection UpdatedRows { get { return new GridRowCollection(); } }
@@ -351,6 +363,7 @@ namespace Welririx.UI.Web.Controls
         {
             m_rows.Clear();
             m_selected.Clear();
+            List<GridRow> rows = new List<GridRow>();
             foreach (DataRow dr in t.Rows)
             {
                 GridRow row = new GridRow();
@@ -358,8 +371,9 @@ namespace Welririx.UI.Web.Controls
                 row.Key = dr[keyCol] is DBNull ? null : dr[keyCol];
                 foreach (GridColumn c in m_columns)
                     row.Cells.Add(new GridCell(c, c.Bind != null && t.Columns.Contains(c.Bind) && !(dr[c.Bind] is DBNull) ? dr[c.Bind] : null));
-                m_rows.Add(row);
+                rows.Add(row);
             }
+            foreach (GridRow row in SortBind == null ? rows.AsEnumerable() : rows.OrderBy(r => r.Cells[SortBind] == null ? null : r.Cells[SortBind].Value)) m_rows.Add(row);
             return t.Rows.Count > 0 ? Result.Success : Result.NoDataFound;
         }
 
@@ -371,7 +385,15 @@ namespace Welririx.UI.Web.Controls
             return Result.Success;
         }
 
-        public Result Refresh(bool b) { return Result.Success; }
+        /// <summary>The items that the grid was last filled from, when it binds a component collection.</summary>
+        internal IEnumerable Items { get; set; }
+
+        /// <summary>Reads each item that the grid lists anew from its row, so that the grid shows what is stored.</summary>
+        public Result Refresh(bool b)
+        {
+            if (Items != null) foreach (Welririx.Core.Business.IComponent i in Items.OfType<Welririx.Core.Business.IComponent>()) i.LoadByKey();
+            return Result.Success;
+        }
 
         /// <summary>A cell of a row.</summary>
         [Serializable]

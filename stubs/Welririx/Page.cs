@@ -127,7 +127,6 @@ namespace Welririx.UI.Web.Controls
             bool post = IsPostBack && Request.Form["__applet"] == m_applet.InstanceId;
             List<IValueControl> values = Own<IValueControl>().ToList();
             if (post) foreach (IValueControl v in values) v.ReadPost(Request.Form);
-            if (post) m_applet.m_viewForms[m_view] = new NameValueCollection(Request.Form);
             foreach (Grid g in Own<Grid>()) Hosting.AttachGrid(m_applet, g, post ? Request.Form : null);
             Grid result = m_applet is Welririx.Search.SearchApplet ? Own<Grid>().FirstOrDefault() : null;
             if (result != null) ctx.ControlValues[Welririx.Search.SearchApplet.EditBoxGridName] = result.ClientID;
@@ -135,10 +134,10 @@ namespace Welririx.UI.Web.Controls
             {
                 bool first = m_applet.m_loadedView != m_view;
                 m_applet.m_loadedView = m_view;
-                // Back on a view from a window over it: its unbound fields keep what they last posted.
-                NameValueCollection form;
-                if (!first && m_applet.m_viewForms.TryGetValue(m_view, out form))
-                    foreach (IValueControl v in values) if (string.IsNullOrEmpty(v.Bind)) v.ReadPost(form);
+                // Back on a view (from a window or child applet over it): its controls keep what they were last given.
+                Dictionary<string, Dictionary<string, object>> kept;
+                if (!first && m_applet.m_viewStates.TryGetValue(m_view, out kept))
+                    foreach (WxControl c in Own<WxControl>()) if (kept.ContainsKey(c.UniqueID)) c.State = kept[c.UniqueID];
                 Binder.ToControls(m_applet, values);
                 CollectValues(ctx, values);
                 if (first) m_applet.RunInitialLoad();
@@ -147,7 +146,8 @@ namespace Welririx.UI.Web.Controls
             }
             CollectValues(ctx, values);
             m_applet.RunRetrieve();
-            foreach (IValueControl v in values) Binder.ToComponent(m_applet, v);
+            // A value that cannot be read is refused at its field, and the action does not run.
+            if (values.Count(v => !Binder.ToComponent(m_applet, v)) > 0) return;
             Control source = FindByAnyId(Request.Form["__ACT"]);
             if (Hosting.HostOf(source) != null) source = null;
             IActionControl action = source as IActionControl;
@@ -190,6 +190,7 @@ namespace Welririx.UI.Web.Controls
             base.OnPreRender(e);
             if (m_applet != null)
             {
+                if (m_view != null) m_applet.m_viewStates[m_view] = Own<WxControl>().GroupBy(c => c.UniqueID).ToDictionary(g => g.Key, g => g.First().State);
                 if (m_applet != VisualApplet.Stack.LastOrDefault() || m_applet.CurrentView != m_view)
                 {
                     foreach (Command c in m_commands.OfType<CmdShowMessageBox>()) c.Apply(this);
@@ -238,16 +239,23 @@ namespace Welririx.UI.Web.Controls
             foreach (IValueControl c in controls)
             {
                 object owner; PropertyInfo p;
-                if (Resolve(applet, c.Bind, out owner, out p)) c.Value = p.GetValue(owner, null);
+                if (Resolve(applet, c.Bind, out owner, out p) && (c as WxControl)?.ValidationMessage == null) c.Value = p.GetValue(owner, null);
             }
         }
 
-        internal static void ToComponent(VisualApplet applet, IValueControl c)
+        /// <summary>Sets the bound property from the control; false (with a message at the field) when its value cannot be read as the property's type.</summary>
+        internal static bool ToComponent(VisualApplet applet, IValueControl c)
         {
             object owner; PropertyInfo p;
-            if (!Resolve(applet, c.Bind, out owner, out p) || !p.CanWrite) return;
+            if (!Resolve(applet, c.Bind, out owner, out p) || !p.CanWrite) return true;
             try { p.SetValue(owner, DataDictionary.ToType(c.Value, p.PropertyType), null); }
-            catch (FormatException) { }
+            catch (FormatException)
+            {
+                WxControl w = c as WxControl;
+                if (w != null) w.ValidationMessage = "\"" + c.Value + "\" is not a valid " + (Nullable.GetUnderlyingType(p.PropertyType) ?? p.PropertyType).Name.ToLowerInvariant() + ".";
+                return false;
+            }
+            return true;
         }
     }
 }

@@ -137,6 +137,7 @@ namespace Welririx.UI.Web.Controls
                 gs.Columns.Clear();
                 gs.Columns.AddRange(m_grid.Columns);
                 gs.KeyBind = m_grid.Columns.First(c => c.ID == m_grid.KeyColumn).Bind;
+                gs.SortBind = m_grid.Columns.Where(c => c.ID == m_grid.SortColumn).Select(c => c.Bind).FirstOrDefault();
                 todo.UpdateToDoListGrid(id, gs, user, new StringDictionary());
                 m_applet.SaveStateValue("__todo", true);
             }

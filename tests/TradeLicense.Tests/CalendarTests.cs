@@ -48,17 +48,20 @@ namespace TradeLicense.Tests
         }
 
         [Fact]
-        public void RescheduleMovesTheItemUnlessTheScheduleConditionFails()
+        public void RescheduleMovesAnItemOfTheDayUnlessTheScheduleConditionFails()
         {
             using (Browser b = m_app.NewBrowser())
             {
-                HtmlPage page = Show(b, new Dictionary<string, string> { { "cal_day", "2026-12-27" }, { "cal_emps", "MJONES" } });
+                HtmlPage page = Show(b, new Dictionary<string, string> { { "cal_day", "2026-12-29" }, { "cal_emps", "PLEE" } });
                 HtmlPage refused = b.Post(page, new Dictionary<string, string> { { "cal_rkey", "511" }, { "cal_remp", "MJONES" }, { "cal_rdate", "2026-12-27 11:00" } }, page.ActionValue("cal$move"));
                 Assert.Contains("LIQPREM cannot be scheduled.", refused.Messages);
                 Assert.Equal(new[] { "PLEE|2026-12-29 10:00:00" }, m_app.Sql("SELECT ASSIGNEDTO, SCHEDDTTM FROM APTRADEINSP WHERE APTRADEINSPKEY = 511"));
+                HtmlPage notListed = b.Post(page, new Dictionary<string, string> { { "cal_rkey", "512" }, { "cal_remp", "MJONES" }, { "cal_rdate", "2026-12-27 11:00" } }, page.ActionValue("cal$move"));
+                Assert.Contains("Choose an item of the day to move.", notListed.Messages);
 
+                page = Show(b, new Dictionary<string, string> { { "cal_day", "2026-12-28" }, { "cal_emps", "PLEE" } });
                 HtmlPage moved = b.Post(page, new Dictionary<string, string> { { "cal_rkey", "512" }, { "cal_remp", "MJONES" }, { "cal_rdate", "2026-12-27 11:00" } }, page.ActionValue("cal$move"));
-                Assert.Equal(new[] { "512" }, moved.GridKeys("cal_day"));
+                Assert.DoesNotContain("512", moved.GridKeys("cal_day"));
                 Assert.Equal(new[] { "MJONES|2026-12-27 11:00:00|JSMITH" }, m_app.Sql("SELECT ASSIGNEDTO, SCHEDDTTM, SCHEDULEDBY FROM APTRADEINSP WHERE APTRADEINSPKEY = 512"));
             }
         }

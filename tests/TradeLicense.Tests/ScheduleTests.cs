@@ -85,6 +85,7 @@ namespace TradeLicense.Tests
                 HtmlPage back = b.Post(refused, fields, refused.ActionValue("btnApply"));
                 Assert.Contains("View.aspx", back.Url);
                 Assert.Equal("on", back.Field("cbUnassignedOnly"));
+                Assert.Equal("TL-50", back.Field("ebApNumber"));
                 Assert.Contains("510", back.GridKeys("gTradeInspections"));
                 Assert.DoesNotContain("501", back.GridKeys("gTradeInspections"));
                 foreach (int key in new[] { 501, 502 }) Assert.Equal("PLEE|1|2026-12-18 10:00:00||Bring a ladder|JSMITH", Row(key));

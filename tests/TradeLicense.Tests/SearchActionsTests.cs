@@ -36,8 +36,10 @@ namespace TradeLicense.Tests
 
                 HtmlPage done = b.Post(confirm, confirm.ActionValue("btnOk"));
                 Assert.Contains("Inspection #152 has been deleted.", done.Messages);
+                Assert.Equal("TL-1001", done.Field("ebApNumber"));
                 Assert.Contains("101", done.GridKeys("gTradeInspections"));
                 Assert.DoesNotContain("152", done.GridKeys("gTradeInspections"));
+                Assert.DoesNotContain("150", done.GridKeys("gTradeInspections"));
                 Assert.Equal("", Row("152", "APTRADEINSPKEY"));
             }
         }
@@ -68,6 +70,19 @@ namespace TradeLicense.Tests
                 Assert.Contains("150", done.GridKeys("gTradeInspections"));
                 Assert.Equal("|", Row("150", "MOBILEEMPLOYEE, MOBILEDTTM").Replace("\t", "|"));
                 Assert.Equal("PLEE|2026-12-10 08:05:00", Row("151", "MOBILEEMPLOYEE, MOBILEDTTM"));
+            }
+        }
+
+        [Fact]
+        public void TheConfirmPageKeepsItsPromptAfterTheViewerThatItOpenedCloses()
+        {
+            using (Browser b = m_app.NewBrowser())
+            {
+                HtmlPage confirm = Act(b, "TL-2001", "mcCheckInInspection", "151");
+                HtmlPage viewer = b.Post(confirm, confirm.ActionValue("tbTradeCheckInConfirm"));
+                HtmlPage back = b.Post(viewer, viewer.ActionValue("btClose"));
+                Assert.Contains("Check-In Inspection # 151?", back.Text);
+                Assert.Matches("ebInspNo\" value=\"151\"", b.Post(back, back.ActionValue("tbTradeCheckInConfirm")).Html);
             }
         }
 

@@ -20,6 +20,7 @@ namespace TradeLicense.Tests
                 List<string> keys = home.GridKeys("gTradeInspections");
                 Assert.Contains("505", keys);
                 foreach (string other in new[] { "506", "508", "513" }) Assert.DoesNotContain(other, keys);
+                Assert.Equal(m_app.Sql("SELECT APTRADEINSPKEY FROM APTRADEINSP WHERE APTRADEINSPKEY IN (" + string.Join(",", keys) + ") ORDER BY SCHEDDTTM"), keys);
 
                 HtmlPage licence = b.Post(home, home.ActionValue("gTradeInspections|LICENSENO|505"));
                 Assert.Contains("TradeLicenseViewer.aspx", licence.Url);
@@ -66,6 +67,9 @@ namespace TradeLicense.Tests
                 List<string> keys = b.Post(back, back.ActionValue("btnReload")).GridKeys("gTradeInspections");
                 Assert.Contains("508", keys);
                 Assert.DoesNotContain("505", keys);
+                keys = b.Post(back, new Dictionary<string, string> { { "ebInspector", "" } }, back.ActionValue("btnReload")).GridKeys("gTradeInspections");
+                Assert.Contains("505", keys);
+                Assert.DoesNotContain("503", keys);
             }
         }
     }

@@ -82,6 +82,18 @@ namespace TradeLicense.Tests
         }
 
         [Fact]
+        public void AnUnreadableDateIsRefusedAtItsFieldAndNothingIsSaved()
+        {
+            using (Browser b = m_app.NewBrowser())
+            {
+                HtmlPage refused = Act(b, Act(b, Open(b, 202), "btEdit"), "btSave", "ebInspSched", "31/31/2027 99:99");
+                Assert.DoesNotContain("The record has been saved.", refused.Messages);
+                Assert.Contains("\"31/31/2027 99:99\" is not a valid datetime.", refused.Text);
+                Assert.Equal(new[] { "2026-12-18 09:00:00" }, Sql("SELECT SCHEDDTTM FROM APTRADEINSP WHERE APTRADEINSPKEY = 202"));
+            }
+        }
+
+        [Fact]
         public void SavingIsRefusedOnASuspendedLicenceAndEditWithoutTheUpdateRight()
         {
             using (Browser b = m_app.NewBrowser())
@@ -145,7 +157,7 @@ namespace TradeLicense.Tests
                 Assert.Equal(new[] { "201", "202" }, popup.GridKeys("LicenseDetailTypeGrid"));
                 p = Act(b, popup, "btSelect", "LicenseDetailTypeGrid$sel", "202");
                 string added = Sql("SELECT APTRADELICDTLKEY FROM APTRADELICDTL WHERE APTRADELICKEY = 201 AND TRADELICDTLTYPEKEY = 202")[0];
-                Assert.Contains(added, p.GridKeys("gridDetails"));
+                Assert.Contains("Outdoor Patio", p.GridRows("gridDetails")[p.GridKeys("gridDetails").IndexOf(added)]);
 
                 HtmlPage edit = Act(b, Act(b, p, "btEditDetail"), "btEdit", "gridDetails$sel", "201");
                 Assert.Equal("Seating Capacity", Value(edit, "ebDetailType"));
