@@ -157,9 +157,10 @@ namespace Welririx.UI.Web.Controls
             else
             {
                 a.RunRetrieve();
-                if (post) foreach (IValueControl v in values) Binder.ToComponent(a, v);
+                // A value that cannot be read is refused at its field, and the action does not run.
+                bool valid = !post || values.Count(v => !Binder.ToComponent(a, v)) == 0;
                 a.RunLoadPrimary();
-                string act = post ? page.Request.Form["__ACT"] : null;
+                string act = post && valid ? page.Request.Form["__ACT"] : null;
                 Control source = page.FindByAnyId(act, this);
                 IActionControl action = source as IActionControl;
                 Result r = null;
