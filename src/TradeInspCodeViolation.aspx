@@ -5,7 +5,7 @@
 <body>
   <form id="Form1" runat="server">
     <w:GroupBox id="GroupBox5" runat="server" Text="Code Violation">
-      <w:EditBox id="ebCodeViolation" runat="server" Label="Code" Bind="InspectionCodeViolation.CodeViolation.Code" />
+      <w:EditBox id="ebCodeViolation" runat="server" Label="Code" Bind="InspectionCodeViolation.CodeViolation.Code" Popup="OnCodeViolationPopup" />
       <w:EditBox id="Editbox1" runat="server" Label="Description" Bind="InspectionCodeViolation.CodeViolation.Description" />
       <w:EditBox id="ebCodeViolDateTime" runat="server" Label="Violation Date/Time" Bind="InspectionCodeViolation.ViolationDateTime" />
       <w:EditBox id="ebCodeViolStatus" runat="server" Label="Status" Bind="InspectionCodeViolation.ViolationStatus.Code" />

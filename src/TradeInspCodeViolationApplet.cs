@@ -52,6 +52,14 @@ namespace Welririx.CDR.TradeLicense
             return InitView(false, true, PagePath + "/TradeInspRecordCodeViolations.aspx", ops);
         }
 
+        /// <summary>Opens the lookup of the codes of the inspection type (in effect, unless unticked); the chosen row's key is the code.</summary>
+        public Result InitView(int inspectionTypeKey)
+        {
+            DBOperativeCollection ops = new DBOperativeCollection();
+            ops.Add(new IDOperativeByCommonID("CDR.TradeLicense", "CodeViolation.ViolationType.InspectionType", ComparisonOperator.Equal, inspectionTypeKey));
+            return InitView(true, true, PagePath + "/TradeCodeViolationPopup.ascx", ops);
+        }
+
         #endregion
 
         #region Actions

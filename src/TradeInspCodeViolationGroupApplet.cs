@@ -266,6 +266,23 @@ using Welririx.UI.Web.Events;
             return oResult;
         }
 
+        /// <summary>
+        /// Opens the lookup of the codes of the inspection's type that are in effect; PopupClosed
+        /// writes the chosen code into the field that opened it.
+        /// </summary>
+        /// <returns>Result object returned from the call to CallChildApplet method.</returns>
+        public Result OnCodeViolationPopup()
+        {
+            Result oResult = Result.Success;
+            IInspection oInspection = (IInspection)this.CompList.GetByID(m_APPL);
+            if (oInspection != null)
+            {
+                this.VContext.Session[this.SessionPopupSource] = this.VContext.SourceID;
+                oResult += this.CallChildApplet("Welririx.CDR.TradeLicense.TradeInspCodeViolationApplet", new EventDelegate(this.PopupClosed), oInspection.InspectionType.InspectionTypeKey);
+            }
+            return oResult;
+        }
+
         public Result PopupClosed(params object[] info)
         {
             if (info != null)

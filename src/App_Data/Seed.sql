@@ -219,3 +219,21 @@ INSERT INTO APTRADEINSPCV (APTRADEINSPCVKEY, APTRADEINSPKEY, CODEVIOLKEY, CVSTAT
   (405, 422, 300, ' ', '2026-12-03 09:00:00', 'Bay fridge', 'Door seal');
 INSERT INTO INSPRESULT (RESULTCODE, DESCRIPTION, CHECKFORPARTIAL, RESULTACTION) VALUES ('UNUSED', 'Never used', 0, 0);
 INSERT INTO INSPRESULTGROUPLINK (LINKKEY, FILTERGROUPKEY, RESULTCODE) VALUES (407, 400, 'UNUSED');
+-- Recording results for a group (keys 600-699): a code of food re-inspections, initial food
+-- inspections (a violation added on the group page), kdoe's inspections with open violations (two
+-- he may record, a food one he may not), liquor inspections (no result code group), and a spare
+-- result code no inspection uses.
+INSERT INTO CODEVIOL (CODEVIOLKEY, CODE, DESCRIPTION, CODETEXT, CVTYPEKEY, EFFECTIVEDT, EXPIREDT) VALUES
+  (600, 'FC-4-602', 'Surfaces cleaned again', 'Surfaces found soiled are cleaned again.', 302, '2020-01-01 00:00:00', NULL);
+INSERT INTO APTRADEINSP (APTRADEINSPKEY, APTRADELICKEY, APTRADEINSPTYPEKEY, RESULTCODE, ASSIGNEDTO, SCHEDULEDBY, LOCATION, PRIORITY, SCHEDDTTM, ISASSIGNED) VALUES
+  (600, 400, 2, '', 'JSMITH', 'ACLERK', 'Kitchen', 'Normal', '2026-12-24 09:00:00', 1),
+  (601, 400, 2, '', 'JSMITH', 'ACLERK', 'Pantry', 'Normal', '2026-12-24 11:00:00', 1),
+  (602, 402, 4, '', 'KDOE', 'ACLERK', 'Porch roof', 'Normal', '2026-12-24 13:00:00', 1),
+  (603, 402, 4, '', 'KDOE', 'ACLERK', 'Garage roof', 'Normal', '2026-12-24 15:00:00', 1),
+  (604, 400, 3, '', 'KDOE', 'ACLERK', 'Cellar', 'Normal', '2026-12-26 09:00:00', 1),
+  (605, 15, 5, '', 'JSMITH', 'ACLERK', 'Store', 'Normal', '2026-12-26 11:00:00', 1),
+  (606, 15, 5, '', 'JSMITH', 'ACLERK', 'Bar', 'Normal', '2026-12-26 13:00:00', 1);
+INSERT INTO APTRADEINSPCV (APTRADEINSPCVKEY, APTRADEINSPKEY, CODEVIOLKEY, CVSTATUS, VIOLDTTM, LOCATION) VALUES
+  (600, 602, 304, ' ', '2026-12-04 13:00:00', 'Porch roof'), (601, 603, 304, ' ', '2026-12-04 15:00:00', 'Garage roof'),
+  (602, 604, 300, ' ', '2026-12-04 16:00:00', 'Cellar fridge');
+INSERT INTO INSPRESULT (RESULTCODE, DESCRIPTION, CHECKFORPARTIAL, RESULTACTION) VALUES ('SPARE', 'Spare', 0, 0);

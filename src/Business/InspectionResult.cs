@@ -132,7 +132,8 @@ namespace Welririx.CDR.TradeLicense
         /// Records on this inspection the result entered once for a group (the main inspection):
         /// the result fields, the code violations added to the main inspection, and, when asked
         /// for, the re-inspection of the dialog (for a result that asks for one) and the
-        /// compliance status of the dialog.
+        /// compliance status of the dialog; without a dialog, a compliance result with an
+        /// automatic status closes the open violations with that status.
         /// </summary>
         public Result RecordInspectionResult(IInspection mainInspection, IInspectionCodeViolation compliance, IInspection reInspection, bool useReInspection, bool useCompliance)
         {
@@ -147,6 +148,12 @@ namespace Welririx.CDR.TradeLicense
             OdometerStop = main.OdometerStop;
             SameTripInspection = main.SameTripInspection;
             LastModifiedDateTime = ServerApplication.GetDateNow();
+            if (!useCompliance && InspectionResult.ResultAction == TradeInspectionResultAction.Comply && !string.IsNullOrWhiteSpace(InspectionResult.AutoComplianceCodeViolationStatus.Code))
+            {
+                compliance = new InspectionCodeViolation();
+                compliance.ViolationStatus.Code = InspectionResult.AutoComplianceCodeViolationStatus.Code;
+                useCompliance = true;
+            }
             Result result = RecordInspectionResult(null, useCompliance ? compliance : null);
             if (ProcessCollectionsRecursively)
                 foreach (InspectionCodeViolation v in main.InspectionCodeViolations)
@@ -168,12 +175,14 @@ namespace Welririx.CDR.TradeLicense
 
     public partial class InspectionCodeViolation
     {
-        /// <summary>A new violation like this one, of the given inspection.</summary>
+        /// <summary>A new violation like this one, of the given inspection, with the key of the code that its code text names.</summary>
         internal InspectionCodeViolation CopyTo(int inspectionKey)
         {
             InspectionCodeViolation c = (InspectionCodeViolation)MemberwiseClone();
             c.InspectionCodeViolationKey = 0;
             c.InspectionKey = inspectionKey;
+            CodeViolation code = new CodeViolation { Code = CodeViolation.Code };
+            if (!code.Load().IsNoDataFound) c.CodeViolation = code;
             return c;
         }
     }
@@ -275,6 +284,15 @@ namespace Welririx.CDR.TradeLicense
 
         /// <summary>Reads the codes that match the conditions; the source names the result codes and the order is by code.</summary>
         public Result Load(DBOperativeCollection source, DBOperativeCollection wheres, DBOperativeCollection order) { return Load(wheres); }
+
+        /// <summary>Reads its codes again; a code deleted since drops out.</summary>
+        public new Result Load()
+        {
+            List<IInspectionResult> codes = this.Cast<IInspectionResult>().Where(r => !r.LoadByKey().IsNoDataFound).ToList();
+            Clear();
+            codes.ForEach(r => Add(r));
+            return Count > 0 ? Result.Success : Result.NoDataFound;
+        }
     }
 
     public partial class InspectionResult

@@ -249,5 +249,44 @@ namespace TradeLicense.Tests
                 Assert.Contains("TradeInspectionRecordResultGroup.aspx", Act(b, Act(b, viewer(), "tabHistory"), "btRecordResult", "historyGrid$sel", "416\n424").Url);
             }
         }
+
+        [Fact]
+        public void AViolationAddedOnTheGroupPageKeepsTheCodeChosenInItsLookup()
+        {
+            using (Browser b = m_app.NewBrowser())
+            {
+                HtmlPage lookup = Act(b, Act(b, Open(b, "600", "601"), "gNewCodeViols$add"), "ebCodeViolation");
+                Assert.Equal(new[] { "FC-3-501", "FC-4-601", "FC-6-501" }, lookup.GridKeys("gdSearch").OrderBy(k => k));
+                HtmlPage dialog = Act(b, lookup, "btnOk", "gdSearch$sel", "FC-4-601");
+                Assert.Equal("FC-4-601", dialog.Field("ebCodeViolation"));
+                Act(b, Act(b, dialog, "btnSave"), "nbSave", "ebInspResult", "FAIL");
+                Assert.Equal(new[] { "600|301", "601|301" }, m_app.Sql("SELECT APTRADEINSPKEY, CODEVIOLKEY FROM APTRADEINSPCV WHERE APTRADEINSPKEY IN (600, 601) ORDER BY 1"));
+            }
+        }
+
+        [Fact]
+        public void AGroupComplianceWithAnAutomaticStatusClosesTheViolationsOfTheInspectionsRecorded()
+        {
+            using (Browser b = m_app.NewBrowserAsKdoe())
+            {
+                Act(b, Open(b, "602", "603", "604"), "nbSave", "ebInspResult", "CLOSE");
+                Assert.Equal("CLOSE|CLOSE|", string.Join("|", Row("602"), Row("603"), Row("604")));
+                Assert.Equal(new[] { "600|CLOSED|1", "601|CLOSED|1", "602| |0" },
+                    m_app.Sql("SELECT APTRADEINSPCVKEY, CVSTATUS, STATUSDTTM IS NOT NULL FROM APTRADEINSPCV WHERE APTRADEINSPCVKEY IN (600, 601, 602) ORDER BY 1"));
+            }
+        }
+
+        [Fact]
+        public void TheResultCodePopupKeepsItsListAfterADelete()
+        {
+            using (Browser b = m_app.NewBrowser())
+            {
+                HtmlPage popup = Act(b, Open(b, "605", "606"), "ebInspResult");
+                List<string> before = popup.GridKeys("gInspResult");
+                Assert.Contains("SPARE", before);
+                popup = Act(b, popup, "gInspResult$delete", "gInspResult$sel", "SPARE");
+                Assert.Equal(before.Where(k => k != "SPARE"), popup.GridKeys("gInspResult"));
+            }
+        }
     }
 }
