@@ -3,15 +3,15 @@
   <w:GroupBox id="gbAPSearchCriteria" runat="server" Text="License">
     <w:EditBox id="ebApNumber" runat="server" Label="License #" Bind="Inspection.TradeLicense.LicenseNumber" Popup="TradeLicensesPopup" />
     <w:EditBox id="ebApplType" runat="server" Label="License Type" Bind="Inspection.TradeLicense.LicenseType.LicenseType" />
-    <w:EditBox id="ebParcel" runat="server" Label="Parcel" />
-    <w:EditBox id="ebParcelArea" runat="server" Label="Parcel Area" />
+    <w:EditBox id="ebParcel" runat="server" Label="Parcel" Bind="Inspection.TradeLicense.Parcel" />
+    <w:EditBox id="ebParcelArea" runat="server" Label="Parcel Area" Bind="Inspection.TradeLicense.ParcelArea" />
   </w:GroupBox>
   <w:GroupBox id="gbInspSearchCriteria" runat="server" Text="Inspection">
     <w:EditBox id="ebInspType" runat="server" Label="Inspection Type" Bind="Inspection.InspectionType.Code" />
     <w:EditBox id="ebInspResult" runat="server" Label="Result" Bind="Inspection.InspectionResult.Code" />
     <w:EditBox id="ebPriority" runat="server" Label="Priority" Bind="Inspection.Priority" />
     <w:EditBox id="ebAssignedTo" runat="server" Label="Assigned To" Bind="Inspection.AssignedTo.EmployeeID" />
-    <w:EditBox id="ebSupervisor" runat="server" Label="Supervisor" />
+    <w:EditBox id="ebSupervisor" runat="server" Label="Supervisor" Bind="Inspection.AssignedTo.Supervisor" />
     <w:SearchRange id="srScheduleDate" runat="server" Label="Scheduled Date" Bind="Inspection.ScheduledDateTime" Format="date" />
     <w:CheckBox id="cbUnscheduledOnly" runat="server" Label="Unscheduled Only" />
     <w:CheckBox id="cbUnassignedOnly" runat="server" Label="Unassigned Only" />

@@ -104,8 +104,8 @@ namespace Welririx.CDR.TradeLicense
         public LicenseInspectionCollection(TradeLicense owner) : base(owner, "Inspection.TradeLicense") { }
     }
 
-    /// <summary>The milestone of a licence's process; the module keeps none, so its key is 0.</summary>
-    public class ProcessState : IProcessState
+    /// <summary>A milestone of a licence's process (PROCESSSTATE); a licence at none has key 0.</summary>
+    public class ProcessState : Component, IProcessState
     {
         public int ProcessStateKey { get; set; }
     }

@@ -61,18 +61,23 @@ namespace Welririx.CDR.TradeLicense
         public ILicenseType LicenseType { get; set; }
         public ITradeStatus TradeStatus { get; set; }
         public DateTime? GracePeriodExpireDate { get; set; }
+        public string WorkType { get; set; }
+        public string OccupancyType { get; set; }
+        public int NoOfPlans { get; set; }
+        public int NoOfPages { get; set; }
+        public decimal DeclaredValuation { get; set; }
+        public decimal CalculatedValuation { get; set; }
+        /// <summary>The milestone the licence is at (read from its row).</summary>
+        public IProcessState ProcessState { get; set; }
 
         private LicenseDetailCollection m_details;
         private LicenseInspectionCollection m_inspections;
-        private readonly ProcessState m_processState = new ProcessState();
 
         /// <summary>The licence's details (loaded by their Load).</summary>
         public ILicenseDetailCollection Details { get { return m_details ?? (m_details = new LicenseDetailCollection(this)); } }
 
         /// <summary>The licence's inspections (loaded by their Load).</summary>
         public LicenseInspectionCollection Inspections { get { return m_inspections ?? (m_inspections = new LicenseInspectionCollection(this)); } }
-
-        public IProcessState ProcessState { get { return m_processState; } }
 
         #endregion
 

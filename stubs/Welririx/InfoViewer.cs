@@ -207,8 +207,9 @@ namespace Welririx.UI.Web
         /// <summary>
         /// Before the page renders: the tab commands persist, the current tab of each pane (the first
         /// shown tab when it is hidden) is filled by its rule when it is new, and the fields follow
-        /// the edit mode. The access ids that the rule gave the tab's grids and attachments hold until
-        /// the tab is filled again: no view right hides them, no delete right their Delete button.
+        /// the edit mode, but for those that the rule disabled (read-only). The access ids that the
+        /// rule gave the tab's grids and attachments, and the fields it disabled, hold until the tab
+        /// is filled again: no view right hides them, no delete right their Delete button.
         /// </summary>
         internal void BeforeRender(Page page)
         {
@@ -239,7 +240,10 @@ namespace Welririx.UI.Web
                     c.Visible = a[0] != -1;
                     if (g != null) foreach (Welririx.UI.Web.Controls.Button bt in Descendants(tp).OfType<Welririx.UI.Web.Controls.Button>().Where(x => x.Method == "InfoDeleteRows")) bt.Visible = a[1] != -1;
                 }
-                foreach (WebControl c in Descendants(pane).OfType<IValueControl>().OfType<WebControl>().Where(c => Hosting.HostOf(c) == null)) c.Enabled = Editing || PageValidationMode == PageValidationMode.Design;
+                if (filled) SaveStateValue("__ro." + pane.ID, Descendants(tp).OfType<WebControl>().Where(c => c is IValueControl && !c.Enabled).Select(c => c.UniqueID).ToArray());
+                string[] readOnly = GetStateValue("__ro." + pane.ID) as string[] ?? new string[0];
+                foreach (WebControl c in Descendants(pane).OfType<IValueControl>().OfType<WebControl>().Where(c => Hosting.HostOf(c) == null))
+                    c.Enabled = (Editing || PageValidationMode == PageValidationMode.Design) && !readOnly.Contains(c.UniqueID);
             }
             object[] keys = Keys;
             int i = KeyIndex(keys);

@@ -117,5 +117,24 @@ namespace TradeLicense.Tests
                 Assert.Equal("MJONES|1||||JSMITH", Row(504));
             }
         }
+
+        [Fact]
+        public void TheParcelSearchNarrowsByParcelParcelAreaAndSupervisor()
+        {
+            m_app.Sql("UPDATE TEMPLATESETUP SET PROPERTYOPTION = 1 WHERE FAMILY = 0");
+            try
+            {
+                using (Browser b = m_app.NewBrowser())
+                {
+                    Assert.Equal(new[] { "701" }, Find(b, new Dictionary<string, string> { { "ebParcel", "P-7001" } }).GridKeys("gTradeInspections"));
+                    Assert.Equal(new[] { "701", "703" }, Find(b, new Dictionary<string, string> { { "ebParcelArea", "EAST" } }).GridKeys("gTradeInspections"));
+                    Assert.Equal(new[] { "701", "703" }, Find(b, new Dictionary<string, string> { { "ebApNumber", "TL-70" }, { "ebSupervisor", "MJONES" } }).GridKeys("gTradeInspections"));
+                    HtmlPage none = Find(b, new Dictionary<string, string> { { "ebParcel", "P-99" } });
+                    Assert.Empty(none.GridKeys("gTradeInspections"));
+                    Assert.Contains("No records match the search criteria.", none.Messages);
+                }
+            }
+            finally { m_app.Sql("UPDATE TEMPLATESETUP SET PROPERTYOPTION = 0 WHERE FAMILY = 0"); }
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -222,6 +223,29 @@ namespace TradeLicense.Tests
                 HtmlPage recorded = Act(b, p, "btRecordResult", "historyGrid$sel", "202");
                 Assert.DoesNotContain(NoSelection, recorded.Messages);
                 Assert.True(recorded.Contains("No applet Welririx.CDR.TradeLicense.TradeInspectionRecordResultApplet") || !recorded.Url.Contains("TradeInspectionViewer.aspx"));
+            }
+        }
+
+        [Fact]
+        public void TheLicencesMilestoneHidesOrLocksInfoTabFieldsAndNextPreviousFollowIt()
+        {
+            string[] fields = { "ebWorkType", "ebOccupancyType", "ebNoOfPlans", "ebNoOfPages", "ebDeclaredValuation", "ebCalculatedValuation" };
+            using (Browser b = m_app.NewBrowser())
+            {
+                HtmlPage s = b.Get(Search);
+                s = b.Post(s, new Dictionary<string, string> { { "ebApNumber", "TL-70" } }, s.ActionValue("button1"));
+                HtmlPage p = Act(b, b.Post(s, s.ActionValue("gcInspApplKey|701")), "tabPage2");
+                Assert.Equal(new[] { "ebOccupancyType", "ebNoOfPages", "ebDeclaredValuation", "ebCalculatedValuation" }, fields.Where(f => p.FieldName(f) != null));
+                HtmlPage edit = Act(b, p, "btEdit");
+                Assert.Equal(new[] { "ebOccupancyType", "ebNoOfPages" }, fields.Where(f => edit.Field(f) != null));
+
+                p = Act(b, edit, "btNext");
+                Assert.Equal("702", Value(p, "ebInspNo"));
+                Assert.Equal(fields, fields.Where(f => p.FieldName(f) != null));
+                p = Act(b, p, "btNext");
+                Assert.Equal(new[] { "ebWorkType", "ebNoOfPlans", "ebDeclaredValuation" }, fields.Where(f => p.FieldName(f) != null));
+                p = Act(b, p, "btPrevious");
+                Assert.Equal(fields, fields.Where(f => p.FieldName(f) != null));
             }
         }
     }
