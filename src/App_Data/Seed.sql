@@ -237,3 +237,21 @@ INSERT INTO APTRADEINSPCV (APTRADEINSPCVKEY, APTRADEINSPKEY, CODEVIOLKEY, CVSTAT
   (600, 602, 304, ' ', '2026-12-04 13:00:00', 'Porch roof'), (601, 603, 304, ' ', '2026-12-04 15:00:00', 'Garage roof'),
   (602, 604, 300, ' ', '2026-12-04 16:00:00', 'Cellar fridge');
 INSERT INTO INSPRESULT (RESULTCODE, DESCRIPTION, CHECKFORPARTIAL, RESULTACTION) VALUES ('SPARE', 'Spare', 0, 0);
+
+-- Milestones (keys 700-799): TL-7001 is at milestone 2, TL-7003 at 3, TL-7002 (as every other
+-- licence) at none. On the viewer's info tab milestone 2 hides the work type and the number of
+-- plans and makes the valuations read-only; milestone 3 hides the occupancy type, the number of
+-- pages and the calculated valuation. Their parcels, and the supervisors of the inspectors.
+INSERT INTO PROCESSSTATE (PROCESSSTATEKEY, DESCRIPTION) VALUES (2, 'Plan Review'), (3, 'Permit Issued');
+INSERT INTO CDRCONSTRAINT (CONSTRAINTKEY, CONTROLTYPE, PROCESSSTATEKEY, SETTING) VALUES
+  (700, 17, 2, 1), (701, 19, 2, 1), (702, 15, 2, 2), (703, 14, 2, 2), (704, 22, 3, 1), (705, 20, 3, 1), (706, 14, 3, 1);
+INSERT INTO APTRADELIC (APTRADELICKEY, LICENSENO, BUSINESSNAME, ADDRESS, GROUPNAME, LICENSETYPEKEY, TRADELICSTATUS, PROCESSSTATEKEY,
+    WORKTYPE, OCCUPANCYTYPE, NOOFPLANS, NOOFPAGES, DECLAREDVAL, CALCVAL, PARCEL, PARCELAREA) VALUES
+  (701, 'TL-7001', 'Keystone Framing', '14 Birch Rd', 'North', 3, 'ACTIVE', 2, 'NEW', 'B', 4, 12, 250000, 262500, 'P-7001', 'EAST'),
+  (702, 'TL-7002', 'Tidy Plumbing', '3 Canal St', 'Waterfront', 3, 'ACTIVE', NULL, 'ALTER', 'M', 2, 6, 40000, 41200, 'P-7002', 'WEST'),
+  (703, 'TL-7003', 'Summit Roofing', '60 Ridge Way', 'North', 3, 'ACTIVE', 3, 'ADD', 'R-3', 3, 9, 90000, 93500, 'P-7003', 'EAST');
+INSERT INTO APTRADEINSP (APTRADEINSPKEY, APTRADELICKEY, APTRADEINSPTYPEKEY, RESULTCODE, ASSIGNEDTO, SCHEDULEDBY, LOCATION, PRIORITY, SCHEDDTTM, ISASSIGNED) VALUES
+  (701, 701, 4, '', 'PLEE', 'ACLERK', 'Frame', 'Normal', '2027-01-11 09:00:00', 1),
+  (702, 702, 4, '', 'MJONES', 'ACLERK', 'Basement', 'Normal', '2027-01-12 09:00:00', 1),
+  (703, 703, 4, '', 'PLEE', 'ACLERK', 'Roof', 'Normal', '2027-01-13 09:00:00', 1);
+UPDATE EMPLOYEE SET SUPERVISOR = CASE EMPLOYEEID WHEN 'PLEE' THEN 'MJONES' WHEN 'MJONES' THEN 'JSMITH' END;
