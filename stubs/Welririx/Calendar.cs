@@ -157,7 +157,7 @@ namespace Welririx.UI.Web.Controls
             {
                 // Only an item that the day lists, and that may be rescheduled, can be moved.
                 string key = Page.Request.Form[form + "rkey"];
-                r = cal.GetDetailCalendarItems(m_day, emps, m_done, m_none);
+                cal.GetDetailCalendarItems(m_day, emps, m_done, m_none);
                 if (!m_day.Any(i => i.Key == key && i.CanReschedule)) r = new Result(6, ResultSeverity.Error, "Choose an item of the day to move.");
                 else if (!DateTime.TryParse(Page.Request.Form[form + "rdate"], CultureInfo.InvariantCulture, DateTimeStyles.None, out moveTo)) r = new Result(6, ResultSeverity.Error, "Enter the date to move the item to.");
                 else r = cal.OnRescheduleItem(key, Page.Request.Form[form + "remp"], moveTo, new DetailCalendarItemCollection(day, day));

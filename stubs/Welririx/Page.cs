@@ -136,8 +136,9 @@ namespace Welririx.UI.Web.Controls
                 m_applet.m_loadedView = m_view;
                 // Back on a view (from a window or child applet over it): its controls keep what they were last given.
                 Dictionary<string, Dictionary<string, object>> kept;
+                Dictionary<string, object> state;
                 if (!first && m_applet.m_viewStates.TryGetValue(m_view, out kept))
-                    foreach (WxControl c in Own<WxControl>()) if (kept.ContainsKey(c.UniqueID)) c.State = kept[c.UniqueID];
+                    foreach (WxControl c in Own<WxControl>()) if (kept.TryGetValue(c.UniqueID, out state)) c.State = state;
                 Binder.ToControls(m_applet, values);
                 CollectValues(ctx, values);
                 if (first) m_applet.RunInitialLoad();
@@ -190,7 +191,7 @@ namespace Welririx.UI.Web.Controls
             base.OnPreRender(e);
             if (m_applet != null)
             {
-                if (m_view != null) m_applet.m_viewStates[m_view] = Own<WxControl>().GroupBy(c => c.UniqueID).ToDictionary(g => g.Key, g => g.First().State);
+                if (m_view != null) m_applet.m_viewStates[m_view] = Own<WxControl>().ToDictionary(c => c.UniqueID, c => c.State);
                 if (m_applet != VisualApplet.Stack.LastOrDefault() || m_applet.CurrentView != m_view)
                 {
                     foreach (Command c in m_commands.OfType<CmdShowMessageBox>()) c.Apply(this);
