@@ -155,6 +155,15 @@ namespace Welririx.CDR.TradeLicense
             return base.LoadByKey();
         }
 
+        /// <summary>Saves the inspection, and its licence when a value of the licence was changed with it (the viewer's License tab).</summary>
+        public override Result Update()
+        {
+            Result result = base.Update();
+            TradeLicense license = TradeLicense as TradeLicense;
+            if (result.IsSuccess && license != null && license.IsChanged) result += license.Update();
+            return result;
+        }
+
         /// <summary>
         /// The schedule condition of the inspection type (a formula on the licence and this
         /// inspection) must allow the scheduled date.

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Welririx.Core;
 using Welririx.Core.Business;
 
@@ -78,6 +79,12 @@ namespace Welririx.CDR.TradeLicense
 
         /// <summary>The licence's inspections (loaded by their Load).</summary>
         public LicenseInspectionCollection Inspections { get { return m_inspections ?? (m_inspections = new LicenseInspectionCollection(this)); } }
+
+        /// <summary>True when a stored licence has a value that differs from its row.</summary>
+        public bool IsChanged
+        {
+            get { return TradeLicenseKey > 1 && Entry.Fields.Any(f => GetType().GetProperty(f.Name) != null && !Equals(GetType().GetProperty(f.Name).GetValue(this, null), GetOriginalDataValue(f.Name))); }
+        }
 
         #endregion
 

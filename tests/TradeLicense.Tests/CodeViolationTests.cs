@@ -83,6 +83,15 @@ namespace TradeLicense.Tests
                 Assert.Equal(new[] { "CORR|2026-12-01 10:00:00|Fridge at 9C<br><br>Fixed", "CORR|2026-12-01 10:00:00|Fixed" },
                     m_app.Sql("SELECT CVSTATUS, STATUSDTTM, COMMENTS FROM APTRADEINSPCV WHERE APTRADEINSPKEY = 300 ORDER BY APTRADEINSPCVKEY"));
                 Assert.Contains("CORR", p.GridRows("gInspCodeViols")[0]);
+
+                string key = p.GridKeys("gInspCodeViols")[0];
+                foreach (string button in new[] { "btnSave", "btnCancel" })
+                {
+                    dialog = b.Post(p.Select("gInspCodeViols", key), p.ActionValue("gInspCodeViols$edit"));
+                    p = b.Post(dialog, dialog.ActionValue(button));
+                    Assert.Equal(new[] { "Fridge at 9C<br><br>Fixed" }, m_app.Sql("SELECT COMMENTS FROM APTRADEINSPCV WHERE APTRADEINSPCVKEY = " + key));
+                    Assert.True(p.HasGrid("gInspCodeViols"));
+                }
             }
         }
 

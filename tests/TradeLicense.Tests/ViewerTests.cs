@@ -260,5 +260,21 @@ namespace TradeLicense.Tests
                 Assert.Equal(fields, fields.Where(f => p.FieldName(f) != null));
             }
         }
+
+        [Fact]
+        public void SaveStoresTheLicenceValuesChangedOnTheLicenceTabAndKeepsTheReadOnlyOnes()
+        {
+            using (Browser b = m_app.NewBrowser())
+            {
+                HtmlPage s = b.Get(Search);
+                s = b.Post(s, new Dictionary<string, string> { { "ebApNumber", "TL-7001" } }, s.ActionValue("button1"));
+                HtmlPage edit = Act(b, Act(b, b.Post(s, s.ActionValue("gcInspApplKey|701")), "tabPage2"), "btEdit");
+                Assert.Null(edit.Field("ebLicenseType"));
+                HtmlPage saved = b.Post(edit, new Dictionary<string, string> { { "ebApplicationName", "Tidy Plumbing & Heating" }, { "ebNoOfPages", "7" } }, edit.ActionValue("btSave"));
+                Assert.Null(saved.ActionValue("btSave"));
+                Assert.Equal(new[] { "Tidy Plumbing & Heating|7|250000.0|TL-7001" },
+                    Sql("SELECT BUSINESSNAME || '|' || NOOFPAGES || '|' || DECLAREDVAL || '|' || LICENSENO FROM APTRADELIC WHERE APTRADELICKEY = 701"));
+            }
+        }
     }
 }
