@@ -255,3 +255,6 @@ INSERT INTO APTRADEINSP (APTRADEINSPKEY, APTRADELICKEY, APTRADEINSPTYPEKEY, RESU
   (702, 702, 4, '', 'MJONES', 'ACLERK', 'Basement', 'Normal', '2027-01-12 09:00:00', 1),
   (703, 703, 4, '', 'PLEE', 'ACLERK', 'Roof', 'Normal', '2027-01-13 09:00:00', 1);
 UPDATE EMPLOYEE SET SUPERVISOR = CASE EMPLOYEEID WHEN 'PLEE' THEN 'MJONES' WHEN 'MJONES' THEN 'JSMITH' END;
+-- kdoe may only view the inspection details of food re-inspections: their grid offers no Add.
+INSERT INTO ACCESSRIGHT (USERID, ACCPATH) VALUES
+  ('kdoe', 'CDR/Trade License/License Types/FOOD/Inspection/FOODRE/View Inspection/View Inspection Details/View Inspection Details');

@@ -265,7 +265,7 @@ namespace Welririx.UI.Web.Controls
             a.VContext.SourceID = g.ID;
             switch (act.Substring(g.UniqueID.Length + 1))
             {
-                case "add": return g.CanAdd ? a.Invoke(g.AddMethod, null) : null;
+                case "add": return g.CanAdd && g.AddAccessID != -1 ? a.Invoke(g.AddMethod, null) : null;
                 case "edit": return g.CanEdit && g.State.SelectedKey != null ? a.Invoke(g.EditMethod, new[] { g.State.SelectedKey }) : null;
                 case "delete":
                     if (!g.CanDelete) return null;

@@ -43,11 +43,14 @@ namespace Welririx.UI.Web.Controls
         public bool Required { get { return ViewState["Required"] is bool && (bool)ViewState["Required"]; } set { ViewState["Required"] = value; } }
         internal string ValidationMessage { get; set; }
 
-        /// <summary>What the control was given (its view state), to give back when its view shows again.</summary>
+        /// <summary>Shown or hidden; a setting is kept in the view state, as ASP.NET keeps it.</summary>
+        public override bool Visible { get { return base.Visible; } set { base.Visible = value; ViewState["Visible"] = value; } }
+
+        /// <summary>What the control was given (its view state, with its visibility), to give back when its view shows again.</summary>
         internal Dictionary<string, object> State
         {
             get { return ViewState.Keys.Cast<string>().ToDictionary(k => k, k => ViewState[k]); }
-            set { foreach (KeyValuePair<string, object> e in value) ViewState[e.Key] = e.Value; }
+            set { foreach (KeyValuePair<string, object> e in value) ViewState[e.Key] = e.Value; if (ViewState["Visible"] is bool) base.Visible = (bool)ViewState["Visible"]; }
         }
 
         protected void RenderLabel(HtmlTextWriter w)
@@ -294,7 +297,7 @@ namespace Welririx.UI.Web.Controls
                     w.Write("</tr>");
                 }
             w.Write("</table>");
-            if (CanAdd && AddMethod != null) w.Write(GridButton("add", "Add"));
+            if (CanAdd && AddMethod != null && AddAccessID != -1) w.Write(GridButton("add", "Add"));
             if (CanEdit && EditMethod != null) w.Write(GridButton("edit", "Edit"));
             if (CanDelete && DeleteMethod != null) w.Write(GridButton("delete", "Delete"));
             base.RenderContents(w);

@@ -144,7 +144,15 @@ namespace TradeLicense.Tests
                 HtmlPage licence = Act(b, Open(b, 201), "btLicense");
                 Assert.Contains("TradeLicenseViewer.aspx", licence.Url);
                 Assert.Equal("Baker Street Deli", Value(licence, "ebBusinessName"));
-                Assert.Equal("201", Value(Act(b, licence, "btClose"), "ebInspNo"));
+                HtmlPage back = Act(b, licence, "btClose");
+                Assert.Equal("201", Value(back, "ebInspNo"));
+                Assert.NotNull(back.ActionValue("mcInspRecordResults"));
+            }
+            using (Browser b = m_app.NewBrowserAsKdoe())
+            {
+                HtmlPage p = Open(b, 201);
+                Assert.Null(p.ActionValue("mcInspRecordResults"));
+                Assert.Null(Act(b, Act(b, p, "btLicense"), "btClose").ActionValue("mcInspRecordResults"));
             }
         }
 
@@ -154,7 +162,7 @@ namespace TradeLicense.Tests
             using (Browser b = m_app.NewBrowser())
             {
                 HtmlPage p = Act(b, Open(b, 205), "tpgApplViewer8");
-                HtmlPage popup = Act(b, p, "btAddDetail");
+                HtmlPage popup = Act(b, p, "gridDetails$add");
                 Assert.Equal(new[] { "201", "202" }, popup.GridKeys("LicenseDetailTypeGrid"));
                 p = Act(b, popup, "btSelect", "LicenseDetailTypeGrid$sel", "202");
                 string added = Sql("SELECT APTRADELICDTLKEY FROM APTRADELICDTL WHERE APTRADELICKEY = 201 AND TRADELICDTLTYPEKEY = 202")[0];
@@ -179,7 +187,7 @@ namespace TradeLicense.Tests
             using (Browser b = m_app.NewBrowser())
             {
                 HtmlPage p = Act(b, Open(b, 205), "tpgApplViewer8");
-                p = Act(b, Act(b, p, "btAddDetail"), "btSelect", "LicenseDetailTypeGrid$sel", "201");
+                p = Act(b, Act(b, p, "gridDetails$add"), "btSelect", "LicenseDetailTypeGrid$sel", "201");
                 Assert.Equal(new[] { "1" }, Sql("SELECT COUNT(*) FROM APTRADELICDTL WHERE APTRADELICKEY = 201 AND TRADELICDTLTYPEKEY = 201"));
 
                 p = Act(b, p, "btDeleteDetail", "gridDetails$sel", "202");
@@ -200,7 +208,7 @@ namespace TradeLicense.Tests
             using (Browser b = m_app.NewBrowser())
             {
                 HtmlPage p = Act(b, Open(b, 206), "tpgApplViewer9");
-                HtmlPage popup = Act(b, p, "btAddInspDetail");
+                HtmlPage popup = Act(b, p, "gridInspectionDetails$add");
                 Assert.Equal(new[] { "201", "202" }, popup.GridKeys("InspectionDetailTypeGrid"));
                 Assert.Null(popup.ActionValue("NavBarSelectButton"));
                 popup = Act(b, popup, "button1", "InspectionDetailTypeGrid$sel", "202");
@@ -218,8 +226,12 @@ namespace TradeLicense.Tests
             }
             using (Browser b = m_app.NewBrowserAsKdoe())
             {
-                HtmlPage popup = Act(b, Act(b, Open(b, 201), "tpgApplViewer9"), "btAddInspDetail");
+                HtmlPage popup = Act(b, Act(b, Open(b, 201), "tpgApplViewer9"), "gridInspectionDetails$add");
                 Assert.Equal(new[] { "202" }, popup.GridKeys("InspectionDetailTypeGrid"));
+                HtmlPage viewOnly = Act(b, Open(b, 202), "tpgApplViewer9");
+                Assert.True(viewOnly.HasGrid("gridInspectionDetails"));
+                Assert.Null(viewOnly.ActionValue("gridInspectionDetails$add"));
+                Assert.Null(viewOnly.ActionValue("btDeleteInspDetail"));
             }
         }
 
