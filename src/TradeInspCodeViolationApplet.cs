@@ -43,7 +43,6 @@ namespace Welririx.CDR.TradeLicense
             {
                 cv.InspectionKey = inspectionKey;
                 cv.ViolationDateTime = cv.StatusDateTime = ServerApplication.GetDateNow();
-                cv.ViolationStatus.Code = "OPEN";
             }
             Inspection insp = new Inspection { InspectionKey = inspectionKey };
             insp.LoadByKey();

@@ -239,6 +239,10 @@ using Welririx.UI.Web.Events;
 
             if (oInspection != null && this.ValidatePageControls())
             {
+                // The code, typed or chosen in the lookup, must be one of the codes.
+                if (new CodeViolation { Code = oInspCodeViolation.CodeViolation.Code }.Load().IsNoDataFound)
+                    return this.SetValidationMessage("ebCodeViolation", this.LoadLocalString("SelectCodeViolation"));
+
                 string sMode = (string)this.GetStateValue("CurrentMode");
 
                 if (sMode == "Add")

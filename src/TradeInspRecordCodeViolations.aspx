@@ -23,7 +23,7 @@
     </w:GroupArea>
     <w:GroupArea id="gbViolatedCode" runat="server" Text="Violation">
       <w:EditBox id="ebViolatedDateTime" runat="server" Label="Violation Date/Time" Bind="InspectionCodeViolation.ViolationDateTime" Required="true" />
-      <w:EditBox id="ebViolatedStatus" runat="server" Label="Status" Bind="InspectionCodeViolation.ViolationStatus.Code" Required="true" />
+      <w:EditBox id="ebViolatedStatus" runat="server" Label="Status" Bind="InspectionCodeViolation.ViolationStatus.Code" />
       <w:EditBox id="ebViolatedStatusDateTime" runat="server" Label="Status Date/Time" Bind="InspectionCodeViolation.StatusDateTime" />
       <w:EditBox id="ebViolatedLocation" runat="server" Label="Location" Bind="InspectionCodeViolation.Location" />
     </w:GroupArea>

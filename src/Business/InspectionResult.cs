@@ -185,6 +185,13 @@ namespace Welririx.CDR.TradeLicense
             if (!code.Load().IsNoDataFound) c.CodeViolation = code;
             return c;
         }
+
+        /// <summary>Saves the violation; a blank status is saved as the platform's blank code (one space), which marks it open.</summary>
+        public override Result Update()
+        {
+            if (string.IsNullOrWhiteSpace(ViolationStatus.Code)) ViolationStatus.Code = " ";
+            return base.Update();
+        }
     }
 
     #region Trade licence and type list

@@ -290,13 +290,12 @@ namespace Welririx.UI.Web
             return name == null ? null : m_ctx.ControlValues[name];
         }
 
-        /// <summary>The value of the first control whose name contains the ID; null when there is none (or no ID).</summary>
+        /// <summary>The value of the control whose name ends with the ID, else of the first whose name contains it; null when there is none (or no ID).</summary>
         public object GetControlValueContaining(string id)
         {
             if (id == null) return null;
-            foreach (DictionaryEntry e in m_ctx.ControlValues)
-                if (e.Key.ToString().IndexOf(id, StringComparison.Ordinal) >= 0) return e.Value;
-            return null;
+            return m_ctx.ControlValues.Cast<DictionaryEntry>().Where(e => e.Key.ToString().IndexOf(id, StringComparison.Ordinal) >= 0)
+                .OrderBy(e => !e.Key.ToString().EndsWith(id, StringComparison.Ordinal)).Select(e => e.Value).FirstOrDefault();
         }
 
         public T GetControlValueContaining<T>(string id) { object o = GetControlValueContaining(id); return o is T ? (T)o : default(T); }

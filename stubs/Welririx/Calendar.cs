@@ -1,7 +1,7 @@
 // Stand-in for the Welririx platform's calendar (Welririx.UI.Web.Calendar): the items a calendar
 // populator hands the host, and the start page's calendar, which asks its ICalendarPopulator
 // applet for a month's and a day's items, lists them, zooms to an item and moves an item to
-// another employee and date. Written for this module; not the platform's own code.
+// one of the employees that it shows and a date. Written for this module; not the platform's own code.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -99,8 +99,8 @@ namespace Welririx.UI.Web.Controls
     /// <summary>
     /// The host's calendar: a month's summaries and a day's items of the chosen employees, with or
     /// without completed and unassigned items, from its ICalendarPopulator applet (kept in the
-    /// session as the child of the host's applet). An item zooms; a move names the item, the
-    /// employee and the new date. The choices are kept in the session.
+    /// session as the child of the host's applet). An item zooms; a move names the item, one of the
+    /// shown employees and the new date. The choices are kept in the session.
     /// </summary>
     public class InspectionCalendar : WxControl
     {
@@ -108,6 +108,7 @@ namespace Welririx.UI.Web.Controls
         private SummaryCalendarItemCollection m_month;
         private DetailCalendarItemCollection m_day;
         private string m_emps;
+        private string[] m_empIds;
         private bool m_done, m_none;
 
         /// <summary>The class of the ICalendarPopulator applet.</summary>
@@ -145,7 +146,7 @@ namespace Welririx.UI.Web.Controls
             if (!DateTime.TryParseExact(Setting("month", ""), "yyyy-MM", CultureInfo.InvariantCulture, DateTimeStyles.None, out month)) month = today.AddDays(1 - today.Day);
             if (!DateTime.TryParseExact(Setting("day", ""), "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out day)) day = today;
             m_emps = Setting("emps", m_applet.CurrentUser.Employee.EmployeeID);
-            string[] emps = m_emps.Split(new[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            string[] emps = m_empIds = m_emps.Split(new[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries);
             m_done = Setting("done", "") != "";
             m_none = Setting("none", "") != "";
             ICalendarPopulator cal = (ICalendarPopulator)m_applet;
@@ -155,10 +156,11 @@ namespace Welririx.UI.Web.Controls
             Result r = Result.Success;
             if (act == UniqueID + "$move")
             {
-                // Only an item that the day lists, and that may be rescheduled, can be moved.
+                // Only an item that the day lists, and that may be rescheduled, can be moved, onto a shown employee.
                 string key = Page.Request.Form[form + "rkey"];
                 cal.GetDetailCalendarItems(m_day, emps, m_done, m_none);
                 if (!m_day.Any(i => i.Key == key && i.CanReschedule)) r = new Result(6, ResultSeverity.Error, "Choose an item of the day to move.");
+                else if (!emps.Contains(Page.Request.Form[form + "remp"])) r = new Result(6, ResultSeverity.Error, "Choose one of the shown employees to move the item to.");
                 else if (!DateTime.TryParse(Page.Request.Form[form + "rdate"], CultureInfo.InvariantCulture, DateTimeStyles.None, out moveTo)) r = new Result(6, ResultSeverity.Error, "Enter the date to move the item to.");
                 else r = cal.OnRescheduleItem(key, Page.Request.Form[form + "remp"], moveTo, new DetailCalendarItemCollection(day, day));
             }
@@ -197,7 +199,9 @@ namespace Welririx.UI.Web.Controls
             w.Write("</table>Move item <select name=\"" + id + "_rkey\"><option value=\"\"></option>");
             foreach (DetailCalendarItem i in m_day.Where(x => x.CanReschedule))
                 w.Write("<option value=\"" + HttpUtility.HtmlAttributeEncode(i.Key) + "\">" + HttpUtility.HtmlEncode(i.Start.ToString("HH:mm") + " " + i.Description) + "</option>");
-            w.Write("</select> to employee <input type=\"text\" name=\"" + id + "_remp\" /> on <input type=\"text\" name=\"" + id + "_rdate\" /> ");
+            w.Write("</select> to employee <select name=\"" + id + "_remp\"><option value=\"\"></option>");
+            foreach (string e in m_empIds) w.Write("<option value=\"" + HttpUtility.HtmlAttributeEncode(e) + "\">" + HttpUtility.HtmlEncode(e) + "</option>");
+            w.Write("</select> on <input type=\"text\" name=\"" + id + "_rdate\" /> ");
             w.Write("<button type=\"submit\" name=\"__ACT\" value=\"" + id + "$move\">Reschedule</button>");
         }
     }

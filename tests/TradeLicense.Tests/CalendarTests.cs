@@ -52,17 +52,30 @@ namespace TradeLicense.Tests
         {
             using (Browser b = m_app.NewBrowser())
             {
-                HtmlPage page = Show(b, new Dictionary<string, string> { { "cal_day", "2026-12-29" }, { "cal_emps", "PLEE" } });
+                HtmlPage page = Show(b, new Dictionary<string, string> { { "cal_day", "2026-12-29" }, { "cal_emps", "PLEE,MJONES" } });
                 HtmlPage refused = b.Post(page, new Dictionary<string, string> { { "cal_rkey", "511" }, { "cal_remp", "MJONES" }, { "cal_rdate", "2026-12-27 11:00" } }, page.ActionValue("cal$move"));
                 Assert.Contains("LIQPREM cannot be scheduled.", refused.Messages);
                 Assert.Equal(new[] { "PLEE|2026-12-29 10:00:00" }, m_app.Sql("SELECT ASSIGNEDTO, SCHEDDTTM FROM APTRADEINSP WHERE APTRADEINSPKEY = 511"));
                 HtmlPage notListed = b.Post(page, new Dictionary<string, string> { { "cal_rkey", "512" }, { "cal_remp", "MJONES" }, { "cal_rdate", "2026-12-27 11:00" } }, page.ActionValue("cal$move"));
                 Assert.Contains("Choose an item of the day to move.", notListed.Messages);
 
-                page = Show(b, new Dictionary<string, string> { { "cal_day", "2026-12-28" }, { "cal_emps", "PLEE" } });
+                page = Show(b, new Dictionary<string, string> { { "cal_day", "2026-12-28" }, { "cal_emps", "PLEE,MJONES" } });
                 HtmlPage moved = b.Post(page, new Dictionary<string, string> { { "cal_rkey", "512" }, { "cal_remp", "MJONES" }, { "cal_rdate", "2026-12-27 11:00" } }, page.ActionValue("cal$move"));
                 Assert.DoesNotContain("512", moved.GridKeys("cal_day"));
                 Assert.Equal(new[] { "MJONES|2026-12-27 11:00:00|JSMITH" }, m_app.Sql("SELECT ASSIGNEDTO, SCHEDDTTM, SCHEDULEDBY FROM APTRADEINSP WHERE APTRADEINSPKEY = 512"));
+            }
+        }
+
+        [Fact]
+        public void AnItemMovesOnlyToOneOfTheShownEmployees()
+        {
+            using (Browser b = m_app.NewBrowser())
+            {
+                HtmlPage page = Show(b, new Dictionary<string, string> { { "cal_day", "2027-02-10" }, { "cal_emps", "PLEE" } });
+                foreach (string emp in new[] { "NOBODY", "" })
+                    Assert.Contains("Choose one of the shown employees to move the item to.",
+                        b.Post(page, new Dictionary<string, string> { { "cal_rkey", "908" }, { "cal_remp", emp }, { "cal_rdate", "2027-02-11 10:00" } }, page.ActionValue("cal$move")).Messages);
+                Assert.Equal(new[] { "PLEE|2027-02-10 10:00:00" }, m_app.Sql("SELECT ASSIGNEDTO, SCHEDDTTM FROM APTRADEINSP WHERE APTRADEINSPKEY = 908"));
             }
         }
     }

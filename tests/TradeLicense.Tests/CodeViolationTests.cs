@@ -33,7 +33,7 @@ namespace TradeLicense.Tests
                 Assert.Equal(new[] { "300", "301", "302" }, dialog.GridKeys("gdSearch"));
                 p = b.Post(dialog.Select("gdSearch", "302"), new Dictionary<string, string> { { "ebViolatedLocation", "Back door" } }, dialog.ActionValue("btnSave"));
                 string key = m_app.Sql("SELECT MAX(APTRADEINSPCVKEY) FROM APTRADEINSPCV WHERE APTRADEINSPKEY = 302")[0];
-                Assert.Equal(new[] { "302|OPEN|Back door" }, Violation(key));
+                Assert.Equal(new[] { "302| |Back door" }, Violation(key));
                 Assert.Equal(new[] { "303", key }, p.GridKeys("gInspCodeViols"));
 
                 dialog = b.Post(p.Select("gInspCodeViols", key), p.ActionValue("gInspCodeViols$edit"));

@@ -24,6 +24,12 @@ namespace TradeLicense.Tests
             return b.Post(search, new Dictionary<string, string> { { "gTradeInspections$sel", string.Join("\n", keys) } }, search.ActionValue("button2"));
         }
 
+        /// <summary>Opens the inspection of the licence in the viewer, from the inspection search.</summary>
+        private static HtmlPage Viewer(Browser b, string licence, string key)
+        {
+            return Act(b, Act(b, b.Get("View.aspx?applet=Welririx.CDR.TradeLicense.SearchTradeInspectionsApplet"), "button1", "ebApNumber", licence), "gcInspApplKey|" + key);
+        }
+
         private static HtmlPage Act(Browser b, HtmlPage page, string action, params string[] fields)
         {
             var d = new Dictionary<string, string>();
@@ -213,7 +219,7 @@ namespace TradeLicense.Tests
             {
                 HtmlPage group = Open(b, "422", "423");
                 Assert.Equal(new[] { "405" }, group.GridKeys("gInspCodeViols"));
-                group = Act(b, Act(b, group, "gNewCodeViols$add"), "btnSave", "ebLocation", "Door", "HTMLComments2", "Loose hinge");
+                group = Act(b, Act(b, group, "gNewCodeViols$add"), "btnSave", "ebCodeViolation", "FC-4-602", "ebLocation", "Door", "HTMLComments2", "Loose hinge");
                 string key = group.GridKeys("gNewCodeViols").Single();
                 HtmlPage edit = Act(b, group, "gNewCodeViols$edit", "gNewCodeViols$sel", key);
                 Assert.Equal("Door", edit.Field("ebLocation"));
@@ -239,11 +245,7 @@ namespace TradeLicense.Tests
         {
             using (Browser b = m_app.NewBrowser())
             {
-                System.Func<HtmlPage> viewer = () =>
-                {
-                    HtmlPage search = b.Get("View.aspx?applet=Welririx.CDR.TradeLicense.SearchTradeInspectionsApplet");
-                    return Act(b, Act(b, search, "button1", "ebApNumber", "TL-4001"), "gcInspApplKey|424");
-                };
+                System.Func<HtmlPage> viewer = () => Viewer(b, "TL-4001", "424");
                 Assert.Equal("424", Shown(Act(b, viewer(), "mcInspRecordResults")));
                 Assert.Equal("424", Shown(Act(b, Act(b, viewer(), "tabHistory"), "btRecordResult", "historyGrid$sel", "424")));
                 Assert.Contains("TradeInspectionRecordResultGroup.aspx", Act(b, Act(b, viewer(), "tabHistory"), "btRecordResult", "historyGrid$sel", "416\n424").Url);
@@ -286,6 +288,57 @@ namespace TradeLicense.Tests
                 Assert.Contains("SPARE", before);
                 popup = Act(b, popup, "gInspResult$delete", "gInspResult$sel", "SPARE");
                 Assert.Equal(before.Where(k => k != "SPARE"), popup.GridKeys("gInspResult"));
+            }
+        }
+
+        [Fact]
+        public void AViolationAddedInTheViewerWithNoStatusIsOpen()
+        {
+            using (Browser b = m_app.NewBrowser())
+            {
+                HtmlPage tab = Act(b, Viewer(b, "TL-9900", "900"), "tabPage5");
+                Act(b, Act(b, tab, "gInspCodeViols$add"), "btnSave", "gdSearch$sel", "302");
+                string key = m_app.Sql("SELECT APTRADEINSPCVKEY FROM APTRADEINSPCV WHERE APTRADEINSPKEY = 900")[0];
+                Assert.Equal(new[] { key }, Open(b, "900", "901").GridKeys("gInspCodeViols"));
+                Act(b, Open(b, "900"), "btnSaveClose", "ebInspectionResult", "CLOSE");
+                Assert.Equal("CLOSED", Status(key));
+            }
+        }
+
+        [Fact]
+        public void TheGroupPageListsTheOpenViolationsThatItSaved()
+        {
+            using (Browser b = m_app.NewBrowser())
+            {
+                Act(b, Act(b, Act(b, Open(b, "902", "903"), "gNewCodeViols$add"), "btnSave", "ebCodeViolation", "FC-4-602"), "nbSave", "ebInspResult", "CANC");
+                HtmlPage group = Act(b, Act(b, Viewer(b, "TL-9900", "902"), "tabHistory"), "btRecordResult", "historyGrid$sel", "902\n903");
+                List<string> listed = group.GridKeys("gInspCodeViols");
+                Assert.Equal(2, listed.Count);
+                Assert.Equal(m_app.Sql("SELECT APTRADEINSPCVKEY FROM APTRADEINSPCV WHERE APTRADEINSPKEY IN (902, 903) ORDER BY 1"), listed.OrderBy(k => k));
+            }
+        }
+
+        [Fact]
+        public void TheGroupPageRefusesABlankOrUnknownViolationCode()
+        {
+            using (Browser b = m_app.NewBrowser())
+            {
+                HtmlPage dialog = Act(b, Open(b, "904", "905"), "gNewCodeViols$add");
+                Assert.Contains("Select the violated code in the list.", Act(b, dialog, "btnSave", "ebCodeViolation", "XX-999").Messages);
+                Assert.Contains("Select the violated code in the list.", Act(b, dialog, "btnSave").Messages);
+                Act(b, Act(b, dialog, "btnSave", "ebCodeViolation", "FC-4-602"), "nbSave", "ebInspResult", "CANC");
+                Assert.Equal(new[] { "904|600", "905|600" }, m_app.Sql("SELECT APTRADEINSPKEY, CODEVIOLKEY FROM APTRADEINSPCV WHERE APTRADEINSPKEY IN (904, 905) ORDER BY 1"));
+            }
+        }
+
+        [Fact]
+        public void TheGroupResultLookupStartsFromTheResultField()
+        {
+            using (Browser b = m_app.NewBrowser())
+            {
+                HtmlPage popup = Act(b, Open(b, "906", "907"), "ebInspResult", "ebInspResult", "RE", "ebInspResultDate", "2027-03-01 08:00");
+                Assert.Equal("RE", popup.Field("ebResultCode"));
+                Assert.Equal(new[] { "REINSP" }, popup.GridKeys("gInspResult"));
             }
         }
     }
