@@ -154,10 +154,10 @@ INSERT INTO APTRADEINSP (APTRADEINSPKEY, APTRADELICKEY, APTRADEINSPTYPEKEY, RESU
      '2026-11-25 13:00:00', '2026-11-25 15:00:00', '2026-11-25 15:00:00', 1),
   (302, 11, 2, '', 'PLEE', NULL, NULL, 'ACLERK', 'Kitchen', 'Normal', 'AM', '2026-11-22 08:00:00', '2026-12-18 09:00:00', NULL, NULL, NULL, 1);
 INSERT INTO APTRADEINSPCV (APTRADEINSPCVKEY, APTRADEINSPKEY, CODEVIOLKEY, CVSTATUS, VIOLDTTM, STATUSDTTM, LOCATION, COMMENTS) VALUES
-  (300, 300, 300, 'OPEN', '2026-11-24 09:30:00', '2026-11-24 09:30:00', 'Walk-in fridge', 'Fridge at 9C'),
-  (301, 300, 302, 'OPEN', '2026-11-24 10:00:00', '2026-11-24 10:00:00', 'Store room', NULL),
-  (302, 301, 304, 'OPEN', '2026-11-25 13:30:00', '2026-11-25 13:30:00', 'North face', 'No top rail'),
-  (303, 302, 301, 'OPEN', '2026-11-22 09:00:00', '2026-11-22 09:00:00', 'Prep table', NULL);
+  (300, 300, 300, ' ', '2026-11-24 09:30:00', '2026-11-24 09:30:00', 'Walk-in fridge', 'Fridge at 9C'),
+  (301, 300, 302, ' ', '2026-11-24 10:00:00', '2026-11-24 10:00:00', 'Store room', NULL),
+  (302, 301, 304, ' ', '2026-11-25 13:30:00', '2026-11-25 13:30:00', 'North face', 'No top rail'),
+  (303, 302, 301, ' ', '2026-11-22 09:00:00', '2026-11-22 09:00:00', 'Prep table', NULL);
 INSERT INTO APTRADEINSPLOG (APTRADEINSPLOGKEY, APTRADEINSPKEY, APTRADELICKEY, LOGTYPE, FROMDTTM, TODTTM, TOTALTIME, STARTEDBY, STOPPEDBY, COMMENTS) VALUES
   (300, 300, 12, 'TRAVEL', '2026-11-24 08:30:00', '2026-11-24 09:00:00', 0.5, 'PLEE', 'PLEE', 'Drive to site'),
   (301, 300, 12, 'ONSITE', '2026-11-24 09:00:00', '2026-11-24 11:00:00', 2, 'PLEE', 'PLEE', NULL),
@@ -258,3 +258,18 @@ UPDATE EMPLOYEE SET SUPERVISOR = CASE EMPLOYEEID WHEN 'PLEE' THEN 'MJONES' WHEN 
 -- kdoe may only view the inspection details of food re-inspections: their grid offers no Add.
 INSERT INTO ACCESSRIGHT (USERID, ACCPATH) VALUES
   ('kdoe', 'CDR/Trade License/License Types/FOOD/Inspection/FOODRE/View Inspection/View Inspection Details/View Inspection Details');
+-- Open code violations (keys 900-999): licence TL-9900 with inspections awaiting results (initial
+-- food inspections for a violation added in the viewer, re-inspections for violations added on
+-- the group page and for its result lookup) and one on the calendar.
+INSERT INTO APTRADELIC (APTRADELICKEY, LICENSENO, BUSINESSNAME, ADDRESS, GROUPNAME, LICENSETYPEKEY, TRADELICSTATUS) VALUES
+  (900, 'TL-9900', 'Open Oven', '2 Grove St', 'Uptown', 2, 'ACTIVE');
+INSERT INTO APTRADEINSP (APTRADEINSPKEY, APTRADELICKEY, APTRADEINSPTYPEKEY, RESULTCODE, ASSIGNEDTO, SCHEDULEDBY, LOCATION, PRIORITY, SCHEDDTTM, ISASSIGNED) VALUES
+  (900, 900, 2, '', 'JSMITH', 'ACLERK', 'Kitchen', 'Normal', '2027-02-01 09:00:00', 1),
+  (901, 900, 2, '', 'JSMITH', 'ACLERK', 'Pantry', 'Normal', '2027-02-01 11:00:00', 1),
+  (902, 900, 3, '', 'JSMITH', 'ACLERK', 'Cellar', 'Normal', '2027-02-02 09:00:00', 1),
+  (903, 900, 3, '', 'JSMITH', 'ACLERK', 'Bar', 'Normal', '2027-02-02 11:00:00', 1),
+  (904, 900, 3, '', 'JSMITH', 'ACLERK', 'Office', 'Normal', '2027-02-03 09:00:00', 1),
+  (905, 900, 3, '', 'JSMITH', 'ACLERK', 'Yard', 'Normal', '2027-02-03 11:00:00', 1),
+  (906, 900, 3, '', 'JSMITH', 'ACLERK', 'Store', 'Normal', '2027-02-04 09:00:00', 1),
+  (907, 900, 3, '', 'JSMITH', 'ACLERK', 'Patio', 'Normal', '2027-02-04 11:00:00', 1),
+  (908, 900, 2, '', 'PLEE', 'ACLERK', 'Terrace', 'Normal', '2027-02-10 10:00:00', 1);
