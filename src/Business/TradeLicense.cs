@@ -80,10 +80,16 @@ namespace Welririx.CDR.TradeLicense
         /// <summary>The licence's inspections (loaded by their Load).</summary>
         public LicenseInspectionCollection Inspections { get { return m_inspections ?? (m_inspections = new LicenseInspectionCollection(this)); } }
 
-        /// <summary>True when a stored licence has a value that differs from its row.</summary>
+        /// <summary>True when a stored licence has a value that differs from its row (read once).</summary>
         public bool IsChanged
         {
-            get { return TradeLicenseKey > 1 && Entry.Fields.Any(f => GetType().GetProperty(f.Name) != null && !Equals(GetType().GetProperty(f.Name).GetValue(this, null), GetOriginalDataValue(f.Name))); }
+            get
+            {
+                if (TradeLicenseKey <= 1) return false;
+                TradeLicense stored = new TradeLicense { TradeLicenseKey = TradeLicenseKey };
+                stored.LoadByKey();
+                return Entry.Fields.Select(f => GetType().GetProperty(f.Name)).Any(p => p != null && !Equals(p.GetValue(this, null), p.GetValue(stored, null)));
+            }
         }
 
         #endregion

@@ -238,8 +238,9 @@ namespace Welririx.UI.Web
                     if (filled) SaveStateValue("__acc." + c.ID, g != null ? new[] { g.ViewAccessID, g.DeleteAccessID, g.AddAccessID } : new[] { ac.ViewAccessId, ac.DeleteAccessId, 0 });
                     int[] a = GetStateValue("__acc." + c.ID) as int[] ?? new int[3];
                     c.Visible = a[0] != -1;
-                    if (g != null) g.AddAccessID = a[2];
-                    if (g != null) foreach (Welririx.UI.Web.Controls.Button bt in Descendants(tp).OfType<Welririx.UI.Web.Controls.Button>().Where(x => x.Method == "InfoDeleteRows")) bt.Visible = a[1] != -1;
+                    if (g == null) continue;
+                    g.AddAccessID = a[2];
+                    foreach (Welririx.UI.Web.Controls.Button bt in Descendants(tp).OfType<Welririx.UI.Web.Controls.Button>().Where(x => x.Method == "InfoDeleteRows")) bt.Visible = a[1] != -1;
                 }
                 if (filled) SaveStateValue("__ro." + pane.ID, Descendants(tp).OfType<WebControl>().Where(c => c is IValueControl && !c.Enabled).Select(c => c.UniqueID).ToArray());
                 string[] readOnly = GetStateValue("__ro." + pane.ID) as string[] ?? new string[0];
