@@ -194,9 +194,10 @@ namespace Welririx.CDR.TradeLicense
 
                 if (oResult.IsSuccess)
                 {
-                    // The inspector, time and scheduler are changed only after the schedule rule
-                    // passes, and are saved together by Update.
+                    // The inspector (who is then assigned), time and scheduler are changed only
+                    // after the schedule rule passes, and are saved together by Update.
                     oInspection.AssignedTo.EmployeeID = empid;
+                    oInspection.IsAssigned = true;
                     oInspection.ScheduledDateTime = startDate;
                     // The user who moves the inspection is recorded as its scheduler.
                     oInspection.ScheduledBy.EmployeeID = CurrentUser.Employee.EmployeeID;

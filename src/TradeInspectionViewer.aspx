@@ -11,7 +11,7 @@
       <w:Button id="btNext" runat="server" Text="Next" Method="InfoNext" />
       <w:Button id="btEdit" runat="server" Text="Edit" Method="InfoEdit" />
       <w:Button id="btSave" runat="server" Text="Save" Method="InfoSave" />
-      <w:Button id="btCancel" runat="server" Text="Cancel" Method="InfoCancel" />
+      <w:Button id="btCancel" runat="server" Text="Cancel" Method="InfoCancel" CausesValidation="false" />
       <w:Button id="btLicense" runat="server" Text="License" Method="OnLicenseViewer" />
       <w:Button id="btClose" runat="server" Text="Close" Method="CloseView" />
       <w:NavigationBar id="btAction" runat="server">

@@ -162,6 +162,8 @@ namespace Welririx.UI.Web.Controls
     {
         public string Method { get; set; }
         public string ActionMethod { get { return Method; } }
+        /// <summary>False for a button that discards what was typed (a Cancel): the posted values are not read.</summary>
+        public bool CausesValidation { get; set; } = true;
         protected override void RenderContents(HtmlTextWriter w) { if (Enabled) RenderAction(w, this, Text); }
     }
 

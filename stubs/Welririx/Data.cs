@@ -261,7 +261,7 @@ namespace Welririx.Core.Data
             Type u = Nullable.GetUnderlyingType(t);
             if (u != null) return empty || "".Equals(v) ? null : ToType(v, u);
             if (t == typeof(string)) return empty ? Business.NullDefault.StringDefault : Convert.ToString(v, CultureInfo.InvariantCulture);
-            if (t == typeof(int)) return Converter.CastToInt(v);
+            if (t == typeof(int)) return v is string && ((string)v).Trim().Length > 0 ? int.Parse((string)v, NumberStyles.Integer, CultureInfo.InvariantCulture) : Converter.CastToInt(v);
             if (t == typeof(long)) return empty ? 0L : Convert.ToInt64(v, CultureInfo.InvariantCulture);
             if (t == typeof(decimal)) return empty || "".Equals(v) ? 0m : Convert.ToDecimal(v, CultureInfo.InvariantCulture);
             if (t == typeof(bool)) return !empty && (v is bool ? (bool)v : "1|true|y|yes|on".Split('|').Contains(v.ToString().Trim().ToLowerInvariant()));

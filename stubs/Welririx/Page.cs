@@ -147,9 +147,10 @@ namespace Welririx.UI.Web.Controls
             }
             CollectValues(ctx, values);
             m_applet.RunRetrieve();
-            // A value that cannot be read is refused at its field, and the action does not run.
-            if (values.Count(v => !Binder.ToComponent(m_applet, v)) > 0) return;
             Control source = FindByAnyId(Request.Form["__ACT"]);
+            // A value that cannot be read is refused at its field, and the action does not run; a button
+            // that does not cause validation (a Cancel) reads no value.
+            if ((source as Button)?.CausesValidation != false && values.Count(v => !Binder.ToComponent(m_applet, v)) > 0) return;
             if (Hosting.HostOf(source) != null) source = null;
             IActionControl action = source as IActionControl;
             if (action != null)
@@ -250,7 +251,7 @@ namespace Welririx.UI.Web.Controls
             object owner; PropertyInfo p;
             if (!Resolve(applet, c.Bind, out owner, out p) || !p.CanWrite) return true;
             try { p.SetValue(owner, DataDictionary.ToType(c.Value, p.PropertyType), null); }
-            catch (FormatException)
+            catch (Exception e) when (e is FormatException || e is OverflowException)
             {
                 WxControl w = c as WxControl;
                 if (w != null) w.ValidationMessage = "\"" + c.Value + "\" is not a valid " + (Nullable.GetUnderlyingType(p.PropertyType) ?? p.PropertyType).Name.ToLowerInvariant() + ".";

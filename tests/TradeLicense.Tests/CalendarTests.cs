@@ -78,5 +78,18 @@ namespace TradeLicense.Tests
                 Assert.Equal(new[] { "PLEE|2027-02-10 10:00:00" }, m_app.Sql("SELECT ASSIGNEDTO, SCHEDDTTM FROM APTRADEINSP WHERE APTRADEINSPKEY = 908"));
             }
         }
+
+        [Fact]
+        public void AnUnassignedItemMovedToAnEmployeeIsAssigned()
+        {
+            using (Browser b = m_app.NewBrowser())
+            {
+                HtmlPage page = Show(b, new Dictionary<string, string> { { "cal_day", "2027-03-01" }, { "cal_emps", "PLEE" }, { "cal_none", "on" } });
+                b.Post(page, new Dictionary<string, string> { { "cal_rkey", "800" }, { "cal_remp", "PLEE" }, { "cal_rdate", "2027-03-02 10:15" } }, page.ActionValue("cal$move"));
+                Assert.Equal(new[] { "PLEE|1|2027-03-02 10:15:00" }, m_app.Sql("SELECT ASSIGNEDTO, ISASSIGNED, SCHEDDTTM FROM APTRADEINSP WHERE APTRADEINSPKEY = 800"));
+                HtmlPage search = b.Get("View.aspx?applet=Welririx.CDR.TradeLicense.TradeInspectionScheduleSearchApplet");
+                Assert.Empty(b.Post(search, new Dictionary<string, string> { { "ebApNumber", "TL-8800" }, { "cbUnassignedOnly", "on" } }, search.ActionValue("button1")).GridKeys("gTradeInspections"));
+            }
+        }
     }
 }

@@ -288,5 +288,40 @@ namespace TradeLicense.Tests
                     Sql("SELECT BUSINESSNAME || '|' || NOOFPAGES || '|' || DECLAREDVAL || '|' || LICENSENO FROM APTRADELIC WHERE APTRADELICKEY = 701"));
             }
         }
+
+        /// <summary>Opens inspection 702 (licence TL-7002, no milestone) on its License tab in Edit.</summary>
+        private HtmlPage Edit702(Browser b)
+        {
+            HtmlPage s = b.Get(Search);
+            s = b.Post(s, new Dictionary<string, string> { { "ebApNumber", "TL-7002" } }, s.ActionValue("button1"));
+            return Act(b, Act(b, b.Post(s, s.ActionValue("gcInspApplKey|702")), "tabPage2"), "btEdit");
+        }
+
+        [Fact]
+        public void AnUnreadableWholeNumberIsRefusedAtItsFieldAndANumberIsStored()
+        {
+            using (Browser b = m_app.NewBrowser())
+            {
+                HtmlPage refused = Act(b, Edit702(b), "btSave", "ebNoOfPlans", "abc");
+                Assert.DoesNotContain("The record has been saved.", refused.Messages);
+                Assert.Contains("\"abc\" is not a valid int32.", refused.Text);
+                Assert.Equal(new[] { "2" }, Sql("SELECT NOOFPLANS FROM APTRADELIC WHERE APTRADELICKEY = 702"));
+                Act(b, refused, "btSave", "ebNoOfPlans", "5");
+                Assert.Equal(new[] { "5" }, Sql("SELECT NOOFPLANS FROM APTRADELIC WHERE APTRADELICKEY = 702"));
+            }
+        }
+
+        [Fact]
+        public void CancelLeavesEditWithAnUnreadableValueAndShowsTheStoredOne()
+        {
+            using (Browser b = m_app.NewBrowser())
+            {
+                HtmlPage cancelled = Act(b, Edit702(b), "btCancel", "ebDeclaredValuation", "4x");
+                Assert.Null(cancelled.ActionValue("btSave"));
+                Assert.DoesNotContain("is not a valid", cancelled.Text);
+                Assert.Equal("40000", Value(cancelled, "ebDeclaredValuation"));
+                Assert.Equal(new[] { "40000.0" }, Sql("SELECT DECLAREDVAL FROM APTRADELIC WHERE APTRADELICKEY = 702"));
+            }
+        }
     }
 }
