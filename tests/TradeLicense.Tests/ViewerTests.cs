@@ -273,14 +273,20 @@ namespace TradeLicense.Tests
             }
         }
 
+        /// <summary>Searches the licence and opens its inspection on the License tab in Edit.</summary>
+        private static HtmlPage EditLicenceTab(Browser b, string licence, int key)
+        {
+            HtmlPage s = b.Get(Search);
+            s = b.Post(s, new Dictionary<string, string> { { "ebApNumber", licence } }, s.ActionValue("button1"));
+            return Act(b, Act(b, b.Post(s, s.ActionValue("gcInspApplKey|" + key)), "tabPage2"), "btEdit");
+        }
+
         [Fact]
         public void SaveStoresTheLicenceValuesChangedOnTheLicenceTabAndKeepsTheReadOnlyOnes()
         {
             using (Browser b = m_app.NewBrowser())
             {
-                HtmlPage s = b.Get(Search);
-                s = b.Post(s, new Dictionary<string, string> { { "ebApNumber", "TL-7001" } }, s.ActionValue("button1"));
-                HtmlPage edit = Act(b, Act(b, b.Post(s, s.ActionValue("gcInspApplKey|701")), "tabPage2"), "btEdit");
+                HtmlPage edit = EditLicenceTab(b, "TL-7001", 701);
                 Assert.Null(edit.Field("ebLicenseType"));
                 HtmlPage saved = b.Post(edit, new Dictionary<string, string> { { "ebApplicationName", "Tidy Plumbing & Heating" }, { "ebNoOfPages", "7" } }, edit.ActionValue("btSave"));
                 Assert.Null(saved.ActionValue("btSave"));
@@ -289,20 +295,12 @@ namespace TradeLicense.Tests
             }
         }
 
-        /// <summary>Opens inspection 702 (licence TL-7002, no milestone) on its License tab in Edit.</summary>
-        private HtmlPage Edit702(Browser b)
-        {
-            HtmlPage s = b.Get(Search);
-            s = b.Post(s, new Dictionary<string, string> { { "ebApNumber", "TL-7002" } }, s.ActionValue("button1"));
-            return Act(b, Act(b, b.Post(s, s.ActionValue("gcInspApplKey|702")), "tabPage2"), "btEdit");
-        }
-
         [Fact]
         public void AnUnreadableWholeNumberIsRefusedAtItsFieldAndANumberIsStored()
         {
             using (Browser b = m_app.NewBrowser())
             {
-                HtmlPage refused = Act(b, Edit702(b), "btSave", "ebNoOfPlans", "abc");
+                HtmlPage refused = Act(b, EditLicenceTab(b, "TL-7002", 702), "btSave", "ebNoOfPlans", "abc");
                 Assert.DoesNotContain("The record has been saved.", refused.Messages);
                 Assert.Contains("\"abc\" is not a valid int32.", refused.Text);
                 Assert.Equal(new[] { "2" }, Sql("SELECT NOOFPLANS FROM APTRADELIC WHERE APTRADELICKEY = 702"));
@@ -316,7 +314,7 @@ namespace TradeLicense.Tests
         {
             using (Browser b = m_app.NewBrowser())
             {
-                HtmlPage cancelled = Act(b, Edit702(b), "btCancel", "ebDeclaredValuation", "4x");
+                HtmlPage cancelled = Act(b, EditLicenceTab(b, "TL-7002", 702), "btCancel", "ebDeclaredValuation", "4x");
                 Assert.Null(cancelled.ActionValue("btSave"));
                 Assert.DoesNotContain("is not a valid", cancelled.Text);
                 Assert.Equal("40000", Value(cancelled, "ebDeclaredValuation"));
