@@ -27,7 +27,7 @@
     <w:AttachmentsCtl id="AttachmentsCtl1" runat="server" />
     <w:NavigationBar id="nbCreateTradeInspection" runat="server">
       <w:Button id="btnSave" runat="server" Text="Save" Method="SaveTradeInspection" />
-      <w:Button id="btnCancel" runat="server" Text="Cancel" Method="OnCancelClick" />
+      <w:Button id="btnCancel" runat="server" Text="Cancel" Method="OnCancelClick" CausesValidation="false" />
     </w:NavigationBar>
   </form>
 </body>

@@ -9,7 +9,7 @@
     <w:EditBox id="EBStatusDateTime" runat="server" Label="Status Date/Time" Bind="InspectionCodeViolation.StatusDateTime" />
     <w:NavigationBar id="NBTradeComplianceInfo" runat="server">
       <w:Button id="btnOk" runat="server" Text="OK" Method="OnComplyOkay" />
-      <w:Button id="btnCancel" runat="server" Text="Cancel" Method="OnCancelClick" />
+      <w:Button id="btnCancel" runat="server" Text="Cancel" Method="OnCancelClick" CausesValidation="false" />
     </w:NavigationBar>
   </form>
 </body>

@@ -12,7 +12,7 @@
     <w:HTMLComments id="hcComments" runat="server" Label="Comments" Bind="ReInspection.Comments" />
     <w:NavigationBar id="NBTradeComplianceInfoReInspection" runat="server">
       <w:Button id="btnOk" runat="server" Text="OK" Method="OnReInspectionOkay" />
-      <w:Button id="btnCancel" runat="server" Text="Cancel" Method="OnCancelClick" />
+      <w:Button id="btnCancel" runat="server" Text="Cancel" Method="OnCancelClick" CausesValidation="false" />
     </w:NavigationBar>
   </form>
 </body>

@@ -32,7 +32,7 @@
     </w:GroupBox>
     <w:NavigationBar id="NavigationBar1" runat="server">
       <w:Button id="btnSave" runat="server" Text="Save" Method="OnCodeViolationSave" />
-      <w:Button id="btnCancel" runat="server" Text="Cancel" Method="OnCodeViolationCancel" />
+      <w:Button id="btnCancel" runat="server" Text="Cancel" Method="OnCodeViolationCancel" CausesValidation="false" />
     </w:NavigationBar>
   </form>
 </body>

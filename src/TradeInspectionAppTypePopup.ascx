@@ -7,7 +7,7 @@
   <w:NavigationBar id="nbPopup" runat="server">
     <w:Button id="btnSearch" runat="server" Text="Search" Method="PerformSearch" />
     <w:Button id="btnOk" runat="server" Text="OK" Method="ReturnSelection" />
-    <w:Button id="btnCancel" runat="server" Text="Cancel" Method="CloseView" />
+    <w:Button id="btnCancel" runat="server" Text="Cancel" Method="CloseView" CausesValidation="false" />
   </w:NavigationBar>
   <w:Grid id="gdSearch" runat="server" KeyColumn="InspectionType.Code">
     <w:GridColumn id="gridColumn1" runat="server" Header="Inspection Type" Bind="InspectionType.Code" />

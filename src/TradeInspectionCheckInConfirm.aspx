@@ -9,7 +9,7 @@
     </w:GroupBox>
     <w:NavigationBar id="NavigationBar1" runat="server">
       <w:Button id="btnOk" runat="server" Text="OK" Method="OnCheckInConfirmOK" />
-      <w:Button id="btnCancel" runat="server" Text="Cancel" Method="OnCheckInConfirmCancel" />
+      <w:Button id="btnCancel" runat="server" Text="Cancel" Method="OnCheckInConfirmCancel" CausesValidation="false" />
     </w:NavigationBar>
   </form>
 </body>

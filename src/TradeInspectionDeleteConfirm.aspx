@@ -9,7 +9,7 @@
     </w:GroupBox>
     <w:NavigationBar id="NavigationBar1" runat="server">
       <w:Button id="btnOk" runat="server" Text="OK" Method="OnDeleteConfirmOK" />
-      <w:Button id="btnCancel" runat="server" Text="Cancel" Method="OnDeleteConfirmCancel" />
+      <w:Button id="btnCancel" runat="server" Text="Cancel" Method="OnDeleteConfirmCancel" CausesValidation="false" />
     </w:NavigationBar>
   </form>
 </body>

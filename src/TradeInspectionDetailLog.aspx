@@ -13,7 +13,7 @@
       <w:GridColumn id="gridColumn3" runat="server" Header="Change" Bind="InspectionDetailLog.Description" />
     </w:Grid>
     <w:NavigationBar id="nbDetail" runat="server">
-      <w:Button id="button1" runat="server" Text="Close" Method="CloseView" />
+      <w:Button id="button1" runat="server" Text="Close" Method="CloseView" CausesValidation="false" />
     </w:NavigationBar>
   </form>
 </body>

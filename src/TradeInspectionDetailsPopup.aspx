@@ -15,7 +15,7 @@
     <w:NavigationBar id="PageNavBar" runat="server">
       <w:Button id="button1" runat="server" Text="Choose Row" Method="OnRowSelected" />
       <w:Button id="NavBarSelectButton" runat="server" Text="Select" Method="OnGridSelected" />
-      <w:Button id="button2" runat="server" Text="Cancel" Method="CloseView" />
+      <w:Button id="button2" runat="server" Text="Cancel" Method="CloseView" CausesValidation="false" />
     </w:NavigationBar>
   </form>
 </body>

@@ -18,7 +18,7 @@
     <w:UserControlContainer id="uccSwap" runat="server" />
     <w:NavigationBar id="nbInspectionResults" runat="server">
       <w:Button id="nbSave" runat="server" Text="Save" Method="OnInspectionSave" />
-      <w:Button id="nbClose" runat="server" Text="Close" Method="OnCancelClick" />
+      <w:Button id="nbClose" runat="server" Text="Close" Method="OnCancelClick" CausesValidation="false" />
     </w:NavigationBar>
   </form>
 </body>

@@ -17,7 +17,7 @@
     </w:GroupBox>
     <w:NavigationBar id="nbTradeInspSchedule" runat="server">
       <w:Button id="btnApply" runat="server" Text="Apply" Method="OnApply" />
-      <w:Button id="btnCancel" runat="server" Text="Cancel" Method="OnCancel" />
+      <w:Button id="btnCancel" runat="server" Text="Cancel" Method="OnCancel" CausesValidation="false" />
     </w:NavigationBar>
   </form>
 </body>

@@ -13,7 +13,7 @@
       <w:Button id="btSave" runat="server" Text="Save" Method="InfoSave" />
       <w:Button id="btCancel" runat="server" Text="Cancel" Method="InfoCancel" CausesValidation="false" />
       <w:Button id="btLicense" runat="server" Text="License" Method="OnLicenseViewer" />
-      <w:Button id="btClose" runat="server" Text="Close" Method="CloseView" />
+      <w:Button id="btClose" runat="server" Text="Close" Method="CloseView" CausesValidation="false" />
       <w:NavigationBar id="btAction" runat="server">
         <w:MenuCommand id="mcInspRecordResults" runat="server" Text="Record Results" Method="OnInspRecordResults" />
       </w:NavigationBar>

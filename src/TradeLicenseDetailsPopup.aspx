@@ -9,7 +9,7 @@
     </w:Grid>
     <w:NavigationBar id="PageNavBar" runat="server">
       <w:Button id="btSelect" runat="server" Text="Select" Method="OnGridSelected" />
-      <w:Button id="btCancel" runat="server" Text="Cancel" Method="CloseView" />
+      <w:Button id="btCancel" runat="server" Text="Cancel" Method="CloseView" CausesValidation="false" />
     </w:NavigationBar>
   </form>
 </body>

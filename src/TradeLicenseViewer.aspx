@@ -11,7 +11,7 @@
       <w:EditBox id="ebLicenseType" runat="server" Label="License Type" Bind="TradeLicense.LicenseType.Code" Enabled="false" />
       <w:EditBox id="ebStatus" runat="server" Label="Status" Bind="TradeLicense.TradeStatus.Code" Enabled="false" />
     </w:GroupBox>
-    <w:Button id="btClose" runat="server" Text="Close" Method="CloseView" />
+    <w:Button id="btClose" runat="server" Text="Close" Method="CloseView" CausesValidation="false" />
   </form>
 </body>
 </html>

@@ -13,7 +13,7 @@
     </w:GroupBox>
     <w:NavigationBar id="NBTradeReInspection" runat="server">
       <w:Button id="btnOk" runat="server" Text="OK" Method="OnReInspectionOkay" />
-      <w:Button id="btnCancel" runat="server" Text="Cancel" Method="OnCancelClick" />
+      <w:Button id="btnCancel" runat="server" Text="Cancel" Method="OnCancelClick" CausesValidation="false" />
     </w:NavigationBar>
   </form>
 </body>

@@ -13,7 +13,7 @@
     </w:GroupBox>
     <w:NavigationBar id="NavigationBar1" runat="server">
       <w:Button id="btnSave" runat="server" Text="Save" Method="OnClickSaveUpdateStatus" />
-      <w:Button id="btnCancel" runat="server" Text="Cancel" Method="CloseView" />
+      <w:Button id="btnCancel" runat="server" Text="Cancel" Method="CloseView" CausesValidation="false" />
     </w:NavigationBar>
   </form>
 </body>

@@ -85,6 +85,24 @@ namespace TradeLicense.Tests
         }
 
         [Fact]
+        public void CancelWithAnUnreadableDateClosesThePageAndCreatesNothing()
+        {
+            using (Browser b = m_app.NewBrowser())
+            {
+                int before = Count("1 = 1");
+                HtmlPage page = b.Get("CreateTradeInspection.aspx");
+                HtmlPage closed = b.Post(page, new Dictionary<string, string>
+                {
+                    { "ebLicenseNumber", "TL-2002" }, { "ebInspectionType", "CONS" }, { "ebScheduledDateTime", "13/45/2027 xx" }
+                }, page.ActionValue("btnCancel"));
+
+                Assert.DoesNotContain("CreateTradeInspection.aspx", closed.Url);
+                Assert.DoesNotContain("is not a valid datetime", closed.Text);
+                Assert.Equal(before, Count("1 = 1"));
+            }
+        }
+
+        [Fact]
         public void TheScheduleConditionOfTheTypeRefusesASuspendedLicence()
         {
             using (Browser b = m_app.NewBrowser())
