@@ -15,7 +15,7 @@
     </w:GroupBox>
     <w:NavigationBar id="NBTradeConditions" runat="server">
       <w:Button id="btnSave" runat="server" Text="Save" Method="OnCodeSave" />
-      <w:Button id="btnClose" runat="server" Text="Close" Method="OnCloseCondition" />
+      <w:Button id="btnClose" runat="server" Text="Close" Method="OnCloseCondition" CausesValidation="false" />
     </w:NavigationBar>
   </form>
 </body>

@@ -15,7 +15,7 @@
     </w:GroupBox>
     <w:NavigationBar id="NavigationBar1" runat="server">
       <w:Button id="btnSave" runat="server" Text="Save" Method="OnClickSaveEventLog" />
-      <w:Button id="btnClose" runat="server" Text="Close" Method="OnCloseLogGrid" />
+      <w:Button id="btnClose" runat="server" Text="Close" Method="OnCloseLogGrid" CausesValidation="false" />
     </w:NavigationBar>
   </form>
 </body>
