@@ -257,6 +257,8 @@ namespace Welririx.CDR.TradeLicense
             String SaveInspInfo = "";
             if (GetStateValue("SaveInsp") != null)
                 SaveInspInfo = (String)GetStateValue("SaveInsp");
+            // The flag holds for one pass only, so a save after a failed second pass validates again.
+            ClearStateValue("SaveInsp");
 
             // RESULT
             IInspection oTradeInspection = (IInspection)CompList.GetByID(m_INSP);
@@ -310,6 +312,18 @@ namespace Welririx.CDR.TradeLicense
                     }
 
                     rResult += Validate(oTradeInspection, oTrade, out bFailed);
+
+                    String _Hours = Converter.CastToString(GetControlValueContaining("ebInspHrs"));
+                    String NegativeHours = LoadLocalString("NegativeHours");
+
+                    // A minus sign anywhere in the hours blocks the save, so nothing is added
+                    // until the hours are corrected.
+                    if(_Hours.Length > 0 && _Hours.Contains("-"))
+                    {
+                     //Set Validation Message
+                         Page.AddCommand(new CmdSetValidationMsg(ebInspectionHours.ID, NegativeHours));
+                         bFailed = true;
+                     }
                 }
 
                 // A save goes ahead only if the result has no failure, no no-data state, and no
@@ -379,28 +393,15 @@ namespace Welririx.CDR.TradeLicense
                                     String strInspectionNo = oTradeInspection.InspectionKey.ToString();
                                     Int32 iInspectionKey = oTradeInspection.InspectionKey;
 
-                                    String _Hours = Converter.CastToString(GetControlValueContaining("ebInspHrs"));
-                                    String NegativeHours = LoadLocalString("NegativeHours");
-
-                                    // A minus sign anywhere in the hours blocks the close and the
-                                    // confirmation. The inspection is already saved at this point.
-                                    if(_Hours.Length > 0 && _Hours.Contains("-"))
-                                    {
-                                     //Set Validation Message
-                                         Page.AddCommand(new CmdSetValidationMsg(ebInspectionHours.ID, NegativeHours));
-                                     }
+                                    // Inside a parent view, the page closes back to it.
+                                    // Standalone, it goes home and opens the licence status
+                                    // applet with the same confirmation.
+                                    if (ParentDelegate != null)
+                                        CloseView(iLicenseKey, null, true, true, iLicenseKey, "Successfully created Inspection #", strInspectionNo, "", "Welririx.CDR.TradeLicense.TradeInspectionViewerApplet", iInspectionKey);
                                     else
                                     {
-                                        // Inside a parent view, the page closes back to it.
-                                        // Standalone, it goes home and opens the licence status
-                                        // applet with the same confirmation.
-                                        if (ParentDelegate != null)
-                                            CloseView(iLicenseKey, null, true, true, iLicenseKey, "Successfully created Inspection #", strInspectionNo, "", "Welririx.CDR.TradeLicense.TradeInspectionViewerApplet", iInspectionKey);
-                                        else
-                                        {
-                                            ReturnToHomePage();
-                                            CallChildApplet("Welririx.CDR.TradeLicense.TradeLicenseStatusApplet", null, true, true, iLicenseKey, "Successfully created Inspection #", strInspectionNo, "", "Welririx.CDR.TradeLicense.TradeInspectionViewerApplet", iInspectionKey);
-                                        }
+                                        ReturnToHomePage();
+                                        CallChildApplet("Welririx.CDR.TradeLicense.TradeLicenseStatusApplet", null, true, true, iLicenseKey, "Successfully created Inspection #", strInspectionNo, "", "Welririx.CDR.TradeLicense.TradeInspectionViewerApplet", iInspectionKey);
                                     }
                                 }
                             }

@@ -58,9 +58,9 @@ namespace Welririx.CDR.TradeLicense
                 oInspections.Clear();
                 DBOperativeCollection oInspectionOperatives = new DBOperativeCollection();
                 oInspectionOperatives.Add(new IDOperativeByCommonID("CDR.TradeLicense", "Inspection.AssignedTo.EmployeeID", ComparisonOperator.In, oEmployees));
-                // GreaterThan midnight of the first day leaves out an inspection scheduled exactly
-                // at 00:00:00 on that day.
-                oInspectionOperatives.Add(new IDOperativeByCommonID("CDR.TradeLicense", "Inspection.ScheduledDateTime", ComparisonOperator.GreaterThan, new DateTime(oItems.BeginRange.Year, oItems.BeginRange.Month, oItems.BeginRange.Day, 0, 0, 0)));
+                // From midnight of the first day, so an inspection scheduled at 00:00:00 on that
+                // day counts too.
+                oInspectionOperatives.Add(new IDOperativeByCommonID("CDR.TradeLicense", "Inspection.ScheduledDateTime", ComparisonOperator.GreaterThanOrEqual, new DateTime(oItems.BeginRange.Year, oItems.BeginRange.Month, oItems.BeginRange.Day, 0, 0, 0)));
                 // The end bound is pushed to 23:59:59 so the whole last day counts, e.g. EndRange
                 // 31 Mar gives 31 Mar 23:59:59.
                 oInspectionOperatives.Add(new IDOperativeByCommonID("CDR.TradeLicense", "Inspection.ScheduledDateTime", ComparisonOperator.LessOrEqual, new DateTime(oItems.EndRange.Year, oItems.EndRange.Month, oItems.EndRange.Day, 23, 59, 59)));
@@ -124,7 +124,7 @@ namespace Welririx.CDR.TradeLicense
                 {
                     oInspections.Clear();
                     DBOperativeCollection oInspectionOperatives = new DBOperativeCollection();
-                    oInspectionOperatives.Add(new IDOperativeByCommonID("CDR.TradeLicense", "Inspection.ScheduledDateTime", ComparisonOperator.GreaterThan, new DateTime(oItems.BeginRange.Year, oItems.BeginRange.Month, oItems.BeginRange.Day, 0, 0, 0)));
+                    oInspectionOperatives.Add(new IDOperativeByCommonID("CDR.TradeLicense", "Inspection.ScheduledDateTime", ComparisonOperator.GreaterThanOrEqual, new DateTime(oItems.BeginRange.Year, oItems.BeginRange.Month, oItems.BeginRange.Day, 0, 0, 0)));
                     oInspectionOperatives.Add(new IDOperativeByCommonID("CDR.TradeLicense", "Inspection.ScheduledDateTime", ComparisonOperator.LessOrEqual, new DateTime(oItems.EndRange.Year, oItems.EndRange.Month, oItems.EndRange.Day, 23, 59, 59)));
                     oInspectionOperatives.Add(new IDOperativeByCommonID("CDR.TradeLicense", "Inspection.AssignedTo.EmployeeID", ComparisonOperator.In, oEmployees));
                     if (!showCompleted)

@@ -153,7 +153,7 @@ namespace Welririx.CDR.TradeLicense
             // whether a grid was refreshed.
             Result retVal = Result.NoDataFound;
 
-            object obj = GetControlValue("gAddressesGrid");
+            object obj = m_DispGridId == null ? null : GetControlValue(m_DispGridId);
 
             if (obj is GridState)
             {
@@ -161,8 +161,8 @@ namespace Welririx.CDR.TradeLicense
             }
             else
             {
-                // With no grid under the fixed id, every GridState held in the control values is
-                // refreshed, not only the to-do grid.
+                // With no to-do grid id recorded, every GridState held in the control values is
+                // refreshed.
                 IDictionaryEnumerator de = VContext.ControlValues.GetEnumerator();
 
                 if (de != null)
@@ -184,10 +184,11 @@ namespace Welririx.CDR.TradeLicense
         public Result UpdateToDoListGrid(string gridId, GridState gstate, IAccessUser user, StringDictionary parameters)
         {
             DataTablePager dt = null;
-            // The query result is ignored; on failure dt stays null and null is passed to AddData.
-            ReturnDataTable(user.Employee.EmployeeID, out dt);
-            gstate.AddData(dt, false);
-            return Result.Success;
+            // On failure the grid keeps its rows and the failure is returned.
+            Result retVal = ReturnDataTable(user.Employee.EmployeeID, out dt);
+            if (retVal.IsSuccess)
+                gstate.AddData(dt, false);
+            return retVal;
         }
 
         public Result SetToDoListGridId(string gridId)

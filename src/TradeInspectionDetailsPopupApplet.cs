@@ -346,10 +346,9 @@ namespace Welririx.CDR.TradeLicense
                     if (accesskey != 0 && accesskey != 1)
                     {
                         string path = "";
-                        // A failed path lookup excludes the row and also leaves result failed,
-                        // which skips the rerun and the grid load below.
-                        result = this.CurrentUser.GetAccPath(accesskey, ref path);
-                        if (result.IsSuccess)
+                        // A failed path lookup excludes the row.
+                        Result pathResult = this.CurrentUser.GetAccPath(accesskey, ref path);
+                        if (pathResult.IsSuccess)
                         {
                             // Drops the last path segment, e.g. "A/B/C" becomes "A/B", so the
                             // right checked is "A/B/Add". A path with no "/" makes Remove throw.

@@ -1269,7 +1269,8 @@ namespace Welririx.CDR.TradeLicense
 					
 					// Each deleted key is checked against delete rights for its detail type and
 					// for the licence's current status. Refused rows get a validation message on
-					// the grid.
+					// the grid; only the permitted keys are deleted, once, after the loop.
+					ArrayList permitted = new ArrayList();
 					foreach (int nKey in gs.DeletedKeys)
 					{
 						ILicenseDetail oLicDetail = (ILicenseDetail)NewComponent("Welririx.CDR.TradeLicense.LicenseDetail");
@@ -1299,7 +1300,7 @@ namespace Welririx.CDR.TradeLicense
 									if (CurrentUser.HaveAccRight(sAccessPath + "/Delete", "CDR/Trade License/Status Codes/License Detail/Delete/Status/" +
 										oTradeInspection.TradeLicense.TradeStatus.Code))
 									{
-										result += base.DeleteGridRows(gs);
+										permitted.Add(nKey);
 									}
 									else 
 									{
@@ -1317,11 +1318,15 @@ namespace Welririx.CDR.TradeLicense
 							}
 						}
 					}
+					gs.DeletedKeys.Clear();
+					gs.DeletedKeys.AddRange(permitted);
+					result += base.DeleteGridRows(gs);
 					// Refreshes even when some deletes were refused, so the grid reloads its rows.
 					gs.Refresh(true);
 				}
 				else if (gs.ID.IndexOf("gridInspectionDetails") != -1)
 				{
+					ArrayList permitted = new ArrayList();
 					foreach (int nKey in gs.DeletedKeys)
 					{
 						IInspectionDetail oTIDetail = (IInspectionDetail)NewComponent(InspectionDetailMoniker);
@@ -1345,7 +1350,7 @@ namespace Welririx.CDR.TradeLicense
 									if (CurrentUser.HaveAccRight(sAccessPath + "/Delete", "CDR/Trade License/Status Codes/Inspection/Inspection Detail/Delete/Status/" +
 										oTradeInspection.TradeLicense.TradeStatus.Code))
 									{
-										result += base.DeleteGridRows(gs);
+										permitted.Add(nKey);
 									}
 									else 
 									{
@@ -1363,6 +1368,9 @@ namespace Welririx.CDR.TradeLicense
 							}
 						}
 					}
+					gs.DeletedKeys.Clear();
+					gs.DeletedKeys.AddRange(permitted);
+					result += base.DeleteGridRows(gs);
 					gs.Refresh(true);
 				}
 				else
@@ -1595,24 +1603,25 @@ namespace Welririx.CDR.TradeLicense
 				string apType = oInspection.InspectionType.LicenseType.LicenseType;
 				string inspType = oInspection.InspectionType.Code;
 				
-				// Tab and button access are recomputed only when the licence/inspection type pair
-				// changes, for example from "A/X" to "A/Y".
+				string theViewPermissionPath        = "CDR/Trade License/License Types/" + apType + "/Inspection/" + inspType + "/Record Inspection Results/Record Inspection Results";
+				string theStatusCodePermissionPath  = "CDR/Trade License/Status Codes/Inspection/Record Inspection Results/View/Status/" + oInspection.TradeLicense.TradeStatus.Code;
+
+				// Disable the save button if user does not have access
+				bool disableSaveButton = !CurrentUser.HaveAccRight(theViewPermissionPath, theStatusCodePermissionPath);
+
+				// Tab access is recomputed only when the licence/inspection type pair changes, for
+				// example from "A/X" to "A/Y"; the save buttons also after Next or Previous.
 				if (CurrentInspType == null || CurrentInspType != (apType + "/" + inspType))
 				{
 				CurrentInspType = apType + "/" + inspType;
                       
 				result += this.SetAccessOnTabPanes( apType, inspType, oInspection );
 
-					string theViewPermissionPath        = "CDR/Trade License/License Types/" + apType + "/Inspection/" + inspType + "/Record Inspection Results/Record Inspection Results";
-				string theStatusCodePermissionPath  = "CDR/Trade License/Status Codes/Inspection/Record Inspection Results/View/Status/" + oInspection.TradeLicense.TradeStatus.Code;
-
-				// Disable the save button if user does not have access
-				bool disableSaveButton = !CurrentUser.HaveAccRight(theViewPermissionPath, theStatusCodePermissionPath);
 				DisableSaveButton(disableSaveButton);
 				}
 				else if (cameFromNextPrevious)
 				{
-					DisableSaveButton(false);
+					DisableSaveButton(disableSaveButton);
 				}
 			}
 			return result;

@@ -208,7 +208,7 @@ namespace Welririx.CDR.TradeLicense
 
                     // oRslt holds only the outcome of the last load. An empty key array leaves it
                     // as Success, so the window opens with an empty group.
-                    if (oRslt.IsSuccess)
+                    if (oRslt.IsSuccess && !oRslt.IsNoDataFound)
                     {
                         if (oRslt.IsSuccess)
                         {

@@ -230,17 +230,17 @@ namespace Welririx.CDR.TradeLicense
 					#endregion 
 
 				}
-				// This runs even when the filter setup failed, and it replaces any error gathered
-				// in lResult with the result of opening the window.
-				lResult = OpenModalWindow(PageUrl, 800, 536, "Result Code Popup");
+				// This runs even when the filter setup failed; an error gathered in lResult is
+				// kept with the result of opening the window.
+				lResult += OpenModalWindow(PageUrl, 800, 536, "Result Code Popup");
 			}
 			return(lResult);
 		}
 
 
 		/// <summary>
-		/// Only the first deleted key is checked. The result reports no data found when no
-		/// inspection has that result code.
+		/// Each deleted key is checked, up to the first in use. The result reports no data found
+		/// when no inspection has any of the result codes.
 		/// </summary>
 		public Result OnInspectionResultDelete()
 		{
@@ -255,7 +255,7 @@ namespace Welririx.CDR.TradeLicense
 				return(new Result(100, ResultSeverity.System, "Could not find grid or grids deleted keys in control list"));
 			}
 
-			string lKeys = (string) grid.DeletedKeys[0];
+			foreach (string lKeys in grid.DeletedKeys)
 			if (lKeys != null && lKeys.Length > 0 && lKeys.CompareTo(" ")!=0)
 			{
 				IInspectionCollection lInspColl = (IInspectionCollection) this.NewComponent("Welririx.CDR.TradeLicense.InspectionCollection");
@@ -273,6 +273,8 @@ namespace Welririx.CDR.TradeLicense
 						lResult = lInspColl.Load(lDBOpCollMain,lDBOpCollSub);
 					}
 				}
+				if (!lResult.IsNoDataFound)
+					break;
 			}
 			return(lResult);
 		}

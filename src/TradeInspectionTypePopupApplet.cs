@@ -93,12 +93,12 @@ namespace Welririx.CDR.TradeLicense
 		#region Public Methods
 
 		/// <summary>
-		/// A licence-type key of exactly 1 reveals the gcLicenseType column; any other key leaves
-		/// the column as the markup defines it.
+		/// A licence-type key of exactly 1, or none stored (the InitView overloads without one),
+		/// reveals the gcLicenseType column; any other key leaves the column as the markup defines it.
 		/// </summary>
 		protected override Result InitialLoad()
 		{
-			int licenseType = (int)VContext.Session[SessionApplTypeKey];
+			int licenseType = (int)(VContext.Session[SessionApplTypeKey] ?? 1);
 			if (licenseType == 1)
 			{
 				GridColumn gc = (GridColumn)FindControl("gcLicenseType");
@@ -283,7 +283,7 @@ namespace Welririx.CDR.TradeLicense
             Result rslt = Result.Success;
             int nProcessStateKey = 1;
 
-            int nTradeApplTypeKey = (int)VContext.Session[SessionApplTypeKey];
+            int nTradeApplTypeKey = (int)(VContext.Session[SessionApplTypeKey] ?? 1);
 
             if (GetStateValue("ProcessStateKey") != null)
                 nProcessStateKey = (int)GetStateValue("ProcessStateKey");
@@ -439,9 +439,9 @@ namespace Welririx.CDR.TradeLicense
 							"Create Inspection",
 							"Create Inspection"
 						};
-						// A row is removed only when the user lacks both the licence-type right
-						// and the status right. Either one alone keeps the row.
-						if( CurrentUser.HasAccess(pathLicTypes) == false && CurrentUser.HasAccess(pathStatusCodes) == false )
+						// A row is removed when the user lacks the licence-type right or the
+						// status right.
+						if( CurrentUser.HasAccess(pathLicTypes) == false || CurrentUser.HasAccess(pathStatusCodes) == false )
 						{
 							aryRemove.Add(dr);
 						}

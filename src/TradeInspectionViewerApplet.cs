@@ -175,9 +175,9 @@ namespace Welririx.CDR.TradeLicense
 			// already reflects the user's rights.
 			retVal += SetAccessFromInspectionType();
 
-			this.ClearStateValue("InOriginalInitialLoad");
-
 			retVal += base.InitialLoad();
+
+			this.ClearStateValue("InOriginalInitialLoad");
 
 			/// Bug #17541
 			/// If we are coming in from the inspection status grid popup, then the tabs will load, but it will crash at the end of the rule

@@ -46,11 +46,9 @@ namespace TradeLicense.Tests
                     int at = values.FindIndex(v => v.Key == name);
                     values.RemoveAll(v => v.Key == name);
                     if (f.Value == null) continue;
+                    if (at < 0 || at > values.Count) at = values.Count;
                     foreach (string v in f.Value.Split('\n').Reverse())
-                    {
-                        var pair = new KeyValuePair<string, string>(name, v);
-                        if (at >= 0 && at <= values.Count) values.Insert(at, pair); else values.Add(pair);
-                    }
+                        values.Insert(at, new KeyValuePair<string, string>(name, v));
                 }
             if (action != null)
             {

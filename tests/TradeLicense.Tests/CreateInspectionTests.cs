@@ -114,18 +114,30 @@ namespace TradeLicense.Tests
                 });
                 Assert.Contains("The inspection cannot be scheduled: the license does not meet the schedule condition.", page.Messages);
                 Assert.Equal(before, Count("APTRADELICKEY = 16"));
+
+                HtmlPage dialog = b.Post(page, new Dictionary<string, string> { { "ebInspectionResult", "FAIL" } }, page.ActionValue("btnSave"));
+                page = b.Post(dialog, new Dictionary<string, string> { { "EBScheduledDateTime", "01/05/2027 09:00" } }, dialog.ActionValue("btnOk"));
+                Assert.Equal(before, Count("APTRADELICKEY = 16"));
+                page = b.Post(page, new Dictionary<string, string> { { "ebScheduledDateTime", "" }, { "ebAssignedTo", "KDOE" } }, page.ActionValue("btnSave"));
+                Assert.Contains("The inspection can only be assigned to an inspector.", page.Messages);
+                Assert.Equal(before, Count("APTRADELICKEY = 16"));
             }
         }
 
         [Fact]
-        public void NegativeHoursAreReportedAfterTheSave()
+        public void NegativeHoursAreRefusedBeforeTheSave()
         {
             using (Browser b = m_app.NewBrowser())
             {
+                int before = Count("APTRADELICKEY = 14");
                 HtmlPage page = Save(b, new Dictionary<string, string> { { "ebLicenseNumber", "TL-2002" }, { "ebInspectionType", "CONSITE" }, { "ebInspHrs", "-3" } });
                 Assert.Contains("CreateTradeInspection.aspx", page.Url);
                 Assert.Contains("The inspection hours cannot be negative.", page.Messages);
-                Assert.Equal(1, Count("APTRADELICKEY = 14 AND INSPHRS = -3"));
+                Assert.Equal(before, Count("APTRADELICKEY = 14"));
+
+                HtmlPage done = b.Post(page, new Dictionary<string, string> { { "ebInspHrs", "3" } }, page.ActionValue("btnSave"));
+                Assert.Contains("Successfully created Inspection #", done.Text);
+                Assert.Equal(before + 1, Count("APTRADELICKEY = 14"));
             }
         }
 
@@ -158,6 +170,12 @@ namespace TradeLicense.Tests
                 HtmlPage done = b.Post(page, page.ActionValue("btnSave"));
                 Assert.Contains("Successfully created Inspection #", done.Text);
                 Assert.Equal(1, Count("APTRADELICKEY = 12 AND APTRADEINSPTYPEKEY = 3 AND RESULTCODE = 'PASS' AND SAMETRIP = 103"));
+            }
+            using (Browser b = m_app.NewBrowserAsKdoe())
+            {
+                HtmlPage types = Save(b, new Dictionary<string, string> { { "ebLicenseNumber", "TL-1002" }, { "ebInspectionType", "FOOD" } });
+                Assert.True(types.HasGrid("gdSearch"));
+                Assert.Empty(types.GridKeys("gdSearch"));
             }
         }
     }

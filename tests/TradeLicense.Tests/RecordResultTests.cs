@@ -99,6 +99,38 @@ namespace TradeLicense.Tests
                 Assert.Equal(keys[1], Shown(page));
                 Assert.Equal(keys[0], Shown(Act(b, page, "button1")));
             }
+            using (Browser b = m_app.NewBrowserAsKdoe())
+            {
+                HtmlPage search = Act(b, b.Get(Search), "button1", "ebLicenseNumber", "TL-4001");
+                Assert.Equal(new[] { "421", "604" }, search.GridKeys("gTradeInspections"));
+                HtmlPage page = Act(b, search, "button2", "gTradeInspections$sel", "421");
+                Assert.Null(page.ActionValue("btnAssignInspection"));
+                page = Act(b, page, "button2");
+                Assert.Equal("604", Shown(page));
+                Assert.Null(page.ActionValue("btnAssignInspection"));
+                Assert.Null(page.ActionValue("btnSaveClose"));
+            }
+        }
+
+        [Fact]
+        public void TheRecordResultPageDeletesOnlyTheDetailsTheUserMayDelete()
+        {
+            using (Browser b = m_app.NewBrowser())
+            {
+                HtmlPage p = Act(b, Act(b, Viewer(b, "TL-9001", "206"), "mcInspRecordResults"), "tpgApplViewer8");
+                p = Act(b, Act(b, p, "gridDetails$add"), "btSelect", "LicenseDetailTypeGrid$sel", "202");
+                string added = m_app.Sql("SELECT APTRADELICDTLKEY FROM APTRADELICDTL WHERE APTRADELICKEY = 201 AND TRADELICDTLTYPEKEY = 202")[0];
+                p = Act(b, p, "btDeleteDetail", "gridDetails$sel", "202\n" + added);
+                Assert.Contains("User does not have access to delete Legacy Note License details.", p.Messages);
+                Assert.Equal(new[] { "202" }, m_app.Sql("SELECT APTRADELICDTLKEY FROM APTRADELICDTL WHERE APTRADELICDTLKEY IN (202, " + added + ")"));
+
+                HtmlPage popup = Act(b, Act(b, p, "tpgApplViewer9"), "gridInspectionDetails$add");
+                p = Act(b, Act(b, popup, "button1", "InspectionDetailTypeGrid$sel", "202"), "NavBarSelectButton", "InspectionDetailTypeGrid$sel", "202");
+                added = m_app.Sql("SELECT APTRADEINSPDTLKEY FROM APTRADEINSPDTL WHERE APTRADEINSPKEY = 206 AND APTRADEINSPDTLTYPEKEY = 202")[0];
+                p = Act(b, p, "btDeleteInspDetail", "gridInspectionDetails$sel", "204\n" + added);
+                Assert.Contains("User does not have access to delete Legacy Remark inspection details.", p.Messages);
+                Assert.Equal(new[] { "204" }, m_app.Sql("SELECT APTRADEINSPDTLKEY FROM APTRADEINSPDTL WHERE APTRADEINSPDTLKEY IN (204, " + added + ")"));
+            }
         }
 
         [Fact]
@@ -288,6 +320,10 @@ namespace TradeLicense.Tests
                 Assert.Contains("SPARE", before);
                 popup = Act(b, popup, "gInspResult$delete", "gInspResult$sel", "SPARE");
                 Assert.Equal(before.Where(k => k != "SPARE"), popup.GridKeys("gInspResult"));
+
+                popup = Act(b, Act(b, popup, "btnSearch", "ckEffectiveOnly", null), "gInspResult$delete", "gInspResult$sel", "OLDPASS\nPASS");
+                Assert.Contains("The result code cannot be deleted because it is currently in use.", popup.Messages);
+                Assert.Equal("2", m_app.Sql("SELECT COUNT(*) FROM INSPRESULT WHERE RESULTCODE IN ('OLDPASS', 'PASS')")[0]);
             }
         }
 
