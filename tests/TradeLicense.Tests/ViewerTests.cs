@@ -175,9 +175,9 @@ namespace TradeLicense.Tests
                 p = Act(b, edit, "btClose");
                 Assert.Contains("55", p.GridRows("gridDetails")[0]);
 
-                p = Act(b, p, "btDeleteDetail", "gridDetails$sel", added);
+                p = Act(b, p, "btDeleteDetail", "gridDetails$sel", "202\n" + added);
                 Assert.DoesNotContain(added, p.GridKeys("gridDetails"));
-                Assert.Empty(Sql("SELECT * FROM APTRADELICDTL WHERE APTRADELICDTLKEY = " + added));
+                Assert.Equal(new[] { "202" }, Sql("SELECT APTRADELICDTLKEY FROM APTRADELICDTL WHERE APTRADELICDTLKEY IN (202, " + added + ")"));
             }
         }
 
@@ -215,8 +215,8 @@ namespace TradeLicense.Tests
                 p = Act(b, popup, "NavBarSelectButton", "InspectionDetailTypeGrid$sel", "202");
                 string added = Sql("SELECT APTRADEINSPDTLKEY FROM APTRADEINSPDTL WHERE APTRADEINSPKEY = 206 AND APTRADEINSPDTLTYPEKEY = 202")[0];
                 Assert.Contains(added, p.GridKeys("gridInspectionDetails"));
-                p = Act(b, p, "btDeleteInspDetail", "gridInspectionDetails$sel", added);
-                Assert.Empty(Sql("SELECT * FROM APTRADEINSPDTL WHERE APTRADEINSPDTLKEY = " + added));
+                p = Act(b, p, "btDeleteInspDetail", "gridInspectionDetails$sel", "204\n" + added);
+                Assert.Equal(new[] { "204" }, Sql("SELECT APTRADEINSPDTLKEY FROM APTRADEINSPDTL WHERE APTRADEINSPDTLKEY IN (204, " + added + ")"));
 
                 HtmlPage log = Act(b, Act(b, Open(b, 201), "tpgApplViewer9"), "gcKey|201");
                 Assert.Contains("TradeInspectionDetailLog.aspx", log.Url);
